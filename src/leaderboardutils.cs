@@ -1,0 +1,10 @@
+using PlayFab;
+using PlayFab.ClientModels;
+using UnityEngine;
+
+/// <summary>
+/// No members; adding it to an object adds no behaviour.
+/// </summary>
+public class leaderboardutils : MonoBehaviour
+{
+}

@@ -1,0 +1,196 @@
+using System;
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Newtonsoft.Json;
+using Debug = UnityEngine.Debug;
+
+public class online_ffa_ui : MonoBehaviour
+{
+    public Button QuickJoin;
+    public Button Host;
+    public Button ShowTutorial;
+    public Toggle Lan;
+
+    static UdpClient udpServer = new UdpClient(5005);
+    static IPEndPoint remoteEndPoint;
+
+    private string username;
+
+    void Start()
+    {
+        Debug.Log(1);
+        if (PlayerPrefs.GetString("username", "null") == "null")
+        {
+            Debug.Log(2);
+            Int32.TryParse(Time.time.ToString(), out int result);
+            PlayerPrefs.SetString("username", string.Format("{0}_{1}", Environment.UserName, result));
+            Debug.Log(3);
+        }
+        username = PlayerPrefs.GetString("username");
+        QuickJoin.onClick.AddListener(delegate
+        {
+            ButtonClicked(1);
+        });
+        Host.onClick.AddListener(delegate
+        {
+            ButtonClicked(2);
+        });
+        ShowTutorial.onClick.AddListener(delegate
+        {
+            ButtonClicked(3);
+        });
+    }
+    private void ButtonClicked(int type)
+    {
+        switch (type)
+        {
+            case 1:
+                Task.Run(() => ListenForUdpPackets(username));
+                SendBroadcastPackets(username);
+                break;
+            case 2:
+                globalvars.mp_lan_ip = "host";
+                SceneManager.LoadScene(scenes.MP_LOBBY);
+                break;
+            case 3:
+                Process.Start(globalvars.mp_tutorial_path);
+                break;
+            default:
+                break;
+        }
+
+    }
+    private static async Task ListenForUdpPackets(string username)
+    {
+        try
+        {
+            while (true)
+            {
+                var result = await udpServer.ReceiveAsync();
+                byte[] receivedBytes = result.Buffer;
+                string receivedString = Encoding.ASCII.GetString(receivedBytes);
+                var recievedpacket = JsonConvert.DeserializeObject<jsonpacket>(receivedString);
+                if (recievedpacket.type == 1)
+                {
+                    //found ip!
+                    globalvars.mp_lan_ip = result.RemoteEndPoint.Address.ToString();
+                    SceneManager.LoadScene(scenes.MP_LOBBY);
+                } else
+                {
+                    jsonpacket spacket = new();
+
+                    spacket.ip = string.Format("{0}", result.RemoteEndPoint); 
+                    spacket.type = 1;
+                    spacket.username = username;
+
+                    spacket.playerx = -999;
+                    spacket.playery = -999;
+                    spacket.playerz = -999;
+
+                    spacket.gunposx = -999;
+                    spacket.gunposy = -999;
+                    spacket.gunposz = -999;
+
+                    spacket.gunrotx = -999;
+                    spacket.gunroty = -999;
+                    spacket.gunrotz = -999;
+
+                    spacket.isingame = false;
+
+                    string sendingstring = JsonConvert.SerializeObject(spacket);
+
+                    byte[] data = System.Text.Encoding.ASCII.GetBytes(sendingstring);
+                    await udpServer.SendAsync(data, data.Length, result.RemoteEndPoint);
+                }
+            }
+        }
+        catch (Exception ex)
+        {
+            Debug.LogError("Error receiving UDP packet " + ex.Message);
+        }
+    }
+
+    async void SendBroadcastPackets(string username)
+    {
+
+        for (int gd1 = 0; gd1 < 256; gd1++)
+        {
+            for (int gd2 = 0; gd2 < 256; gd2++)
+            {
+                if (IPAddress.TryParse(string.Format("192.168.{0}.{1}", gd1, gd2), out IPAddress ip))
+                {
+                    remoteEndPoint = new IPEndPoint(ip, 5005);
+                    
+                    jsonpacket packet = new();
+
+                    packet.ip = string.Format("{0}", remoteEndPoint);
+                    packet.type = 0;
+                    packet.username = username;
+
+                    packet.playerx = -999;
+                    packet.playery = -999;
+                    packet.playerz = -999;
+
+                    packet.gunposx = -999;
+                    packet.gunposy = -999;
+                    packet.gunposz = -999;
+
+                    packet.gunrotx = -999;
+                    packet.gunroty = -999;
+                    packet.gunrotz = -999;
+
+                    packet.isingame = false;
+
+                    packet.areyoutheretest = true;
+
+                    string sendingstring = JsonConvert.SerializeObject(packet);
+
+                    byte[] data = System.Text.Encoding.ASCII.GetBytes(sendingstring);
+
+                    try
+                    {
+                        await udpServer.SendAsync(data, data.Length, remoteEndPoint);
+                    }
+                    catch
+                    {
+                        Debug.LogError("Error sending UDP packet");
+                    }
+                }
+            }
+        }
+    }
+
+    void OnDestroy()
+    {
+        udpServer.Close();
+    }
+
+    public class jsonpacket
+    {
+        public string ip { get; set; }
+        public int type { get; set; }
+        public string username { get; set; }
+
+        public double playerx { get; set; }
+        public double playery { get; set; }
+        public double playerz { get; set; }
+
+        public double gunposx { get; set; }
+        public double gunposy { get; set; }
+        public double gunposz { get; set; }
+
+        public double gunrotx { get; set; }
+        public double gunroty { get; set; }
+        public double gunrotz { get; set; }
+
+        public bool isingame { get; set; }
+
+        public bool areyoutheretest { get; set; }
+    }
+}
