@@ -62,7 +62,7 @@ public class darkroom : MonoBehaviour
                 }
             }
         }
-        else if (near && Input.GetKeyDown(globalvars.keybinds[4]))
+        else if (near && Input.GetKeyDown((KeyCode)globalvars.keybinds[4]))
         {
             StartCoroutine(teleport());
         }

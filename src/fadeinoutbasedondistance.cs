@@ -21,7 +21,7 @@ public class fadeinoutbasedondistance : MonoBehaviour
 		// 0.05 elsewhere.
 		if (islowqual == true)
         {
-            Scene scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
+            UnityEngine.SceneManagement.Scene scene = UnityEngine.SceneManagement.SceneManager.GetActiveScene();
 			if (scene.buildIndex == 12 || UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 13 || UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 14 || UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 15)
 			{
                 foreach (var sprite in sprites)

@@ -75,7 +75,7 @@ public class magicdoor : MonoBehaviour
                 buttonstate = 0;
             }
         }
-        else if (Input.GetKeyDown(globalvars.keybinds[4]) && near)
+        else if (Input.GetKeyDown((KeyCode)globalvars.keybinds[4]) && near)
         {
             // Mirrors the gamepad branch. GetKeyDown fires once per press, so no buttonstate is
             // needed here.

@@ -7,7 +7,6 @@ using Newtonsoft.Json;
 using PlayFab;
 using PlayFab.ClientModels;
 using XInputDotNetPure;
-using Unity.Collections;
 public class movement : MonoBehaviour
 {
 

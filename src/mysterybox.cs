@@ -241,7 +241,7 @@ public class mysterybox : MonoBehaviour
                 played = true;
 
             }
-            if (near && Input.GetKeyDown(globalvars.keybinds[4]) && globalvars.mana >= 500 && timer1 <= 0)
+            if (near && Input.GetKeyDown((KeyCode)globalvars.keybinds[4]) && globalvars.mana >= 500 && timer1 <= 0)
             {
                 timer1 = 2;
                 globalvars.mana -= 500;

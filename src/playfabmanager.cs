@@ -1,6 +1,5 @@
 using PlayFab;
 using PlayFab.ClientModels;
-using PlayFab.ProfilesModels;
 using System.Collections.Generic;
 using UnityEngine;
 

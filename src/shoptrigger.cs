@@ -68,7 +68,7 @@ public class shoptrigger : MonoBehaviour
         else
         {
             // GetKeyDown fires once per press, so this branch needs no buttonstate.
-            if (near && Input.GetKeyDown(globalvars.keybinds[4]))
+            if (near && Input.GetKeyDown((KeyCode)globalvars.keybinds[4]))
             {
                 globalvars.canmove = false;
                 globalvars.cantpause = true;
