@@ -30,34 +30,64 @@ public static class menuscene
     }
 
     /// <summary>
+    /// Fills each empty public field of an engine type (objects, UI controls, renderers, textures)
+    /// with a new child object holding it, as the scene's inspector wiring does.
+    /// </summary>
+    public static T wire<T>(T script) where T : Component
+    {
+        foreach (FieldInfo f in script.GetType().GetFields())
+        {
+            Type t = f.FieldType;
+            if (f.IsStatic || !(f.GetValue(script) is null) || t.Namespace == null || !t.Namespace.StartsWith("UnityEngine"))
+            {
+                continue;
+            }
+            if (t == typeof(GameObject))
+            {
+                GameObject g = new GameObject(f.Name);
+                g.transform.SetParent(script.transform);
+                f.SetValue(script, g);
+            }
+            else if (t == typeof(Button))
+            {
+                f.SetValue(script, button(f.Name, script.gameObject));
+            }
+            else if (t == typeof(Transform))
+            {
+                f.SetValue(script, add<Transform>(f.Name, script.gameObject).transform);
+            }
+            else if (typeof(Component).IsAssignableFrom(t))
+            {
+                GameObject g = new GameObject(f.Name);
+                g.transform.SetParent(script.transform);
+                f.SetValue(script, g.AddComponent(t));
+            }
+            else if (t == typeof(Texture2D))
+            {
+                f.SetValue(script, new Texture2D(1, 1) { name = f.Name });
+            }
+        }
+        return script;
+    }
+
+    /// <summary>
     /// The kept object (mute and playfabmanager) and the menu: mainmenu with its buttons, panels,
-    /// labels and transition image. Panels start hidden.
+    /// labels and transition image. Panels start hidden, the notice and the transition clear.
     /// </summary>
     public static mainmenu build()
     {
         GameObject kept = new GameObject("dontdestroy");
         kept.AddComponent<mute>().dontdestroy = kept;
         kept.AddComponent<playfabmanager>();
-        GameObject canvas = new GameObject("Canvas");
-        mainmenu menu = canvas.AddComponent<mainmenu>();
+        mainmenu menu = wire(new GameObject("Canvas").AddComponent<mainmenu>());
         foreach (FieldInfo f in typeof(mainmenu).GetFields())
         {
-            if (f.FieldType == typeof(Button))
+            if (f.FieldType == typeof(GameObject))
             {
-                f.SetValue(menu, button(f.Name, canvas));
-            }
-            else if (f.FieldType == typeof(GameObject))
-            {
-                GameObject panel = new GameObject(f.Name);
-                panel.transform.SetParent(canvas.transform);
-                panel.SetActive(false);
-                f.SetValue(menu, panel);
+                ((GameObject)f.GetValue(menu)).SetActive(false);
             }
         }
-        menu.buildint = add<Text>("buildint", canvas);
-        menu.notificationtxt = add<Text>("notificationtxt", canvas);
         menu.notificationtxt.color = new Color(1, 1, 1, 0);
-        menu.transition = add<RawImage>("transition", canvas);
         menu.transition.color = new Color(0, 0, 0, 0);
         return menu;
     }

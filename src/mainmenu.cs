@@ -51,10 +51,10 @@ public class mainmenu : MonoBehaviour
             }
             if (lines.Length == globalvars.keybinds.Length)
             {
+                // The saved binds replace the current ones: the inverse of savepreferences.
                 for (int i = 0; i < lines.Length; i++)
                 {
-                    string encodedKeybind = Convert.ToBase64String(BitConverter.GetBytes(globalvars.keybinds[i]));
-                    lines[i] = encodedKeybind;
+                    globalvars.keybinds[i] = BitConverter.ToInt32(System.Text.Encoding.UTF8.GetBytes(lines[i]), 0);
                 }
             } else
             {

@@ -11,7 +11,7 @@ public class statloader : MonoBehaviour
     {
         try
         {
-            totalplaytimetext = Encryption.EncryptString(PlayerPrefs.GetString("totaltime", ""), "YOUR_16_CHAR_KEY");//sometime it cause errors
+            totalplaytimetext = Encryption.DecryptString(PlayerPrefs.GetString("totaltime", ""), globalvars.key);//a missing or unreadable value shows 0:00
         }
         catch(System.Exception)
         {

@@ -388,7 +388,7 @@ namespace UnityEngine
 
         internal static void Step(Coroutine co)
         {
-            co.steppedFrame = Time.frameCount;
+            co.steppedFrame = inFrame ? Time.frameCount : Time.frameCount - 1;
             co.waitFor = null;
             co.waitUntil = 0;
             while (!co.done)

@@ -50,3 +50,17 @@ public static class host
         uicontrollerbrowse.waittillareleased = false;
     }
 }
+
+public static class keys
+{
+    /// <summary>Types a lower-case word one key press at a time, as a player would.</summary>
+    public static void type(string word)
+    {
+        foreach (char c in word)
+        {
+            KeyCode k = KeyCode.A + (c - 'a');
+            EngineHost.SetTyped(c.ToString());
+            EngineHost.Tap(k);
+        }
+    }
+}
