@@ -210,15 +210,15 @@ public class BOTFFA_AI : MonoBehaviour
                         // becomes 1.
                         if (PlayerPrefs.GetString("mp_totalkills", "") == "")
                         {
-                            PlayerPrefs.SetString("mp_totalkills", Encryption.EncryptString("1", "ENCRYPTION_KEY_PLACEHOLDER"));
+                            PlayerPrefs.SetString("mp_totalkills", Encryption.EncryptString("1", globalvars.key));
                         }
                         else
                         {
-                            string str = Encryption.DecryptString(PlayerPrefs.GetString("mp_totalkills"), "ENCRYPTION_KEY_PLACEHOLDER");
+                            string str = Encryption.DecryptString(PlayerPrefs.GetString("mp_totalkills"), globalvars.key);
                             int num;
                             int.TryParse(str, out num);
                             num++;
-                            str = Encryption.EncryptString(num.ToString(), "ENCRYPTION_KEY_PLACEHOLDER");
+                            str = Encryption.EncryptString(num.ToString(), globalvars.key);
 
                             PlayerPrefs.SetString("mp_totalkills", str);
                             globalvars.kills++;

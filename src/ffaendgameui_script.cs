@@ -60,12 +60,12 @@ public class ffaendgameui_script : MonoBehaviour //what is usually shown when pl
         
         if(PlayerPrefs.GetString("mp_exp", "") == "")
         {
-            PlayerPrefs.SetString("mp_exp", Encryption.EncryptString(globalvars.mp_exp.ToString(), "YOUR_16_CHAR_KEY"));
+            PlayerPrefs.SetString("mp_exp", Encryption.EncryptString(globalvars.mp_exp.ToString(), globalvars.key));
         }
         else
         {
             int currentexp;
-            int.TryParse(Encryption.DecryptString(PlayerPrefs.GetString("mp_exp"), "YOUR_16_CHAR_KEY"), out currentexp);
+            int.TryParse(Encryption.DecryptString(PlayerPrefs.GetString("mp_exp"), globalvars.key), out currentexp);
             if (iscontrollercon)
             {
                 currentexp = currentexp + (int)System.Math.Round(globalvars.mp_exp * controllermultiplier);
@@ -80,7 +80,7 @@ public class ffaendgameui_script : MonoBehaviour //what is usually shown when pl
                 settingsachivmentloader.bestrank(2);
             }
 
-            PlayerPrefs.SetString("mp_exp", Encryption.EncryptString(currentexp.ToString(), "YOUR_16_CHAR_KEY"));
+            PlayerPrefs.SetString("mp_exp", Encryption.EncryptString(currentexp.ToString(), globalvars.key));
         }
 
 

@@ -33,6 +33,10 @@ public class globalvars : MonoBehaviour
     public static string editorcustomlevelpath = Application.persistentDataPath + "/maps/editor/";
 
     public static string mp_lan_ip = "";
+    /// <summary>
+    /// First two parts of the addresses the LAN quick join sweeps (x.y.0.0 to x.y.255.255).
+    /// </summary>
+    public static string mp_lan_range = "192.168";
     public static bool shopzone = false;
     public static bool ffagameend = false;
     public static int mp_exp = 0;
@@ -170,8 +174,9 @@ public class globalvars : MonoBehaviour
     public static bool suicideman = false;
     public static bool dead = false;
     /// <summary>
-    /// Used by mute to encrypt and decrypt the stored play time. If it changes, the saved value can
-    /// no longer be decrypted and the total falls back to 0.
+    /// The one key for every encrypted saved value: the play time (mute), and the multiplayer
+    /// deaths, kills and experience. If it changes, saved values can no longer be decrypted and
+    /// fall back to 0.
     /// </summary>
     public const string key = "KEY_PLACEHOLDER0";
 }

@@ -63,10 +63,10 @@ public class leveleditorui : MonoBehaviour
                 break;
             case 3:
                 // Opens the folder or file with whatever the system associates with it.
-                Process.Start(globalvars.customlevelpath);
+                Process.Start(new ProcessStartInfo(globalvars.customlevelpath) { UseShellExecute = true });
                 break;
             case 4:
-                Process.Start(Application.persistentDataPath + "/leveleditorguide.txt");
+                Process.Start(new ProcessStartInfo(Application.persistentDataPath + "/leveleditorguide.txt") { UseShellExecute = true });
                 break;
         }
     }

@@ -248,16 +248,16 @@ public class movement : MonoBehaviour
             // An empty stored string means no earlier death, so the count starts at 1.
             if (PlayerPrefs.GetString("mp_totaldeaths", "") == "")
             {
-                PlayerPrefs.SetString("mp_totaldeaths", Encryption.EncryptString("1", "PLACEHOLDER_KEY_"));
+                PlayerPrefs.SetString("mp_totaldeaths", Encryption.EncryptString("1", globalvars.key));
             }
             else
             {
                 int i;
-                string str = Encryption.DecryptString(PlayerPrefs.GetString("mp_totaldeaths"), "PLACEHOLDER_KEY_");
+                string str = Encryption.DecryptString(PlayerPrefs.GetString("mp_totaldeaths"), globalvars.key);
                 // If the decrypted text is not a number, i stays 0, so the count restarts at 1.
                 int.TryParse(str, out i);
                 i += 1;
-                str = Encryption.EncryptString(i.ToString(), "PLACEHOLDER_KEY_");
+                str = Encryption.EncryptString(i.ToString(), globalvars.key);
                 PlayerPrefs.SetString("mp_totaldeaths", str);
             }
             return;

@@ -27,7 +27,7 @@ public class mp_stats : MonoBehaviour
     {
         try
         {
-            long.TryParse(Encryption.DecryptString(PlayerPrefs.GetString("mp_exp", ""), "<encryption-key>"), out exp_value);
+            long.TryParse(Encryption.DecryptString(PlayerPrefs.GetString("mp_exp", ""), globalvars.key), out exp_value);
         } 
         catch (Exception) 
         {
@@ -108,7 +108,7 @@ public class mp_stats : MonoBehaviour
         string rawdeaths = PlayerPrefs.GetString("mp_totaldeaths", "0");
         try
         {
-            int.TryParse(Encryption.DecryptString(rawdeaths, ""), out totaldeaths);
+            int.TryParse(Encryption.DecryptString(rawdeaths, globalvars.key), out totaldeaths);
         }
         catch (Exception)
         {
@@ -119,7 +119,7 @@ public class mp_stats : MonoBehaviour
         string rawessss = PlayerPrefs.GetString("mp_totalkills", "0");
         try
         {
-            int.TryParse(Encryption.DecryptString(rawessss, ""), out totalkills);
+            int.TryParse(Encryption.DecryptString(rawessss, globalvars.key), out totalkills);
         }
         catch (Exception)
         {

@@ -59,7 +59,7 @@ public class online_ffa_ui : MonoBehaviour
                 SceneManager.LoadScene(scenes.MP_LOBBY);
                 break;
             case 3:
-                Process.Start(globalvars.mp_tutorial_path);
+                Process.Start(new ProcessStartInfo(globalvars.mp_tutorial_path) { UseShellExecute = true });
                 break;
             default:
                 break;
@@ -123,7 +123,7 @@ public class online_ffa_ui : MonoBehaviour
         {
             for (int gd2 = 0; gd2 < 256; gd2++)
             {
-                if (IPAddress.TryParse(string.Format("192.168.{0}.{1}", gd1, gd2), out IPAddress ip))
+                if (IPAddress.TryParse(string.Format("{0}.{1}.{2}", globalvars.mp_lan_range, gd1, gd2), out IPAddress ip))
                 {
                     remoteEndPoint = new IPEndPoint(ip, 5005);
                     

@@ -18,9 +18,13 @@ public static class host
         Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", data);
         // mute's version check goes through this unused local port instead of leaving the machine.
         Environment.SetEnvironmentVariable("HTTPS_PROXY", "http://127.0.0.1:9");
+        Environment.SetEnvironmentVariable("XDG_OPEN_LOG", openlog);
         string stubs = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../stubs"));
         Environment.SetEnvironmentVariable("PATH", stubs + ":" + Environment.GetEnvironmentVariable("PATH"));
     }
+
+    /// <summary>Where the xdg-open stand-in records what it was asked to open.</summary>
+    public static readonly string openlog = Path.Combine(Path.GetTempPath(), "game-tests-open-" + Environment.ProcessId + ".log");
 
     static readonly int[] defaults = { 119, 115, 97, 100, 101, 323, 304, 113, 114, 27 };
 
@@ -62,5 +66,50 @@ public static class keys
             EngineHost.SetTyped(c.ToString());
             EngineHost.Tap(k);
         }
+    }
+}
+
+public static class playerscene
+{
+    /// <summary>
+    /// The player as a play scene holds it: tagged Player, with its body, sprite, box, movement,
+    /// weapons and labels (the ammo label on its own panel), the main camera, and one spawn point
+    /// at (10, 0).
+    /// </summary>
+    public static movement build()
+    {
+        GameObject p = new GameObject("player") { tag = "Player" };
+        Rigidbody2D body = p.AddComponent<Rigidbody2D>();
+        p.AddComponent<SpriteRenderer>();
+        p.AddComponent<BoxCollider2D>();
+        movement m = p.AddComponent<movement>();
+        m.player = body;
+        m.mainCamera = new GameObject("camera") { tag = "MainCamera" }.AddComponent<Camera>();
+        m.bulletcount = menuscene.add<UnityEngine.UI.Text>("bulletcount", new GameObject("ammopanel"));
+        m.playerghost = EngineHost.Prefab(new GameObject("ghost"));
+        m.playerghost.AddComponent<ghost>().player = p;
+        menuscene.wire(m);
+        m.pausemenu.SetActive(false);
+        m.gameovrscreen.SetActive(false);
+        GameObject spawn = new GameObject("spawn");
+        spawn.transform.position = new Vector3(10, 0, 0);
+        m.spawnpointarr = new[] { spawn };
+        m.uielementstodestroy = new GameObject[0];
+        return m;
+    }
+
+    /// <summary>A contact from another object's collider, delivered as the physics engine would.</summary>
+    public static void hit(Component target, string message, GameObject other)
+    {
+        Collider2D c = other.GetComponent<Collider2D>() ?? other.AddComponent<BoxCollider2D>();
+        target.gameObject.SendMessage(message, new Collision2D(c));
+    }
+
+    public static GameObject tagged(string name, string tag, Vector3 position)
+    {
+        GameObject g = new GameObject(name) { tag = tag };
+        g.transform.position = position;
+        g.AddComponent<BoxCollider2D>();
+        return g;
     }
 }
