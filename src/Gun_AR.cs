@@ -172,34 +172,28 @@ public class Gun_AR : MonoBehaviour
             {
                 // Leftover rounds return to reserve before refilling. Reserve 20 with magazine 5
                 // gives magazine 25, reserve 0. Reserve 25 with magazine 10 gives magazine 30,
-                // reserve 5.
+                // reserve 5. Reserve 20 with an empty magazine gives magazine 20, reserve 0.
                 globalvars.totalammo += globalvars.arbulletsleft;
 
-                if (globalvars.arbulletsleft > 0)
+                if (globalvars.totalammo - 30 < 0)
                 {
-                    if (globalvars.totalammo - 30 < 0)
-                    {
-                        globalvars.arbulletsleft = globalvars.totalammo;
-                        globalvars.totalammo = 0;
-                    }
-                    else
-                    {
-                        globalvars.totalammo -= 30;
-                        globalvars.arbulletsleft = 30;
-                    }
+                    globalvars.arbulletsleft = globalvars.totalammo;
+                    globalvars.totalammo = 0;
+                }
+                else
+                {
+                    globalvars.totalammo -= 30;
+                    globalvars.arbulletsleft = 30;
                 }
             }
         }
         else
         {
             // With reserve 90 and magazine 10, the 10 go back and 30 come out: reserve 70,
-            // magazine 30.
+            // magazine 30. An empty magazine takes 30 out of the reserve.
             globalvars.totalammo += globalvars.arbulletsleft;
 
-            if (globalvars.arbulletsleft > 0)
-            {
-                globalvars.totalammo -= 30;
-            }
+            globalvars.totalammo -= 30;
 
             globalvars.arbulletsleft = 30;
         }

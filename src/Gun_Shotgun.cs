@@ -187,30 +187,24 @@ public class Gun_Shotgun : MonoBehaviour
             else
             {
                 // Example: 1 loaded, 1 reserve pools to 2, giving 2 loaded and 0 reserve. With 0
-                // loaded the counts stay as they are.
+                // loaded and 1 reserve, 1 is loaded.
                 globalvars.totalammo += globalvars.shotgunbulletsleft;
-                if (globalvars.shotgunbulletsleft > 0)
+                if (globalvars.totalammo - 2 < 0)
                 {
-                    if (globalvars.totalammo - 2 < 0)
-                    {
-                        globalvars.shotgunbulletsleft = globalvars.totalammo;
-                        globalvars.totalammo = 0;
-                    }
-                    else
-                    {
-                        globalvars.totalammo -= 2;
-                        globalvars.shotgunbulletsleft = 2;
-                    }
+                    globalvars.shotgunbulletsleft = globalvars.totalammo;
+                    globalvars.totalammo = 0;
+                }
+                else
+                {
+                    globalvars.totalammo -= 2;
+                    globalvars.shotgunbulletsleft = 2;
                 }
             }
         }
         else
         {
             globalvars.totalammo += globalvars.shotgunbulletsleft;
-            if (globalvars.shotgunbulletsleft > 0)
-            {
-                globalvars.totalammo -= 2;
-            }
+            globalvars.totalammo -= 2;
             globalvars.shotgunbulletsleft = 2;
         }
 
