@@ -17,7 +17,7 @@ public class guntests
         return EngineHost.Prefab(b);
     }
 
-    static T gun<T>(movement m, GameObject holder) where T : MonoBehaviour
+    public static T gun<T>(movement m, GameObject holder) where T : MonoBehaviour
     {
         T g = menuscene.wire(holder.AddComponent<T>());
         typeof(T).GetField("bulletPrefab").SetValue(g, bulletprefab());
