@@ -47,6 +47,9 @@ public static class host
         globalvars.isinfoshowingendless = false;
         globalvars.discord_details = globalvars.discord_status = "";
         globalvars.username = null;
+        globalvars.ffascore = 0;
+        globalvars.botdiff = 1;
+        globalvars.mp_exp = 0;
         XInputDotNetPure.GamePad.SetState(XInputDotNetPure.PlayerIndex.One, default);
         PlayFab.PlayFabClientAPI.Reset();
         Discord.ActivityManager.lastActivity = null;
