@@ -57,11 +57,11 @@ public class loadlevel : MonoBehaviour
                             {
                                 lastplacedobject = Instantiate(rawsprite);
                             }
-                            // Values are stored as decimal and cast to float. Rotation x and y
-                            // keep the prefab's own angles, and only z comes from the file.
+                            // Values are stored as decimal and cast to float. The rotation is
+                            // stored as its quaternion parts, rotx to rotw, as the editor writes it.
                             lastplacedobject.transform.position = new Vector3((float)arr.posx, (float)arr.posy, (float)arr.posz);
                             lastplacedobject.transform.localScale = new Vector3((float)arr.scalex, (float)arr.scaley, (float)arr.scalez);
-                            lastplacedobject.transform.eulerAngles = new Vector3(lastplacedobject.transform.eulerAngles.x, lastplacedobject.transform.eulerAngles.y, (float)arr.rotz);
+                            lastplacedobject.transform.rotation = new Quaternion((float)arr.rotx, (float)arr.roty, (float)arr.rotz, (float)arr.rotw);
                             // textureid indexes texture directly, so an id outside its range
                             // throws and stops the load partway.
                             lastplacedobject.GetComponent<SpriteRenderer>().sprite = texture[arr.textureid];
@@ -137,7 +137,7 @@ public class loadlevel : MonoBehaviour
                             GameObject lastplacedobject = Instantiate(rawsprite);
                             lastplacedobject.transform.position = new Vector3((float)arr.posx, (float)arr.posy, (float)arr.posz);
                             lastplacedobject.transform.localScale = new Vector3((float)arr.scalex, (float)arr.scaley, (float)arr.scalez);
-                            lastplacedobject.transform.eulerAngles = new Vector3(lastplacedobject.transform.eulerAngles.x, lastplacedobject.transform.eulerAngles.y, (float)arr.rotz);
+                            lastplacedobject.transform.rotation = new Quaternion((float)arr.rotx, (float)arr.roty, (float)arr.rotz, (float)arr.rotw);
                             Debug.Log(arr.textureid);
                             // The delete tool in the editor only destroys colliders tagged
                             // "savable".
@@ -201,7 +201,7 @@ public class loadlevel : MonoBehaviour
 
     /// <summary>
     /// One saved record: type 0 is a sprite and type 1 is a tile, and other types are skipped.
-    /// Neither load path reads rotx, roty or rotw.
+    /// Sprites read their rotation from rotx, roty, rotz and rotw.
     /// </summary>
     public class jsonarr
     {

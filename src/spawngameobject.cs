@@ -98,6 +98,7 @@ public class spawngameobject : MonoBehaviour
                         else
                         {
                             tileTags.Add(cellPosition, this.tag);
+                            lasttiletag = cellPosition;
                             if (addhitbox.isOn)
                             {
                                 tilehitbox.Add(cellPosition, this.tag);
@@ -376,6 +377,8 @@ public class spawngameobject : MonoBehaviour
                     // Add throws if the destination cell already has a texture entry.
                     tiletextureid1.Remove(lasttiletag);
                     tiletextureid1.Add(newVectorIntPosition, tiletextureidd);
+                    tileTags.Remove(lasttiletag);
+                    tileTags[newVectorIntPosition] = this.tag;
                     if (tilehitbox.ContainsKey(lasttiletag))
                     {
                         tilehitbox.Remove(lasttiletag);

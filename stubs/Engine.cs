@@ -189,7 +189,7 @@ namespace UnityEngine
     public class Transform : Component
     {
         internal Transform parentT;
-        internal readonly List<Transform> children = new();
+        internal List<Transform> children = new();
         public Vector3 localPosition { get; set; }
         public Quaternion localRotation { get; set; } = Quaternion.identity;
         public Vector3 localScale { get; set; } = Vector3.one;
@@ -465,11 +465,12 @@ namespace UnityEngine
             {
                 var copy = (Component)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, null);
                 copy.awoken = copy.started = copy.enabledCalled = false;
+                Detach(copy);
                 g.Attach(copy);
                 map[c] = copy;
             }
             var t = (Transform)map[src.transform];
-            t.children.Clear();
+            t.children = new List<Transform>();
             typeof(GameObject).GetProperty("transform").SetValue(g, t);
             foreach (var child in src.transform.children)
             {
@@ -478,6 +479,19 @@ namespace UnityEngine
                 t.children.Add(cg.transform);
             }
             return g;
+        }
+        /// <summary>A copy gets its own events and collections, as Unity copies serialized fields.</summary>
+        static void Detach(Component copy)
+        {
+            for (var k = copy.GetType(); k != null && k != typeof(Component); k = k.BaseType)
+                foreach (var f in k.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    var v = f.GetValue(copy);
+                    if (v == null || v is Object || v is string || f.FieldType.IsValueType || f.FieldType.IsArray) continue;
+                    if (v is System.Collections.IDictionary d) f.SetValue(copy, Activator.CreateInstance(v.GetType(), d));
+                    else if (v is System.Collections.IEnumerable e && v.GetType().IsGenericType) f.SetValue(copy, Activator.CreateInstance(v.GetType(), e));
+                    else if (v.GetType().GetConstructor(Type.EmptyTypes) != null) f.SetValue(copy, Activator.CreateInstance(v.GetType()));
+                }
         }
         static void Remap(Component c, Dictionary<Object, Object> map)
         {
