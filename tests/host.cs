@@ -116,3 +116,16 @@ public static class playerscene
         return g;
     }
 }
+
+public static class frames
+{
+    /// <summary>Runs frames until the condition holds or the seconds run out; says whether it held.</summary>
+    public static bool until(System.Func<bool> condition, float seconds)
+    {
+        for (float t = 0; t < seconds && !condition(); t += 0.02f)
+        {
+            EngineHost.Frame();
+        }
+        return condition();
+    }
+}
