@@ -21,7 +21,6 @@ namespace UnityEngine.Events
         public void RemoveAllListeners() => listeners.Clear();
         public void Invoke(T v) { foreach (var a in listeners.ToArray()) a(v); }
     }
-    public delegate void UnityAction();
 }
 
 namespace UnityEngine
@@ -53,20 +52,17 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         /// <summary>Visible while enabled and active: nothing is culled here.</summary>
         public bool isVisible => enabled && gameObject.activeInHierarchy;
-        public int sortingOrder { get; set; }
     }
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
         public bool flipY { get; set; }
     }
 
     public class Camera : Behaviour
     {
         public float orthographicSize { get; set; } = 5;
-        public bool orthographic { get; set; } = true;
         /// <summary>The first active, enabled camera tagged MainCamera.</summary>
         public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
         public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -95,7 +91,6 @@ namespace UnityEngine
         float playingUntil = -1;
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1;
-        public float pitch { get; set; } = 1;
         public bool loop { get; set; }
         public bool playOnAwake { get; set; }
         /// <summary>Host side: how many times anything was played on this source.</summary>
@@ -104,7 +99,6 @@ namespace UnityEngine
         public bool isPlaying => clip != null && playingUntil >= 0 && (loop || Time.unscaledTime < playingUntil);
         public void Play() { playCount++; playingUntil = Time.unscaledTime + (clip?.length ?? 0); }
         public void Stop() => playingUntil = -1;
-        public void Pause() => playingUntil = -1;
         public void PlayOneShot(AudioClip c) { playCount++; }
         public void PlayOneShot(AudioClip c, float volumeScale) => PlayOneShot(c);
         void Awake() { if (playOnAwake) Play(); }
@@ -113,8 +107,6 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity { get; set; }
-        public float angularVelocity { get; set; }
-        public float gravityScale { get; set; }
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
     }
     public class Collider2D : Behaviour
@@ -167,7 +159,6 @@ namespace UnityEngine
         {
             if (ignore) { ignored.Add((a, b)); ignored.Add((b, a)); } else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
         }
-        public static bool GetIgnoreCollision(Collider2D a, Collider2D b) => ignored.Contains((a, b));
         /// <summary>The nearest collider box the ray meets within the distance; a zero direction tests the point.</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity)
         {
@@ -201,7 +192,6 @@ namespace UnityEngine
             Vector3 o = transform.position;
             return new Vector3Int(Mathf.FloorToInt(p.x - o.x), Mathf.FloorToInt(p.y - o.y), Mathf.FloorToInt(p.z - o.z));
         }
-        public Vector3 CellToWorld(Vector3Int c) => transform.position + (Vector3)c;
     }
 }
 
@@ -214,8 +204,6 @@ namespace UnityEngine.Tilemaps
         readonly Dictionary<Vector3Int, TileBase> cells = new();
         public void SetTile(Vector3Int cell, TileBase tile) { if (tile == null) cells.Remove(cell); else cells[cell] = tile; }
         public TileBase GetTile(Vector3Int cell) => cells.TryGetValue(cell, out var t) ? t : null;
-        public bool HasTile(Vector3Int cell) => cells.ContainsKey(cell);
-        public void ClearAllTiles() => cells.Clear();
         /// <summary>Host side: the cells that hold a tile.</summary>
         public IReadOnlyDictionary<Vector3Int, TileBase> tiles => cells;
     }
@@ -226,8 +214,8 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour { public Color color { get; set; } = Color.white; }
     public class Text : Graphic { public string text { get; set; } = ""; }
     public class RawImage : Graphic { public Texture texture { get; set; } }
-    public class Image : Graphic { public Sprite sprite { get; set; } public float fillAmount { get; set; } = 1; }
-    public class Selectable : Behaviour { public bool interactable { get; set; } = true; }
+    public class Image : Graphic { public Sprite sprite { get; set; } }
+    public class Selectable : Behaviour { }
     public class Button : Selectable
     {
         public class ButtonClickedEvent : UnityEvent { }
@@ -270,10 +258,7 @@ namespace UnityEngine.UI
         public ScrollEvent onValueChanged { get; set; } = new();
         public float value { get => v; set { float n = Mathf.Clamp01(value); if (n == v) return; v = n; onValueChanged.Invoke(n); } }
     }
-    public class ScrollRect : Behaviour
-    {
-        public float verticalNormalizedPosition { get; set; }
-    }
+    public class ScrollRect : Behaviour { }
     public class InputField : Selectable
     {
         public class SubmitEvent : UnityEvent<string> { }
@@ -285,11 +270,7 @@ namespace UnityEngine.UI
 
 namespace UnityEngine
 {
-    public class RectTransform : Component
-    {
-        public Vector2 anchoredPosition { get; set; }
-        public Vector2 sizeDelta { get; set; }
-    }
+    public class RectTransform : Component { }
 }
 
 namespace UnityEngine.EventSystems
@@ -338,9 +319,7 @@ namespace UnityEngine.AI
     {
         Vector3? dest;
         public float speed { get; set; } = 3.5f;
-        public float stoppingDistance { get; set; }
         public bool updateRotation { get; set; } = true;
-        public bool updateUpAxis { get; set; } = true;
         public bool isStopped { get; set; }
         public Vector3 velocity { get; private set; }
         public Vector3 destination => dest ?? transform.position;

@@ -2,10 +2,10 @@
 // Ok and the last activity is kept for the host to read.
 namespace Discord
 {
-    public enum CreateFlags : ulong { Default = 0, NoRequireDiscord = 1 }
-    public enum Result { Ok = 0, InternalError = 4 }
-    public struct ActivityAssets { public string LargeImage, LargeText, SmallImage, SmallText; }
-    public struct ActivityTimestamps { public long Start, End; }
+    public enum CreateFlags : ulong { NoRequireDiscord = 1 }
+    public enum Result { Ok }
+    public struct ActivityAssets { public string LargeImage, LargeText; }
+    public struct ActivityTimestamps { public long Start; }
     public struct Activity
     {
         public string Details, State;

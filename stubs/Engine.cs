@@ -26,7 +26,6 @@ namespace UnityEngine
             if (IsNull(o)) return;
             World.pendingDestroy.Add((o, Time.time + t));
         }
-        public static void DestroyImmediate(Object o) => World.DestroyNow(o);
         public static void DontDestroyOnLoad(Object o)
         {
             GameObject g = o as GameObject ?? (o as Component)?.gameObject;
@@ -156,7 +155,6 @@ namespace UnityEngine
                 if (value) World.Enable(this); else World.Disable(this);
             }
         }
-        public bool isActiveAndEnabled => on && go.activeInHierarchy;
         internal override bool live => on && base.live;
     }
 
@@ -182,7 +180,6 @@ namespace UnityEngine
         }
         public void StopCoroutine(Coroutine co) { if (co != null) co.done = true; }
         public void StopCoroutine(IEnumerator routine) { foreach (var co in World.coroutines) if (co.owner == this && co.stack.Contains(routine)) co.done = true; }
-        public void StopAllCoroutines() { foreach (var co in World.coroutines) if (co.owner == this) co.done = true; }
         public static void print(object message) => Debug.Log(message);
     }
 
@@ -224,7 +221,6 @@ namespace UnityEngine
             set => localRotation = parentT == null ? value : Inverse(parentT.rotation) * value;
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.Euler(0, 0, Mathf.Atan2(value.y, value.x) * Mathf.Rad2Deg); }
         public Vector3 up => rotation * Vector3.up;
         public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
@@ -272,7 +268,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
-        public static float realtimeSinceStartup => unscaledTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
@@ -612,7 +607,6 @@ namespace UnityEngine
         public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.WriteLine("warning: " + message);
         public static void LogError(object message) => Console.Error.WriteLine("error: " + message);
-        public static void LogException(Exception e) => Console.Error.WriteLine(e);
     }
 }
 

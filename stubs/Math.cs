@@ -13,7 +13,6 @@ namespace UnityEngine
         public float magnitude => MathF.Sqrt(x * x + y * y);
         public float sqrMagnitude => x * x + y * y;
         public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? new Vector2(x / m, y / m) : zero; } }
-        public void Normalize() { this = normalized; }
         public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
         public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
         public static Vector2 MoveTowards(Vector2 cur, Vector2 target, float maxDelta)
@@ -137,11 +136,6 @@ namespace UnityEngine
             float d = Mathf.Min(Mathf.Abs(Dot(a, b)), 1f);
             return d > 0.999999f ? 0 : MathF.Acos(d) * 2 * Mathf.Rad2Deg;
         }
-        public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-        {
-            float angle = Angle(a, b);
-            return angle == 0 ? b : RotateTowards(a, b, angle * Mathf.Clamp01(t));
-        }
         public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegrees)
         {
             float angle = Angle(from, to);
@@ -176,7 +170,6 @@ namespace UnityEngine
         public static Color white => new Color(1, 1, 1, 1);
         public static Color black => new Color(0, 0, 0, 1);
         public static Color red => new Color(1, 0, 0, 1);
-        public static Color green => new Color(0, 1, 0, 1);
         public static Color clear => new Color(0, 0, 0, 0);
         public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
         public static bool operator !=(Color x, Color y) => !(x == y);
@@ -190,7 +183,6 @@ namespace UnityEngine
         public const float PI = MathF.PI;
         public const float Infinity = float.PositiveInfinity;
         public const float Rad2Deg = 180f / MathF.PI;
-        public const float Deg2Rad = MathF.PI / 180f;
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0, 1);
@@ -201,7 +193,6 @@ namespace UnityEngine
         public static float Max(float a, float b) => Math.Max(a, b);
         public static int Max(int a, int b) => Math.Max(a, b);
         public static int FloorToInt(float v) => (int)Math.Floor(v);
-        public static int RoundToInt(float v) => (int)Math.Round(v, MidpointRounding.ToEven);
         public static float Round(float v) => MathF.Round(v);
         public static float Floor(float v) => MathF.Floor(v);
         public static float Sqrt(float v) => MathF.Sqrt(v);

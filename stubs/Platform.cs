@@ -82,7 +82,6 @@ namespace UnityEngine
     }
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum RuntimePlatform { LinuxPlayer }
 
     public static class Application
     {
@@ -97,7 +96,6 @@ namespace UnityEngine
             }
         }
         public static string version => "1.0.0";
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
         public static int targetFrameRate { get; set; } = -1;
         /// <summary>Reachable unless the host sets otherwise.</summary>
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -107,7 +105,13 @@ namespace UnityEngine
         /// <summary>Host side: every address the game asked to open.</summary>
         public static readonly List<string> openedURLs = new();
         public static void Quit() => Quit(0);
-        public static void Quit(int exitCode) { quitRequested = true; quitCode = exitCode; }
+        /// <summary>Recorded for the host; every live component gets OnApplicationQuit, as on a real quit.</summary>
+        public static void Quit(int exitCode)
+        {
+            quitRequested = true;
+            quitCode = exitCode;
+            foreach (var c in Object.FindObjectsOfType<Component>()) World.Call(c, "OnApplicationQuit");
+        }
         public static void OpenURL(string url) => openedURLs.Add(url);
         internal static void ResetHost()
         {
