@@ -74,13 +74,13 @@ public static class utils
     public static Color HexToRGBVector3(string hex)
     {
         hex = hex.TrimStart('#');
-        int r = System.Convert.ToInt32(hex.Substring(0, 2), 16);
-        int g = System.Convert.ToInt32(hex.Substring(2, 2), 16);
-        int b = System.Convert.ToInt32(hex.Substring(4, 2), 16);
         if (hex.Length != 6)
         {
             throw new System.FormatException("not a hex colour: " + hex);
         }
+        int r = System.Convert.ToInt32(hex.Substring(0, 2), 16);
+        int g = System.Convert.ToInt32(hex.Substring(2, 2), 16);
+        int b = System.Convert.ToInt32(hex.Substring(4, 2), 16);
         return new Color(r / 255f, g / 255f, b / 255f, 1f);
     }
 
