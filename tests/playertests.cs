@@ -94,6 +94,7 @@ public class playertests
         Assert.Equal(0.2f, stats.bloodoverlay.color.a, 3);
         Assert.Equal(0.2f, stats.heartbeat.volume, 3);
         Assert.Equal(80, bars.healthbar.value);
+        Assert.Equal(globalvars.stamina, bars.staminabar.value);
         playerscene.hit(m, "OnCollisionExit2D", zombie);
         EngineHost.Run(3f);
         Assert.Equal(100, globalvars.health);
