@@ -330,13 +330,19 @@ namespace UnityEngine
             c.enabledCalled = false;
             Call(c, "OnDisable");
         }
+        /// <summary>A component whose object is now active: Awake on its first time, else OnEnable if enabled.</summary>
+        static void Bring(Component c)
+        {
+            if (!c.awoken) Wake(c);
+            else if (c is not Behaviour b || b.enabled) Enable(c);
+        }
         static IEnumerable<GameObject> Tree(GameObject g) => new[] { g }.Concat(g.transform.children.ToArray().SelectMany(t => Tree(t.gameObject)));
         internal static void Activated(GameObject g)
         {
             if (!inFrame || g.asset) return;
             foreach (var o in Tree(g).ToArray())
                 if (o.activeInHierarchy)
-                    foreach (var c in o.components.ToArray()) { if (!c.awoken) Wake(c); else if (c is not Behaviour b || b.enabled) Enable(c); }
+                    foreach (var c in o.components.ToArray()) Bring(c);
         }
         internal static void Deactivated(GameObject g)
         {
@@ -349,7 +355,7 @@ namespace UnityEngine
         {
             foreach (var g in objects.ToArray())
                 if (!g.destroyed && g.activeInHierarchy)
-                    foreach (var c in g.components.ToArray()) { if (!c.awoken) Wake(c); else if (c is not Behaviour b || b.enabled) Enable(c); }
+                    foreach (var c in g.components.ToArray()) Bring(c);
         }
         internal static void DestroyNow(Object o)
         {

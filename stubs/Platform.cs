@@ -60,8 +60,9 @@ namespace UnityEngine
         }
         public static void Save()
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(file ?? Path.Combine(Application.persistentDataPath, "x")));
-            File.WriteAllText(file ?? Path.Combine(Application.persistentDataPath, "playerprefs.json"), JsonSerializer.Serialize(Values()));
+            string json = JsonSerializer.Serialize(Values());
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, json);
         }
         public static void SetInt(string key, int v) => Set(key, new { i = v });
         public static void SetFloat(string key, float v) => Set(key, new { f = v });

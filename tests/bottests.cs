@@ -1,6 +1,4 @@
 using System.Linq;
-using PlayFab;
-using PlayFab.ClientModels;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.SceneManagement;
@@ -109,10 +107,7 @@ public class bottests
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal("8", end.enemies_killed.text);
         Assert.Equal("1000", Encryption.DecryptString(PlayerPrefs.GetString("mp_exp"), globalvars.key));
-        int posted = -1;
-        PlayFabClientAPI.GetLeaderboard(new GetLeaderboardRequest { StatisticName = "bot_ffa_highest_score" },
-            r => posted = r.Leaderboard.Single().StatValue, e => { });
-        Assert.Equal(1000, posted);
+        Assert.Equal(1000, playerscene.posted("bot_ffa_highest_score"));
         end.return_to_lobby.onClick.Invoke();
         EngineHost.Run(1.1f);
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);

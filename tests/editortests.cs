@@ -249,7 +249,7 @@ public class editortests
         // The exit trigger returns to the menu.
         movement m = playerscene.build();
         EngineHost.Frame();
-        sprites[2].gameObject.SendMessage("OnTriggerEnter2D", m.GetComponent<Collider2D>());
+        playerscene.enter(sprites[2], m);
         EngineHost.Run(0.6f);
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
 
@@ -279,7 +279,7 @@ public class editortests
         GameObject exit = new GameObject("exit");
         exit.AddComponent<ontriggerreturntomenu>();
         EngineHost.Run(4.1f);
-        exit.SendMessage("OnTriggerEnter2D", m.GetComponent<Collider2D>());
+        playerscene.enter(exit.transform, m);
         Assert.Equal(4, PlayerPrefs.GetInt("time_12"));
         EngineHost.Run(0.6f);
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
@@ -291,7 +291,7 @@ public class editortests
         exit = new GameObject("exit");
         exit.AddComponent<ontriggerreturntomenu>();
         EngineHost.Run(2.1f);
-        exit.SendMessage("OnTriggerEnter2D", m.GetComponent<Collider2D>());
+        playerscene.enter(exit.transform, m);
         Assert.Equal(9, PlayerPrefs.GetInt("time_12"));
     }
 

@@ -26,7 +26,7 @@ public class endingtests
         t.pressanykeytoreturntomainmenu.gameObject.SetActive(false);
         t.ambience.volume = 1;
         EngineHost.Run(4.2f);
-        t.gameObject.SendMessage("OnTriggerEnter2D", m.GetComponent<Collider2D>());
+        playerscene.enter(t, m);
         Assert.True(settingsachivmentloader.trueend(1));
         Assert.True(lockwall.activeSelf);
         Assert.False(globalvars.canmove);

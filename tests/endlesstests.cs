@@ -1,6 +1,4 @@
 using System.Linq;
-using PlayFab;
-using PlayFab.ClientModels;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.SceneManagement;
@@ -9,8 +7,6 @@ using Xunit;
 
 public class endlesstests
 {
-    static void enter(Component zone, movement m) => zone.gameObject.SendMessage("OnTriggerEnter2D", m.GetComponent<Collider2D>());
-
     static GameObject zombieprefab(movement m, Transform[] nodes)
     {
         GameObject z = new GameObject("zombie") { tag = "enemy" };
@@ -147,9 +143,9 @@ public class endlesstests
         GameObject zone = new GameObject("zone");
         zone.AddComponent<shopzone>();
         EngineHost.Run(0.1f);
-        zone.SendMessage("OnTriggerEnter2D", m.GetComponent<Collider2D>());
+        playerscene.enter(zone.transform, m);
         Assert.True(globalvars.shopzone);
-        enter(trigger, m);
+        playerscene.enter(trigger, m);
         Assert.Equal("Press E to open the shop.", trigger.message.text);
         EngineHost.Tap(KeyCode.E);
         Assert.True(ui.ui.activeSelf);
@@ -222,7 +218,7 @@ public class endlesstests
         box.animations = new[] { new Texture2D(2, 2), new Texture2D(2, 2) };
         box.mysterybox_sp.sprite = null;
         EngineHost.Run(0.1f);
-        enter(box, m);
+        playerscene.enter(box, m);
         globalvars.mana = 499;
         EngineHost.Tap(KeyCode.E);
         EngineHost.Run(1f);
@@ -261,24 +257,21 @@ public class endlesstests
         magicdoor door = menuscene.wire(new GameObject("exit").AddComponent<magicdoor>());
         EngineHost.Run(0.1f);
         globalvars.mana = 9999;
-        enter(door, m);
+        playerscene.enter(door, m);
         Assert.Equal("You need 10,000 mana to use the door.", door.message.text);
         EngineHost.Tap(KeyCode.E);
         Assert.Equal(1, door.locked.playCount);
         Assert.False(settingsachivmentloader.endlessbeat(1));
 
-        door.gameObject.SendMessage("OnTriggerExit2D", m.GetComponent<Collider2D>());
+        playerscene.leave(door, m);
         globalvars.mana = 10000;
         globalvars.kills = 42;
-        enter(door, m);
+        playerscene.enter(door, m);
         Assert.Equal("Press E to use the door.", door.message.text);
         EngineHost.Tap(KeyCode.E);
         Assert.Equal(1, door.unlocked.playCount);
         Assert.True(settingsachivmentloader.endlessbeat(1));
-        int posted = -1;
-        PlayFabClientAPI.GetLeaderboard(new GetLeaderboardRequest { StatisticName = "endless_mode_totalkill", MaxResultsCount = 10 },
-            r => posted = r.Leaderboard.Single().StatValue, e => { });
-        Assert.Equal(42, posted);
+        Assert.Equal(42, playerscene.posted("endless_mode_totalkill"));
         EngineHost.Run(0.6f);
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
     }

@@ -108,6 +108,19 @@ public static class playerscene
         target.gameObject.SendMessage(message, new Collision2D(c));
     }
 
+    /// <summary>The player walks into (or out of) a trigger zone, as the physics engine reports it.</summary>
+    public static void enter(Component zone, movement m) => zone.gameObject.SendMessage("OnTriggerEnter2D", m.GetComponent<Collider2D>());
+    public static void leave(Component zone, movement m) => zone.gameObject.SendMessage("OnTriggerExit2D", m.GetComponent<Collider2D>());
+
+    /// <summary>The value the leaderboard service holds for a statistic's only player.</summary>
+    public static int posted(string statistic)
+    {
+        int value = -1;
+        PlayFab.PlayFabClientAPI.GetLeaderboard(new PlayFab.ClientModels.GetLeaderboardRequest { StatisticName = statistic },
+            r => value = System.Linq.Enumerable.Single(r.Leaderboard).StatValue, e => { });
+        return value;
+    }
+
     public static GameObject tagged(string name, string tag, Vector3 position)
     {
         GameObject g = new GameObject(name) { tag = tag };

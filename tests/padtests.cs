@@ -327,7 +327,7 @@ public class padtests
         pad.tap(pad.back);
         Assert.False(globalvars.paused);
 
-        door.gameObject.SendMessage("OnTriggerEnter2D", m.GetComponent<Collider2D>());
+        playerscene.enter(door, m);
         EngineHost.Frame();
         Assert.Equal("Press A to try to open this door.", door.message.text);
         pad.tap(pad.a);

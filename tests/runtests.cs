@@ -77,7 +77,7 @@ public class runtests
         Assert.True(t.guns.activeSelf);
         Assert.Equal("Go and pickup any gun by walking up to it and pressing E", t.messagetxt.text);
 
-        pickup.SendMessage("OnTriggerEnter2D", m.GetComponent<Collider2D>());
+        playerscene.enter(pickup.transform, m);
         EngineHost.Tap(KeyCode.E);
         EngineHost.Frame();
         Assert.True(globalvars.tutorialgunpickedup);
@@ -111,7 +111,7 @@ public class runtests
         movement m = playerscene.build();
         ontriggerchangescene exit = menuscene.wire(new GameObject("exit").AddComponent<ontriggerchangescene>());
         EngineHost.Frame();
-        exit.gameObject.SendMessage("OnTriggerEnter2D", m.GetComponent<Collider2D>());
+        playerscene.enter(exit, m);
         EngineHost.Tap(KeyCode.E);
         EngineHost.Run(1.5f);
         Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);

@@ -7,8 +7,6 @@ using Xunit;
 
 public class storytests
 {
-    static void enter(Component zone, movement m) => zone.gameObject.SendMessage("OnTriggerEnter2D", m.GetComponent<Collider2D>());
-
     [Fact]
     public void doors_and_crack_wall_say_locked_or_move_the_player()
     {
@@ -21,7 +19,7 @@ public class storytests
         darkroom crack = menuscene.wire(new GameObject("crack").AddComponent<darkroom>());
         crack.teleportto = new Vector2(-7, 1);
         EngineHost.Run(4.2f);
-        enter(locked, m);
+        playerscene.enter(locked, m);
         EngineHost.Frame();
         Assert.Equal("Press E to try to open this door.", locked.message.text);
         EngineHost.Tap(KeyCode.E);
@@ -30,16 +28,16 @@ public class storytests
         EngineHost.Tap(KeyCode.E);
         Assert.Equal("The key dosent fit.", locked.message.text);
 
-        locked.gameObject.SendMessage("OnTriggerExit2D", m.GetComponent<Collider2D>());
-        enter(open, m);
+        playerscene.leave(locked, m);
+        playerscene.enter(open, m);
         EngineHost.Tap(KeyCode.E);
         EngineHost.Run(0.6f);
         Assert.Equal(new Vector2(20, 5), (Vector2)m.transform.position);
         EngineHost.Run(0.6f);
         Assert.Equal(0f, open.transition.color.a);
 
-        open.gameObject.SendMessage("OnTriggerExit2D", m.GetComponent<Collider2D>());
-        enter(crack, m);
+        playerscene.leave(open, m);
+        playerscene.enter(crack, m);
         Assert.Equal("Press E to crawl through this crack wall.", crack.messagetext.text);
         EngineHost.Tap(KeyCode.E);
         EngineHost.Run(0.6f);
@@ -146,7 +144,7 @@ public class storytests
         v.gameObject.AddComponent<SpriteRenderer>();
         v.brokenvending = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
         EngineHost.Run(4.2f);
-        enter(v, m);
+        playerscene.enter(v, m);
         EngineHost.Frame();
         Assert.Equal("Press E to inspect", v.message.text);
         globalvars.health = 85;
@@ -181,7 +179,7 @@ public class storytests
         body.characterfaces = new[] { new GameObject("shut"), new GameObject("open") };
         body.dialoguegameobject.SetActive(false);
         EngineHost.Run(4.2f);
-        enter(postal, m);
+        playerscene.enter(postal, m);
         EngineHost.Tap(KeyCode.E);
         EngineHost.Run(0.3f);
         Assert.True(postal.rw.gameObject.activeSelf);
@@ -193,7 +191,7 @@ public class storytests
         Assert.Equal("Its a copy of postal 1.", postal.message.text);
 
         globalvars.suicideman = true;
-        enter(body, m);
+        playerscene.enter(body, m);
         Assert.Equal("E to inspect the body", body.message.text);
         EngineHost.Tap(KeyCode.E);
         Assert.True(body.dialoguegameobject.activeSelf);
