@@ -27,7 +27,7 @@ public class countdown : MonoBehaviour
             endui.SetActive(true);
             globalvars.ffagameend = true;
             // Difficulty 0 awards no experience.
-            if(globalvars.botdiff!=0) globalvars.mp_exp = globalvars.ffascore;
+            globalvars.mp_exp = globalvars.botdiff != 0 ? globalvars.ffascore : 0;
         }
         else
         {

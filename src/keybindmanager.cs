@@ -12,6 +12,7 @@ public class keybindmanager : MonoBehaviour
     public Button savekeybinds;
     public Button resetkeybinds;
     private float ctime;
+    private Coroutine capture;
 
     void Start()
     {
@@ -71,7 +72,7 @@ public class keybindmanager : MonoBehaviour
 
     /// <summary>
     /// The global flag allows one capture at a time across all keybind buttons; a second click
-    /// anywhere is ignored until a key is taken.
+    /// anywhere is ignored until a key is taken or the capturing button is disabled.
     /// </summary>
     void selectkeybind()
     {
@@ -79,7 +80,21 @@ public class keybindmanager : MonoBehaviour
             return;
         globalvars.selectingakeybind = true;
         keybindbuttontext.text = "select a keybind (esc to cancel)";
-        StartCoroutine(keybinder());
+        capture = StartCoroutine(keybinder());
+    }
+
+    /// <summary>
+    /// A capture still running when the button is disabled (its panel closed, say by Esc) ends
+    /// here, and the flag is cleared so the next click starts one again.
+    /// </summary>
+    void OnDisable()
+    {
+        if (capture != null)
+        {
+            StopCoroutine(capture);
+            capture = null;
+            globalvars.selectingakeybind = false;
+        }
     }
 
     void savekeybindsclicked()
@@ -103,6 +118,7 @@ public class keybindmanager : MonoBehaviour
                     keybindbuttontext.text = key.ToString();
                     globalvars.keybinds[type] = (int)key;
                     globalvars.selectingakeybind = false;
+                    capture = null;
                     a = false;
                     yield break;
                 }

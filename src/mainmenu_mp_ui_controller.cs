@@ -53,7 +53,11 @@ public class mainmenu_mp_ui_controller : MonoBehaviour
                 dpad_btn_state = 1;
             }
         }
-        // Set while this menu is running; OnDisable sets it back to false.
+    }
+
+    // Set each time the menu is shown; OnDisable sets it back to false.
+    void OnEnable()
+    {
         uicontrollerbrowse.disabled = true;
     }
 
@@ -168,11 +172,12 @@ public class mainmenu_mp_ui_controller : MonoBehaviour
                             current_tab = Mathf.Clamp(current_tab + 1, 0, tabtxtlist.Length - 1);
                             tabtxtlist[current_tab].color = hovercolor;
                             tabtxtlist[current_tab].GetComponentInParent<Button>().onClick.Invoke();
+                            // The click has hidden the bot panel, so its labels are found inactive.
                             if (bot_elems[selbtn].GetComponent<Button>() != null)
                             {
-                                bot_elems[selbtn].GetComponentInChildren<Text>().color = originalrcolor;
+                                bot_elems[selbtn].GetComponentInChildren<Text>(true).color = originalrcolor;
                             }
-                            bot_elems[selbtn].GetComponentInChildren<Text>().color = hovercolor;
+                            bot_elems[selbtn].GetComponentInChildren<Text>(true).color = hovercolor;
                         }
                         break;
                     case 1:

@@ -17,7 +17,9 @@ public class online_ffa_ui : MonoBehaviour
     public Button ShowTutorial;
     public Toggle Lan;
 
-    static UdpClient udpServer = new UdpClient(5005);
+    // Opened by the first sweep on a LAN tab and closed when the tab is destroyed, so leaving the
+    // menu frees the port and the next sweep opens it again.
+    static UdpClient udpServer;
     static IPEndPoint remoteEndPoint;
 
     private string username;
@@ -51,6 +53,7 @@ public class online_ffa_ui : MonoBehaviour
         switch (type)
         {
             case 1:
+                udpServer ??= new UdpClient(5005);
                 Task.Run(() => ListenForUdpPackets(username));
                 SendBroadcastPackets(username);
                 break;
@@ -168,7 +171,8 @@ public class online_ffa_ui : MonoBehaviour
 
     void OnDestroy()
     {
-        udpServer.Close();
+        udpServer?.Close();
+        udpServer = null;
     }
 
     public class jsonpacket

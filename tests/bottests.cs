@@ -121,13 +121,33 @@ public class bottests
         EngineHost.Frame();
         Assert.Equal("1700", Encryption.DecryptString(PlayerPrefs.GetString("mp_exp"), globalvars.key));
 
+        // A normal match gives 238; an easy match after it adds nothing to the saved experience.
         host.reset(7);
-        globalvars.botdiff = 0;
-        globalvars.ffascore = 300;
-        clock = menuscene.wire(new GameObject("clock").AddComponent<countdown>());
-        clock.seconds_to_count_down = 1;
-        EngineHost.Run(1.2f);
-        Assert.True(globalvars.botmatchend);
+        end = match(238);
+        end.return_to_lobby.onClick.Invoke();
+        EngineHost.Run(1.1f);
+        botui_play play = new GameObject("bots").AddComponent<botui_play>();
+        play.slider = menuscene.add<Slider>("difficulty", play.gameObject);
+        play.play = menuscene.button("play", play.gameObject);
+        EngineHost.Frame();
+        play.play.onClick.Invoke();
+        EngineHost.Frame();
+        match(300);
         Assert.Equal(0, globalvars.mp_exp);
+        Assert.Equal("238", Encryption.DecryptString(PlayerPrefs.GetString("mp_exp"), globalvars.key));
+    }
+
+    /// <summary>A one-second match scoring that much, through its countdown to the end screen.</summary>
+    static ffaendgameui_script match(int score)
+    {
+        countdown clock = menuscene.wire(new GameObject("clock").AddComponent<countdown>());
+        clock.seconds_to_count_down = 1;
+        ffaendgameui_script end = menuscene.wire(clock.endui.AddComponent<ffaendgameui_script>());
+        clock.endui.SetActive(false);
+        globalvars.ffascore = score;
+        EngineHost.Run(1.2f);
+        EngineHost.Frame();
+        Assert.True(clock.endui.activeSelf);
+        return end;
     }
 }

@@ -92,15 +92,25 @@ public class mptests
         Assert.Equal(7, SceneManager.GetActiveScene().buildIndex);
     }
 
+    static void quickjoin(online_ffa_ui lan)
+    {
+        lan.QuickJoin.onClick.Invoke();
+        for (int i = 0; i < 500 && SceneManager.GetActiveScene().buildIndex != scenes.MP_LOBBY; i++)
+        {
+            Thread.Sleep(20);
+            EngineHost.Frame();
+        }
+        Assert.Equal("127.0.0.1", globalvars.mp_lan_ip);
+        Assert.Equal(scenes.MP_LOBBY, SceneManager.GetActiveScene().buildIndex);
+    }
+
     [Fact]
     public void lan_finder_saves_a_name_hosts_opens_the_guide_and_quick_joins_this_machine()
     {
         host.reset(1);
         File.Delete(host.openlog);
         globalvars.mp_lan_range = "127.0";
-        // The finder's socket is shared and closes with it, so it stays across the loads here.
         online_ffa_ui lan = menuscene.wire(new GameObject("lan").AddComponent<online_ffa_ui>());
-        UnityEngine.Object.DontDestroyOnLoad(lan.gameObject);
         EngineHost.Frame();
         string name = PlayerPrefs.GetString("username");
         Assert.StartsWith(Environment.UserName + "_", name);
@@ -110,19 +120,19 @@ public class mptests
         Assert.Equal(name + "x", PlayerPrefs.GetString("username"));
 
         lan.ShowTutorial.onClick.Invoke();
-        lan.QuickJoin.onClick.Invoke();
-        for (int i = 0; i < 500 && SceneManager.GetActiveScene().buildIndex != scenes.MP_LOBBY; i++)
-        {
-            Thread.Sleep(20);
-            EngineHost.Frame();
-        }
-        Assert.Equal("127.0.0.1", globalvars.mp_lan_ip);
-        Assert.Equal(scenes.MP_LOBBY, SceneManager.GetActiveScene().buildIndex);
+        quickjoin(lan);
         for (int i = 0; i < 100 && !File.Exists(host.openlog); i++)
         {
             Thread.Sleep(20);
         }
         Assert.Equal(globalvars.mp_tutorial_path, File.ReadAllText(host.openlog).Trim());
+
+        // Back in the menu, a second quick join finds this machine again.
+        EngineHost.Reset(1);
+        menuscene.build();
+        lan = menuscene.wire(new GameObject("lan").AddComponent<online_ffa_ui>());
+        EngineHost.Frame();
+        quickjoin(lan);
 
         EngineHost.Reset(1);
         lan = menuscene.wire(new GameObject("lan").AddComponent<online_ffa_ui>());

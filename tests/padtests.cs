@@ -164,8 +164,13 @@ public class padtests
         pad.tap(pad.up);
         pad.tap(pad.a);
         Assert.Equal(1, clicks[0]);
-        pad.tap(pad.right);
+        // Held, Right moves one tab.
+        pad.hold(pad.right);
+        EngineHost.Run(0.1f);
+        pad.hold(pad.idle);
+        EngineHost.Frame();
         Assert.True(tabs.stats_ui.activeSelf);
+        Assert.False(tabs.lan_ui.activeSelf);
         pad.tap(pad.right);
         Assert.True(tabs.lan_ui.activeSelf);
         Assert.Equal(1f, c.tabtxtlist[2].color.a);
@@ -174,6 +179,35 @@ public class padtests
         pad.tap(pad.back);
         Assert.False(ui.ui.activeSelf);
         Assert.False(uicontrollerbrowse.disabled);
+    }
+
+    [Fact]
+    public void multiplayer_panel_opened_again_takes_the_pad_from_the_menu()
+    {
+        host.reset(1);
+        PlayerPrefs.SetInt("totalwins", 1);
+        pad.hold(pad.idle);
+        mainmenu menu = menuscene.build();
+        uicontrollerbrowse browse = menu.gameObject.AddComponent<uicontrollerbrowse>();
+        browse.mainmenubtns = new[] { menu.multiplayerbtn, menu.upgradesbtn };
+        mainmenu_mp_ui ui = menuscene.wire(new GameObject("mp").AddComponent<mainmenu_mp_ui>());
+        menu.Multiplayerui = ui.ui;
+        ui.ui.SetActive(false);
+        mainmenu_mp_ui_controller c = ui.ui.AddComponent<mainmenu_mp_ui_controller>();
+        Button play = menuscene.button("play", ui.ui);
+        c.bot_elems = new[] { play.gameObject, menuscene.add<Slider>("difficulty", ui.ui).gameObject };
+        EngineHost.Run(0.4f);
+        pad.tap(pad.a);
+        EngineHost.Run(0.6f);
+        pad.tap(pad.back);
+        Assert.False(ui.ui.activeSelf);
+        pad.tap(pad.a);
+        Assert.True(ui.ui.activeSelf);
+        pad.tap(pad.down);
+        pad.tap(pad.a);
+        Assert.Equal(0.5f, pad.alpha(play));
+        Assert.False(menu.upgradeui.activeSelf);
+        Assert.True(ui.ui.activeSelf);
     }
 
     [Fact]

@@ -87,6 +87,17 @@ public class settingstests
         Assert.Equal(10, lines.Length);
         Assert.Equal((int)KeyCode.F, BitConverter.ToInt32(Convert.FromBase64String(lines[4]), 0));
 
+        // Esc cancels a capture: the menu closes the panel, the bind stays, and the next capture works.
+        k.GetComponent<Button>().onClick.Invoke();
+        EngineHost.Tap(KeyCode.Escape);
+        Assert.False(menu.settingsui.activeSelf);
+        Assert.Equal((int)KeyCode.F, globalvars.keybinds[4]);
+        menu.settingsbtn.onClick.Invoke();
+        EngineHost.Frame();
+        k.GetComponent<Button>().onClick.Invoke();
+        EngineHost.Tap(KeyCode.G);
+        Assert.Equal((int)KeyCode.G, globalvars.keybinds[4]);
+
         // The next start of the menu brings the saved bind back.
         globalvars.keybinds = (int[])globalvars.defkeybinds.Clone();
         EngineHost.Reset(1);
