@@ -394,7 +394,7 @@ public class movement : MonoBehaviour
 
        
 
-        if (SceneManager.GetActiveScene().buildIndex != 2)
+        if (SceneManager.GetActiveScene().buildIndex != 2 && SceneManager.GetActiveScene().buildIndex != 8 && SceneManager.GetActiveScene().buildIndex != 9)
         {
             switch (globalvars.equipedgun)
             {
@@ -430,7 +430,8 @@ public class movement : MonoBehaviour
         }
 
 
-        // In scenes 2, 8 and 9 this label still follows equipedgun, not tempeqgun.
+        // The ammo label above follows tempeqgun in scenes 2, 8 and 9, as switchgun does; this
+        // weapon label follows equipedgun in every scene.
         currentequipedweapon.text = Enum.GetName(typeof(globalvars.items), globalvars.equipedgun);
         Vector3 newpos = new Vector3(playerTransform.position.x, playerTransform.position.y, -100);
         // Update runs before LateUpdate, so this lerp starts from the position Update just set.

@@ -153,6 +153,7 @@ public class newspaperui : MonoBehaviour
                 // The achievement message replaces the "+1 newspaper" note for this pickup.
                 if (globalvars.newspaperspickedup >= 5 && !settingsachivmentloader.readallaboutit(1))
                 {
+                    settingsachivmentloader.readallaboutit(2);
                     StartCoroutine(utils.send_notification("achivement unlocked\n[readallaboutit]", text));
                 }
                 else if(!manualclose)

@@ -29,6 +29,7 @@ public class trueendingcutscene : MonoBehaviour
     void OnTriggerEnter2D(Collider2D collision)
     {
         if(triggered) return;
+        triggered = true;
 
         // Only build index 9 records the true ending: trueend(2) is called only when trueend(1)
         // returns false.

@@ -42,8 +42,16 @@ public class tutorialgunpickup : MonoBehaviour
         }
         if (pressed)
         {
-            globalvars.tutorialgunpickedup = true;
+            pickup();
             gameObject.SetActive(false);
         }
+    }
+
+    /// <summary>
+    /// What the pickup does before it hides itself; newspaperpickup gives its own.
+    /// </summary>
+    protected virtual void pickup()
+    {
+        globalvars.tutorialgunpickedup = true;
     }
 }

@@ -30,6 +30,9 @@ public class endingtests
         Assert.True(settingsachivmentloader.trueend(1));
         Assert.True(lockwall.activeSelf);
         Assert.False(globalvars.canmove);
+        // A second contact starts nothing more.
+        EngineHost.Run(0.3f);
+        playerscene.enter(t, m);
         Assert.True(frames.until(() => t.messagetxt.text == "NO NO NO", 2f));
         Assert.Equal(new Vector3(1, 0, 0), m.transform.position);
         Assert.True(frames.until(() => t.messagetxt.text == "Theres no exit!", 4f));
@@ -42,6 +45,7 @@ public class endingtests
         Assert.Equal(new Color(0, 0, 0, 1), t.transition.color);
         Assert.Equal(0f, t.ambience.volume);
         EngineHost.Run(5.5f);
+        Assert.Equal(1, t.scaryendgamemusic.playCount);
         Assert.True(t.pressanykeytoreturntomainmenu.gameObject.activeSelf);
         Assert.Equal(0f, t.transitionoverlay.color.a);
         EngineHost.Tap(KeyCode.Space);

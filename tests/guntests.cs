@@ -83,6 +83,44 @@ public class guntests
     }
 
     [Fact]
+    public void crosshair_takes_the_saved_colour_and_aims_with_the_mouse_and_the_right_stick()
+    {
+        host.reset(5);
+        PlayerPrefs.SetString("cursorcolor", "00FF00");
+        movement m = playerscene.build();
+        SpriteRenderer dot = m.cursor.AddComponent<SpriteRenderer>();
+        m.cursor.AddComponent<crosshair>().player = m.gameObject;
+        gun<Gun_AR>(m, m.gun_ar);
+        m.gun_ar.AddComponent<SpriteRenderer>();
+        m.gun_ar.AddComponent<gunrot>().cursor = m.cursor;
+        EngineHost.Run(0.1f);
+        Assert.Equal(new Color(0, 1, 0, 1), dot.color);
+        globalvars.inventory.Add(globalvars.items.AR);
+        EngineHost.Tap(KeyCode.Q);
+        // The mouse at the right edge, then at the bottom edge, of the screen.
+        foreach ((Vector3 screen, float angle) in new[] { (new Vector3(1920, 540, 0), 0f), (new Vector3(960, 0, 0), 270f) })
+        {
+            EngineHost.SetMouse(screen);
+            EngineHost.Run(0.5f);
+            Assert.Equal(angle, m.gun_ar.transform.eulerAngles.z, 1f);
+            EngineHost.Tap(KeyCode.Mouse0);
+            Vector2 v = Object.FindObjectsOfType<bullet>().Last().GetComponent<Rigidbody2D>().velocity;
+            Assert.Equal(angle, Mathf.Repeat(Mathf.Atan2(v.y, v.x) * Mathf.Rad2Deg, 360), 1f);
+        }
+
+        // The right stick down-left puts it 5 units that way; released, it stays.
+        pad.hold(new XInputDotNetPure.GamePadState { IsConnected = true, ThumbSticks = new XInputDotNetPure.GamePadThumbSticks { Right = new XInputDotNetPure.StickValue { X = -1, Y = -1 } } });
+        EngineHost.Run(0.1f);
+        Assert.Equal(225f, m.gun_ar.transform.eulerAngles.z, 1f);
+        Assert.True(m.gun_ar.GetComponent<SpriteRenderer>().flipY);
+        Vector3 at = m.cursor.transform.position;
+        Assert.Equal(5f, Vector3.Distance(at, m.transform.position), 3);
+        pad.hold(pad.idle);
+        EngineHost.Run(0.1f);
+        Assert.Equal(at, m.cursor.transform.position);
+    }
+
+    [Fact]
     public void shotgun_fires_three_pellets_and_reloads_an_empty_load()
     {
         host.reset(5);

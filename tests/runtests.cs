@@ -83,6 +83,7 @@ public class runtests
         Assert.True(globalvars.tutorialgunpickedup);
         Assert.True(m.gun_glock.activeSelf);
         Assert.Equal(1, globalvars.tempeqgun);
+        Assert.Equal("ammo: 15 \\ 30", m.bulletcount.text);
         Assert.Equal("You can shoot by using Mouse0", t.messagetxt.text);
         EngineHost.Tap(KeyCode.Mouse0);
         EngineHost.Frame();

@@ -77,6 +77,18 @@ public class storytests
         Assert.Equal(m.transform.position, agent.destination);
         Assert.True(z.transform.position.x < 5);
 
+        // On the stairs the chase drops and the zombie walks back to its start after 3 s. The
+        // contact comes after a physics step, so Update sees it before the next FixedUpdate.
+        stairszone stairs = playerscene.tagged("stairs", "Untagged", Vector3.zero).AddComponent<stairszone>();
+        playerscene.enter(stairs, m);
+        EngineHost.Frame(0.01f);
+        EngineHost.Run(2.9f);
+        Assert.Equal(m.transform.position, agent.destination);
+        EngineHost.Run(0.2f);
+        Assert.Equal(new Vector3(20, 0, 0), agent.destination);
+        playerscene.leave(stairs, m);
+        Assert.False(globalvars.onstairs);
+
         GameObject shot = playerscene.tagged("bullet", "bullet", Vector3.zero);
         for (int i = 0; i < 5; i++)
         {
@@ -133,6 +145,35 @@ public class storytests
         EngineHost.Frame();
         EngineHost.Tap(KeyCode.Space);
         Assert.True(five.suicideeventtrigger.activeSelf);
+    }
+
+    [Fact]
+    public void newspapers_picked_up_count_to_the_achievement()
+    {
+        host.reset(2);
+        movement m = playerscene.build();
+        Text hud = menuscene.add<Text>("hud");
+        EngineHost.Run(4.2f);
+        for (int i = 1; i <= 6; i++)
+        {
+            newspaperui p = page("page" + i, m, hud);
+            p.gameObject.SetActive(false);
+            newspaperpickup paper = new GameObject("newspaper" + i).AddComponent<newspaperpickup>();
+            paper.page = p.gameObject;
+            EngineHost.Frame();
+            playerscene.enter(paper, m);
+            EngineHost.Tap(KeyCode.E);
+            Assert.False(paper.gameObject.activeSelf);
+            Assert.True(p.gameObject.activeSelf);
+            EngineHost.Tap(KeyCode.Space);
+            Assert.Equal(i == 5 ? "achivement unlocked\n[readallaboutit]" : "+1 newspaper", hud.text);
+            EngineHost.Run(3.2f);
+            Assert.False(p.gameObject.activeSelf);
+        }
+        Assert.Equal(6, globalvars.newspaperspickedup);
+        settingsachivmentloader a = menuscene.wire(new GameObject("achievements").AddComponent<settingsachivmentloader>());
+        EngineHost.Frame();
+        Assert.Equal("readallaboutit [unlocked]", a.acnamereadallaboutit.text);
     }
 
     [Fact]
