@@ -142,6 +142,8 @@ public class loadlevel : MonoBehaviour
                             // The delete tool in the editor only destroys colliders tagged
                             // "savable".
                             lastplacedobject.tag = "savable";
+                            // Entered as the editor does on placing, so save and export keep the id.
+                            spawngameobject.textureid2[lastplacedobject.transform.position] = arr.textureid;
                             lastplacedobject.SetActive(true);
                             // The collider goes on a child named "hitbox", not on the sprite
                             // itself.
@@ -163,6 +165,7 @@ public class loadlevel : MonoBehaviour
                                 // Update the tile position in the tilemap
                                 Vector3Int cellPositio = grid.WorldToCell(worldPosition);
                                 tilemap.SetTile(cellPositio, tiles[arr.textureid]);
+                                spawngameobject.tiletextureid1[cellPositio] = arr.textureid;
                                 // tileTags and tilehitbox are static and shared with the editor
                                 // script. The ContainsKey checks guard Add, which throws on a
                                 // duplicate cell, so the first record for a cell keeps its entry.
@@ -179,6 +182,7 @@ public class loadlevel : MonoBehaviour
                                 // Update the tile position in the tilemap
                                 Vector3Int cellPositio = grid.WorldToCell(worldPosition);
                                 tilemapwhitboxes.SetTile(cellPositio, tiles[arr.textureid]);
+                                spawngameobject.tiletextureid1[cellPositio] = arr.textureid;
                                 if (!spawngameobject.tileTags.ContainsKey(cellPositio))
                                 {
                                     spawngameobject.tileTags.Add(cellPositio, this.tag);

@@ -41,15 +41,14 @@ public class spawngameobject : MonoBehaviour
     public RawImage tilepreview;
     public RawImage texturepreview;
     /// <summary>
-    /// Static per-cell tile bookkeeping shared with loadlevel that outlives scene loads. tileTags
+    /// Static per-cell tile bookkeeping shared with loadlevel, cleared in Awake. tileTags
     /// holds placed tiles, tilehitbox those with a hitbox, and tiletextureid1 their texture id.
     /// </summary>
     public static Dictionary<Vector3Int, string> tileTags = new Dictionary<Vector3Int, string>();
     public static Dictionary<Vector3Int, string> tilehitbox = new Dictionary<Vector3Int, string>();
     public static Dictionary<Vector3Int, int> tiletextureid1 = new Dictionary<Vector3Int, int>();
     /// <summary>
-    /// Keyed by the world position at the moment of placement, so moving the sprite later does not
-    /// change its key.
+    /// Keyed by the sprite's world position; moving the sprite moves its entry.
     /// </summary>
     public static Dictionary<Vector3, int> textureid2 = new Dictionary<Vector3, int>();
     public static int textureselected = 0;
@@ -58,6 +57,18 @@ public class spawngameobject : MonoBehaviour
         return texture[selectedtexture];
     }
     Vector3Int lasttiletag = new Vector3Int();
+
+    /// <summary>
+    /// A new editor scene starts with empty records, before loadlevel's Start fills them from a
+    /// saved map.
+    /// </summary>
+    void Awake()
+    {
+        tileTags.Clear();
+        tilehitbox.Clear();
+        tiletextureid1.Clear();
+        textureid2.Clear();
+    }
     // Update is called once per frame
     void Update()
     {
@@ -293,6 +304,7 @@ public class spawngameobject : MonoBehaviour
         // Each key press moves the selected sprite by half a world unit.
         if (lastobjectplaced != null)
         {
+            Vector3 placedat = lastobjectplaced.transform.position;
             if (Input.GetKeyDown(KeyCode.W))
             {
                 lastobjectplaced.transform.position = new Vector3(lastobjectplaced.transform.position.x, lastobjectplaced.transform.position.y + 0.5f, lastobjectplaced.transform.position.z);
@@ -308,6 +320,11 @@ public class spawngameobject : MonoBehaviour
             else if (Input.GetKeyDown(KeyCode.A))
             {
                 lastobjectplaced.transform.position = new Vector3(lastobjectplaced.transform.position.x - 0.5f, lastobjectplaced.transform.position.y, lastobjectplaced.transform.position.z);
+            }
+            // The texture id is keyed by position, so its entry moves with the sprite.
+            if (placedat != lastobjectplaced.transform.position && textureid2.Remove(placedat, out int movedid))
+            {
+                textureid2[lastobjectplaced.transform.position] = movedid;
             }
             // Holding Q or E rotates 5 degrees every 0.15 seconds. The timer counts down only
             // while a key is held and is shared by both keys.
@@ -334,8 +351,8 @@ public class spawngameobject : MonoBehaviour
                 timer -= Time.deltaTime;
             }
 
-            // Reset delay when keys are released
-            if (Input.GetKeyUp(KeyCode.Q) && Input.GetKeyUp(KeyCode.E))
+            // Reset delay when either key is released
+            if (Input.GetKeyUp(KeyCode.Q) || Input.GetKeyUp(KeyCode.E))
             {
                 timer = 0f;
             }
@@ -347,8 +364,9 @@ public class spawngameobject : MonoBehaviour
             if (lasttiletag != Vector3Int.zero)
             {
                 // The moved tile takes the id currently typed in the field, not the id it was
-                // placed with.
+                // placed with, limited to 0..16 as when painting.
                 Int32.TryParse(tiletextureid.text, out int tiletextureidd);
+                tiletextureidd = Math.Clamp(tiletextureidd, 0, 16);
 
                 Vector3Int newVectorIntPosition = new Vector3Int();
                 // calculate position changes to apply to tiles

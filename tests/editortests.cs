@@ -10,15 +10,11 @@ using Xunit;
 
 public class editortests
 {
-    static readonly TileBase[] tiles = Enumerable.Range(0, 18).Select(i => (TileBase)new Tile { name = "tile" + i }).ToArray();
+    static readonly TileBase[] tiles = Enumerable.Range(0, 17).Select(i => (TileBase)new Tile { name = "tile" + i }).ToArray();
 
     /// <summary>The level editor scene: camera, event system, grid with its tilemap, spawngameobject and buttons.</summary>
     static spawngameobject editor(out buttons menu)
     {
-        spawngameobject.tileTags.Clear();
-        spawngameobject.tilehitbox.Clear();
-        spawngameobject.tiletextureid1.Clear();
-        spawngameobject.textureid2.Clear();
         spawngameobject.currentaction = 1;
         // The maps folders, as the game-wide object makes them at start.
         Directory.CreateDirectory(globalvars.editorcustomlevelpath);
@@ -95,6 +91,8 @@ public class editortests
         Assert.Equal(new Vector3(-2, 1.5f, 0), a.transform.position);
         EngineHost.Tap(KeyCode.Q);
         Assert.Equal(10f, a.transform.eulerAngles.z, 2);
+        EngineHost.Tap(KeyCode.E);
+        Assert.Equal(5f, a.transform.eulerAngles.z, 2);
 
         menu.delaction.onClick.Invoke();
         Assert.Equal("currently selected action : delete", menu.currentaction.text);
@@ -213,7 +211,9 @@ public class editortests
         EngineHost.Frame();
         e.hexcolor.text = "00FF00";
         e.zrot.text = "-10";
-        place(e, 2, new Vector3(-3, 0, 0), true);
+        place(e, 2, new Vector3(-4, 0, 0), true);
+        EngineHost.Tap(KeyCode.D);
+        EngineHost.Tap(KeyCode.D);
         e.hexcolor.text = "";
         e.zrot.text = "";
         place(e, 10, new Vector3(3, 3, 0), false);
@@ -234,6 +234,7 @@ public class editortests
         SpriteRenderer[] sprites = Object.FindObjectsOfType<SpriteRenderer>().Where(s => s.sprite != null).OrderBy(s => s.transform.position.x).ToArray();
         Assert.Equal(3, sprites.Length);
         Assert.Equal("texture2", sprites[0].sprite.texture.name);
+        Assert.Equal(-3f, sprites[0].transform.position.x);
         Assert.Equal(new Color(0, 1, 0, 1), sprites[0].color);
         Assert.Equal(350f, sprites[0].transform.eulerAngles.z, 1);
         Assert.NotNull(sprites[0].GetComponent<Unity.AI.Navigation.NavMeshModifier>());
@@ -253,11 +254,10 @@ public class editortests
         EngineHost.Run(0.6f);
         Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
 
-        // The editor's own file comes back for editing.
+        // The editor's own file comes back for editing, and saved again it plays as before.
         EngineHost.Reset(10);
         globalvars.createdmapname = "roundtrip";
-        spawngameobject.tileTags.Clear();
-        spawngameobject.tilehitbox.Clear();
+        editor(out menu);
         loadlevel edit = loader(1);
         EngineHost.Frame();
         GameObject[] savable = GameObject.FindGameObjectsWithTag("savable");
@@ -266,6 +266,49 @@ public class editortests
         Assert.Equal(2, spawngameobject.tileTags.Count);
         Assert.Single(spawngameobject.tilehitbox);
         Assert.Same(tiles[5], edit.tilemapwhitboxes.GetTile(new Vector3Int(1, -3, 0)));
+        menu.qplay.onClick.Invoke();
+        EngineHost.Frame();
+        play = loader(0);
+        EngineHost.Frame();
+        Assert.Single(Object.FindObjectsOfType<ontriggerreturntomenu>());
+        Assert.Single(Object.FindObjectsOfType<SpriteRenderer>(), s => s.name == "enemy(Clone)");
+        Assert.Same(tiles[5], play.tilemapwhitboxes.GetTile(new Vector3Int(1, -3, 0)));
+    }
+
+    [Fact]
+    public void a_new_map_starts_empty_and_a_moved_tile_keeps_a_tile_id_that_plays()
+    {
+        host.reset(1);
+        leveleditorui levels = menuscene.wire(new GameObject("levels").AddComponent<leveleditorui>());
+        EngineHost.Frame();
+        levels.inputfieldnameeditor.text = "yard";
+        levels.createlvlbtn.onClick.Invoke();
+        EngineHost.Frame();
+        spawngameobject e = editor(out buttons menu);
+        EngineHost.Frame();
+        paint(e, 3, new Vector3(0.5f, 0.5f, 0), false);
+        paint(e, 3, new Vector3(1.5f, 0.5f, 0), false);
+        menu.exit.onClick.Invoke();
+        EngineHost.Frame();
+        levels = menuscene.wire(new GameObject("levels").AddComponent<leveleditorui>());
+        EngineHost.Frame();
+        levels.inputfieldnameeditor.text = "cellar";
+        levels.createlvlbtn.onClick.Invoke();
+        EngineHost.Frame();
+        e = editor(out menu);
+        EngineHost.Frame();
+        menu.save.onClick.Invoke();
+        Assert.DoesNotContain("\"type\":1", File.ReadAllText(globalvars.editorcustomlevelpath + "cellar.json"));
+
+        // A typed id past the last tile paints the last tile, and moved it stays the last tile.
+        paint(e, 25, new Vector3(2.5f, 0.5f, 0), false);
+        EngineHost.Tap(KeyCode.D);
+        menu.export.onClick.Invoke();
+        EngineHost.Reset(11);
+        loadlevel play = loader(0);
+        EngineHost.Frame();
+        Assert.True(globalvars.canmove);
+        Assert.Same(tiles[16], play.tilemap.GetTile(new Vector3Int(3, 0, 0)));
     }
 
     [Fact]
