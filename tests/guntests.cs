@@ -98,7 +98,7 @@ public class guntests
         globalvars.inventory.Add(globalvars.items.AR);
         EngineHost.Tap(KeyCode.Q);
         // The mouse at the right edge, then at the bottom edge, of the screen.
-        foreach ((Vector3 screen, float angle) in new[] { (new Vector3(1920, 540, 0), 0f), (new Vector3(960, 0, 0), 270f) })
+        foreach ((Vector3 screen, float angle) in new[] { (new Vector3(Screen.width, Screen.height / 2f, 0), 0f), (new Vector3(Screen.width / 2f, 0, 0), 270f) })
         {
             EngineHost.SetMouse(screen);
             EngineHost.Run(0.5f);
