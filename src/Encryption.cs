@@ -31,10 +31,6 @@ public static class Encryption
     public static string DecryptString(string text, string key)
     {
         byte[] all = Convert.FromBase64String(text);
-        if (all.Length < 32)
-        {
-            throw new CryptographicException("not an encrypted value");
-        }
         using (Aes aes = Aes.Create())
         {
             aes.Key = Encoding.UTF8.GetBytes(key);
@@ -45,14 +41,10 @@ public static class Encryption
 
     /// <summary>
     /// XORs each character of text with the key's characters in turn; applying it twice gives the
-    /// text back. An empty key leaves the text as it is.
+    /// text back.
     /// </summary>
     public static string XorEncryptDecrypt(string text, string key)
     {
-        if (string.IsNullOrEmpty(key))
-        {
-            return text;
-        }
         StringBuilder result = new StringBuilder(text.Length);
         for (int i = 0; i < text.Length; i++)
         {

@@ -69,15 +69,12 @@ public static class utils
     }
 
     /// <summary>
-    /// "RRGGBB", with or without '#', as a colour. Throws on text that is not six hex digits.
+    /// "RRGGBB", with or without '#', as a colour. Throws on text shorter than six digits or not
+    /// hex; callers test it with isvalidhex first or catch.
     /// </summary>
     public static Color HexToRGBVector3(string hex)
     {
         hex = hex.TrimStart('#');
-        if (hex.Length != 6)
-        {
-            throw new System.FormatException("not a hex colour: " + hex);
-        }
         int r = System.Convert.ToInt32(hex.Substring(0, 2), 16);
         int g = System.Convert.ToInt32(hex.Substring(2, 2), 16);
         int b = System.Convert.ToInt32(hex.Substring(4, 2), 16);

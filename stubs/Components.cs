@@ -9,16 +9,12 @@ namespace UnityEngine.Events
     {
         readonly List<Action> listeners = new();
         public void AddListener(Action a) => listeners.Add(a);
-        public void RemoveListener(Action a) => listeners.Remove(a);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke() { foreach (var a in listeners.ToArray()) a(); }
     }
     public class UnityEvent<T>
     {
         readonly List<Action<T>> listeners = new();
         public void AddListener(Action<T> a) => listeners.Add(a);
-        public void RemoveListener(Action<T> a) => listeners.Remove(a);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke(T v) { foreach (var a in listeners.ToArray()) a(v); }
     }
 }
@@ -42,9 +38,7 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, name = texture?.name ?? "" };
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) => Create(texture, rect, pivot);
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, name = texture?.name ?? "" };
     }
 
     public class Renderer : Component
@@ -91,17 +85,13 @@ namespace UnityEngine
         float playingUntil = -1;
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1;
-        public bool loop { get; set; }
-        public bool playOnAwake { get; set; }
         /// <summary>Host side: how many times anything was played on this source.</summary>
         public int playCount { get; private set; }
         /// <summary>True from Play until Stop or until the clip's length has passed (real time).</summary>
-        public bool isPlaying => clip != null && playingUntil >= 0 && (loop || Time.unscaledTime < playingUntil);
+        public bool isPlaying => clip != null && playingUntil >= 0 && Time.unscaledTime < playingUntil;
         public void Play() { playCount++; playingUntil = Time.unscaledTime + (clip?.length ?? 0); }
         public void Stop() => playingUntil = -1;
         public void PlayOneShot(AudioClip c) { playCount++; }
-        public void PlayOneShot(AudioClip c, float volumeScale) => PlayOneShot(c);
-        void Awake() { if (playOnAwake) Play(); }
     }
 
     public class Rigidbody2D : Component
@@ -113,7 +103,6 @@ namespace UnityEngine
     {
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
-        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
         internal virtual Vector2 Size => Vector2.zero;
         /// <summary>World box: its size times the scale, around the position plus offset.</summary>
         internal (Vector2 min, Vector2 max) Box()
@@ -130,11 +119,6 @@ namespace UnityEngine
         public Vector2 size { get; set; } = Vector2.one;
         internal override Vector2 Size => size;
     }
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius { get; set; } = 0.5f;
-        internal override Vector2 Size => new Vector2(radius * 2, radius * 2);
-    }
     public class Collision2D
     {
         /// <summary>Host side: the contact to deliver, with the other object's collider.</summary>
@@ -142,23 +126,18 @@ namespace UnityEngine
         public Collider2D collider { get; }
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
     }
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
         public float distance { get; internal set; }
         public Transform transform => collider?.transform;
         public static implicit operator bool(RaycastHit2D h) => h.collider != null;
     }
     public static class Physics2D
     {
-        internal static readonly HashSet<(Collider2D, Collider2D)> ignored = new();
-        public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore = true)
-        {
-            if (ignore) { ignored.Add((a, b)); ignored.Add((b, a)); } else { ignored.Remove((a, b)); ignored.Remove((b, a)); }
-        }
+        /// <summary>No contacts are simulated, so there is nothing to keep apart.</summary>
+        public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore = true) { }
         /// <summary>The nearest collider box the ray meets within the distance; a zero direction tests the point.</summary>
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity)
         {
@@ -170,7 +149,7 @@ namespace UnityEngine
                 var (min, max) = c.Box();
                 float tmin = 0, tmax = d == Vector2.zero ? 0 : distance;
                 if (!Slab(origin.x, d.x, min.x, max.x, ref tmin, ref tmax) || !Slab(origin.y, d.y, min.y, max.y, ref tmin, ref tmax)) continue;
-                if (tmin < best.distance) best = new RaycastHit2D { collider = c, distance = tmin, point = origin + d * tmin };
+                if (tmin < best.distance) best = new RaycastHit2D { collider = c, distance = tmin };
             }
             return best.collider == null ? default : best;
         }
@@ -236,7 +215,6 @@ namespace UnityEngine.UI
         public SliderEvent onValueChanged { get; set; } = new();
         public float minValue { get; set; }
         public float maxValue { get; set; } = 1;
-        public bool wholeNumbers { get; set; }
         /// <summary>Clamped between min and max; onValueChanged fires when it changes.</summary>
         public float value
         {
@@ -244,7 +222,6 @@ namespace UnityEngine.UI
             set
             {
                 float n = Mathf.Clamp(value, minValue, maxValue);
-                if (wholeNumbers) n = Mathf.Round(n);
                 if (n == v) return;
                 v = n;
                 onValueChanged.Invoke(n);
@@ -306,9 +283,6 @@ namespace UnityEngine.Video
     {
         public VideoClip clip { get; set; }
         public double length => clip?.length ?? 0;
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
     }
 }
 

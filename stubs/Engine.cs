@@ -32,7 +32,6 @@ namespace UnityEngine
             if (g != null) g.transform.root.gameObject.keep = true;
         }
         public static T Instantiate<T>(T original) where T : Object => (T)World.Clone(original, null, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)World.Clone(original, null, null, parent);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)World.Clone(original, position, rotation, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)World.Clone(original, position, rotation, parent);
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
@@ -47,7 +46,6 @@ namespace UnityEngine
             }
             return list.ToArray();
         }
-        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>(false).FirstOrDefault();
     }
 
     public class GameObject : Object
@@ -59,13 +57,12 @@ namespace UnityEngine
         public Transform transform { get; private set; }
         public GameObject gameObject => this;
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name, params Type[] types)
+        public GameObject(string name)
         {
             this.name = name;
             transform = new Transform();
             Attach(transform);
             World.objects.Add(this);
-            foreach (var t in types) AddComponent(t);
         }
         internal void Attach(Component c) { c.go = this; components.Add(c); }
         public bool activeSelf => active;
@@ -88,7 +85,6 @@ namespace UnityEngine
             return c;
         }
         public T GetComponent<T>() => (T)(object)components.FirstOrDefault(c => c is T && !c.destroyed);
-        public Component GetComponent(Type t) => components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);
         public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -119,7 +115,6 @@ namespace UnityEngine
         }
         public static GameObject[] FindGameObjectsWithTag(string t) => World.objects.Where(g => g.activeInHierarchy && g.tag == t).ToArray();
         public static GameObject FindGameObjectWithTag(string t) => FindGameObjectsWithTag(t).FirstOrDefault();
-        public static GameObject Find(string n) => World.objects.FirstOrDefault(g => g.activeInHierarchy && g.name == n);
     }
 
     public class Component : Object
@@ -132,8 +127,6 @@ namespace UnityEngine
         public string tag { get => go.tag; set => go.tag = value; }
         public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type t) => go.GetComponent(t);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
@@ -179,7 +172,6 @@ namespace UnityEngine
             return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { null }));
         }
         public void StopCoroutine(Coroutine co) { if (co != null) co.done = true; }
-        public void StopCoroutine(IEnumerator routine) { foreach (var co in World.coroutines) if (co.owner == this && co.stack.Contains(routine)) co.done = true; }
         public static void print(object message) => Debug.Log(message);
     }
 
@@ -222,15 +214,9 @@ namespace UnityEngine
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.Euler(0, 0, Mathf.Atan2(value.y, value.x) * Mathf.Rad2Deg); }
-        public Vector3 up => rotation * Vector3.up;
-        public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-        public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
         public void Rotate(Vector3 axis, float angle, Space space) =>
             localRotation = space == Space.Self ? localRotation * Quaternion.AngleAxis(angle, axis) : Quaternion.AngleAxis(angle, axis) * localRotation;
         public void Translate(Vector3 v) => position += rotation * v;
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
-        public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
     }
 
     public enum Space { World, Self }
@@ -265,7 +251,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -303,7 +288,6 @@ namespace UnityEngine
             }
             catch (TargetInvocationException ex)
             {
-                EngineHost.errors.Add(ex.InnerException);
                 Debug.LogError(c.GetType().Name + "." + name + ": " + ex.InnerException);
             }
         }
@@ -399,7 +383,6 @@ namespace UnityEngine
                 try { more = top.MoveNext(); }
                 catch (Exception ex)
                 {
-                    EngineHost.errors.Add(ex);
                     Debug.LogError("coroutine of " + co.owner.GetType().Name + ": " + ex);
                     co.done = true;
                     return;
@@ -532,8 +515,6 @@ namespace UnityEngine
     /// </summary>
     public static class EngineHost
     {
-        public static readonly List<Exception> errors = new();
-
         /// <summary>Runs one frame of dt seconds: Awake/OnEnable, Start, FixedUpdate steps, Update, coroutines, LateUpdate, destruction and scene load.</summary>
         public static void Frame(float dt = 0.02f)
         {
@@ -542,7 +523,6 @@ namespace UnityEngine
             {
                 World.WakeAll();
                 World.StartAll();
-                Time.unscaledDeltaTime = dt;
                 Time.unscaledTime += dt;
                 float step = dt * Time.timeScale;
                 fixedDebt += step;
@@ -603,8 +583,6 @@ namespace UnityEngine
             fixedDebt = 0;
             Input.ResetAll();
             Application.ResetHost();
-            Physics2D.ignored.Clear();
-            errors.Clear();
         }
     }
 

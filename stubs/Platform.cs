@@ -100,9 +100,8 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; } = -1;
         /// <summary>Reachable unless the host sets otherwise.</summary>
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-        /// <summary>Host side: set when the game asks to quit, with its exit code.</summary>
+        /// <summary>Host side: set when the game asks to quit.</summary>
         public static bool quitRequested { get; private set; }
-        public static int quitCode { get; private set; }
         /// <summary>Host side: every address the game asked to open.</summary>
         public static readonly List<string> openedURLs = new();
         public static void Quit() => Quit(0);
@@ -110,13 +109,12 @@ namespace UnityEngine
         public static void Quit(int exitCode)
         {
             quitRequested = true;
-            quitCode = exitCode;
             foreach (var c in Object.FindObjectsOfType<Component>()) World.Call(c, "OnApplicationQuit");
         }
         public static void OpenURL(string url) => openedURLs.Add(url);
         internal static void ResetHost()
         {
-            quitRequested = false; quitCode = 0; openedURLs.Clear();
+            quitRequested = false; openedURLs.Clear();
             internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }
     }

@@ -52,8 +52,8 @@ namespace PlayFab
             current = Create(request.CustomId);
             var payload = new GetPlayerCombinedInfoResultPayload();
             if (request.InfoRequestParameters?.GetPlayerProfile == true)
-                payload.PlayerProfile = new PlayerProfileModel { PlayerId = current.id, DisplayName = current.displayName };
-            result?.Invoke(new LoginResult { PlayFabId = current.id, NewlyCreated = isNew, InfoResultPayload = payload });
+                payload.PlayerProfile = new PlayerProfileModel { DisplayName = current.displayName };
+            result?.Invoke(new LoginResult { PlayFabId = current.id, InfoResultPayload = payload });
         }
 
         public static void UpdateUserTitleDisplayName(UpdateUserTitleDisplayNameRequest request, Action<UpdateUserTitleDisplayNameResult> result, Action<PlayFabError> error)
@@ -100,12 +100,11 @@ namespace PlayFab.ClientModels
         public bool CreateAccount { get; set; }
         public GetPlayerCombinedInfoRequestParams InfoRequestParameters { get; set; }
     }
-    public class PlayerProfileModel { public string PlayerId { get; set; } public string DisplayName { get; set; } }
+    public class PlayerProfileModel { public string DisplayName { get; set; } }
     public class GetPlayerCombinedInfoResultPayload { public PlayerProfileModel PlayerProfile { get; set; } }
     public class LoginResult : PlayFabResultCommon
     {
         public string PlayFabId { get; set; }
-        public bool NewlyCreated { get; set; }
         public GetPlayerCombinedInfoResultPayload InfoResultPayload { get; set; }
     }
     public class UpdateUserTitleDisplayNameRequest { public string DisplayName { get; set; } }

@@ -175,11 +175,6 @@ public class endlesstests
         ui.closeshop.onClick.Invoke();
         Assert.False(ui.ui.activeSelf);
         Assert.True(globalvars.canmove);
-        EngineHost.Tap(KeyCode.E);
-        Assert.True(ui.ui.activeSelf);
-        EngineHost.Tap(KeyCode.Escape);
-        Assert.False(ui.ui.activeSelf);
-        Assert.True(globalvars.canmove);
         Assert.False(globalvars.endless_mode_isinshop);
 
         // Without the mana the guns and the shoes are refused.

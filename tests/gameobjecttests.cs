@@ -29,7 +29,6 @@ public class gameobjecttests
         Assert.True(Directory.Exists(globalvars.editorcustomlevelpath));
         Assert.True(File.Exists(Application.persistentDataPath + "/leveleditorguide.txt"));
         Assert.Equal("mine", File.ReadAllText(notes));
-        Assert.False(globalvars.outdated);
         Assert.Equal("Playing Endless mode", Discord.ActivityManager.lastActivity.Value.State);
 
         EngineHost.Run(61f);

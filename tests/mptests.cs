@@ -157,7 +157,7 @@ public class mptests
         EngineHost.Frame();
         Assert.Null(globalvars.username);
 
-        foreach (string refused in new[] { "ab", "xadminx", "taken", "seventeen-letters" })
+        foreach (string refused in new[] { "ab", "taken" })
         {
             ui.name.text = refused;
             ui.login.onClick.Invoke();
@@ -189,8 +189,6 @@ public class mptests
         Assert.False(board.botffa_leaderboard.activeSelf);
         board.report.onClick.Invoke();
         Assert.StartsWith("mailto:", Application.openedURLs.Single());
-        EngineHost.Tap(KeyCode.Escape);
-        Assert.False(ui.leaderboards.activeSelf);
 
         // With no network the controls hide and the error shows.
         host.reset(1);

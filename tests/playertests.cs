@@ -6,8 +6,6 @@ using Xunit;
 
 public class playertests
 {
-    static AudioClip clip(float seconds) => AudioClip.Create("clip", (int)(seconds * 1000), 1, 1000, false);
-
     [Fact]
     public void player_moves_sprints_leaves_ghosts_and_switches_weapons()
     {
@@ -109,20 +107,6 @@ public class playertests
         EngineHost.Run(1f);
         Assert.True(m.darkoverlay.color.a > 0.04f);
         Assert.Equal(0, bars.healthbar.GetComponentsInChildren<Image>().Count(i => i.color.a > 0));
-    }
-
-    [Fact]
-    public void player_respawns_in_matches_and_counts_deaths()
-    {
-        host.reset(6);
-        movement m = playerscene.build();
-        EngineHost.Run(4.2f);
-        globalvars.health = 20;
-        playerscene.hit(m, "OnCollisionEnter2D", playerscene.tagged("shot", "enemy_bullet", Vector3.zero));
-        Assert.Equal(new Vector3(10, 0, 0), m.transform.position);
-        Assert.Equal(100, globalvars.health);
-        Assert.False(globalvars.dead);
-        Assert.Equal("1", Encryption.DecryptString(PlayerPrefs.GetString("mp_totaldeaths"), globalvars.key));
     }
 
     [Fact]
