@@ -41,10 +41,14 @@ public static class Encryption
 
     /// <summary>
     /// XORs each character of text with the key's characters in turn; applying it twice gives the
-    /// text back.
+    /// text back. An empty key leaves the text as it is.
     /// </summary>
     public static string XorEncryptDecrypt(string text, string key)
     {
+        if (string.IsNullOrEmpty(key))
+        {
+            return text;
+        }
         StringBuilder result = new StringBuilder(text.Length);
         for (int i = 0; i < text.Length; i++)
         {

@@ -149,6 +149,7 @@ public class mptests
         host.reset(1);
         PlayFabClientAPI.AddPlayer("other-1", "bob", "bot_ffa_highest_score", 900);
         PlayFabClientAPI.AddPlayer("other-2", "carol", "bot_ffa_highest_score", 700);
+        PlayFabClientAPI.AddPlayer("other-4", null, "bot_ffa_highest_score", 600);
         PlayFabClientAPI.AddPlayer("other-3", "taken", "endless_mode_totalkill", 3);
         playfabmanager manager = new GameObject("playfab").AddComponent<playfabmanager>();
         leaderboards_ui ui = menuscene.wire(new GameObject("leaderboards").AddComponent<leaderboards_ui>());
@@ -182,7 +183,7 @@ public class mptests
         Assert.Matches(@"^1 : bob \(.*\) : 900$", lines[0]);
         Assert.Matches(@"^2 : tester \(.*\) : 800$", lines[1]);
         Assert.Matches(@"^3 : carol \(.*\) : 700$", lines[2]);
-        Assert.Equal("", lines[3]);
+        Assert.Matches(@"^4 :  \(.*\) : 600$", lines[3]);
 
         board.btns[1].onClick.Invoke();
         Assert.True(board.endless_leaderboard.activeSelf);
