@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Net;
+using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
@@ -30,7 +32,8 @@ public class online_ffa_ui : MonoBehaviour
         if (PlayerPrefs.GetString("username", "null") == "null")
         {
             Debug.Log(2);
-            Int32.TryParse(Time.time.ToString(), out int result);
+            // The game time in whole seconds tells apart players with the same account name.
+            int result = (int)Time.time;
             PlayerPrefs.SetString("username", string.Format("{0}_{1}", Environment.UserName, result));
             Debug.Log(3);
         }
@@ -54,7 +57,9 @@ public class online_ffa_ui : MonoBehaviour
         {
             case 1:
                 udpServer ??= new UdpClient(5005);
-                Task.Run(() => ListenForUdpPackets(username));
+                // Started here on the main thread, so each received packet is handled back on it,
+                // where the lobby scene can be loaded.
+                _ = ListenForUdpPackets(username);
                 SendBroadcastPackets(username);
                 break;
             case 2:
@@ -71,11 +76,20 @@ public class online_ffa_ui : MonoBehaviour
     }
     private static async Task ListenForUdpPackets(string username)
     {
-        try
+        // A packet that fails (a malformed one, or a reset from a probed address) is logged and the
+        // listening goes on, until leaving the tab closes the socket.
+        while (udpServer != null)
         {
-            while (true)
+            try
             {
                 var result = await udpServer.ReceiveAsync();
+                // This machine's own probe comes back from its own port on one of its own
+                // addresses: it is no host, and gets no reply.
+                if (result.RemoteEndPoint.Port == 5005 && (IPAddress.IsLoopback(result.RemoteEndPoint.Address) ||
+                    NetworkInterface.GetAllNetworkInterfaces().Any(n => n.GetIPProperties().UnicastAddresses.Any(u => u.Address.Equals(result.RemoteEndPoint.Address)))))
+                {
+                    continue;
+                }
                 byte[] receivedBytes = result.Buffer;
                 string receivedString = Encoding.ASCII.GetString(receivedBytes);
                 var recievedpacket = JsonConvert.DeserializeObject<jsonpacket>(receivedString);
@@ -112,10 +126,10 @@ public class online_ffa_ui : MonoBehaviour
                     await udpServer.SendAsync(data, data.Length, result.RemoteEndPoint);
                 }
             }
-        }
-        catch (Exception ex)
-        {
-            Debug.LogError("Error receiving UDP packet " + ex.Message);
+            catch (Exception ex)
+            {
+                Debug.LogError("Error receiving UDP packet " + ex.Message);
+            }
         }
     }
 

@@ -3,6 +3,7 @@
 // The host side (EngineHost) runs frames and feeds input, as the engine and its player would.
 using System.Collections;
 using System.Reflection;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -267,6 +268,27 @@ namespace UnityEngine
         internal static readonly List<(Object, float)> pendingDestroy = new();
         internal static bool inFrame;
         internal static int pendingScene = -1, activeScene;
+        /// <summary>
+        /// The thread the frames run on. As in Unity, awaits begun there resume there, during a
+        /// frame, and the scene API refuses other threads.
+        /// </summary>
+        internal static int mainThread;
+        internal static readonly MainThreadContext context = new();
+        internal static void OnMainThread()
+        {
+            mainThread = Environment.CurrentManagedThreadId;
+            if (SynchronizationContext.Current != context) SynchronizationContext.SetSynchronizationContext(context);
+        }
+        internal static void CheckMainThread(string api)
+        {
+            if (mainThread != 0 && Environment.CurrentManagedThreadId != mainThread) throw new InvalidOperationException(api + " can only be called from the main thread.");
+        }
+        internal sealed class MainThreadContext : SynchronizationContext
+        {
+            readonly System.Collections.Concurrent.ConcurrentQueue<(SendOrPostCallback, object)> posted = new();
+            public override void Post(SendOrPostCallback d, object state) => posted.Enqueue((d, state));
+            internal void RunPosted() { while (posted.TryDequeue(out var p)) p.Item1(p.Item2); }
+        }
         static readonly Dictionary<(Type, string), MethodInfo> methods = new();
 
         internal static MethodInfo Find(Type t, string name)
@@ -519,6 +541,7 @@ namespace UnityEngine
         public static void Frame(float dt = 0.02f)
         {
             World.inFrame = true;
+            World.OnMainThread();
             try
             {
                 World.WakeAll();
@@ -537,6 +560,7 @@ namespace UnityEngine
                 Time.time += step;
                 World.Broadcast("Update");
                 World.StepAll();
+                World.context.RunPosted();
                 World.Broadcast("LateUpdate");
                 World.EndFrame();
                 Input.EndFrame();
@@ -583,6 +607,7 @@ namespace UnityEngine
             fixedDebt = 0;
             Input.ResetAll();
             Application.ResetHost();
+            World.OnMainThread();
         }
     }
 
@@ -604,7 +629,11 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         /// <summary>Takes effect at the end of the frame: objects not kept are destroyed and the index changes.</summary>
-        public static void LoadScene(int index) => World.pendingScene = index;
+        public static void LoadScene(int index)
+        {
+            World.CheckMainThread("LoadScene");
+            World.pendingScene = index;
+        }
         public static Scene GetActiveScene() => new Scene { buildIndex = World.activeScene };
     }
 }

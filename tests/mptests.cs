@@ -1,7 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading;
+using Newtonsoft.Json;
 using PlayFab;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -92,20 +96,46 @@ public class mptests
         Assert.Equal(7, SceneManager.GetActiveScene().buildIndex);
     }
 
+    /// <summary>
+    /// Quick join, with another player's finder on this machine's loopback (its own port, as on
+    /// another machine): this finder's own probes find no host, a malformed packet is passed over,
+    /// the other's probe gets a reply, and the other's reply takes this finder to the lobby.
+    /// </summary>
     static void quickjoin(online_ffa_ui lan)
     {
         lan.QuickJoin.onClick.Invoke();
-        for (int i = 0; i < 500 && SceneManager.GetActiveScene().buildIndex != scenes.MP_LOBBY; i++)
+        using UdpClient other = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+        IPEndPoint finder = new IPEndPoint(IPAddress.Loopback, 5005);
+        Assert.False(waitfor(() => globalvars.mp_lan_ip != "", 25));
+        Assert.Equal(1, SceneManager.GetActiveScene().buildIndex);
+        foreach (string packet in new[] { "{ not a packet", JsonConvert.SerializeObject(new online_ffa_ui.jsonpacket { type = 0, username = "other" }) })
+        {
+            other.Send(Encoding.ASCII.GetBytes(packet), packet.Length, finder);
+        }
+        var reply = other.ReceiveAsync();
+        Assert.True(waitfor(() => reply.IsCompleted, 250));
+        online_ffa_ui.jsonpacket answer = JsonConvert.DeserializeObject<online_ffa_ui.jsonpacket>(Encoding.ASCII.GetString(reply.Result.Buffer));
+        Assert.Equal(1, answer.type);
+        Assert.StartsWith(Environment.UserName + "_", answer.username);
+        string found = JsonConvert.SerializeObject(new online_ffa_ui.jsonpacket { type = 1, username = "other" });
+        other.Send(Encoding.ASCII.GetBytes(found), found.Length, finder);
+        Assert.True(waitfor(() => SceneManager.GetActiveScene().buildIndex == scenes.MP_LOBBY, 250));
+        Assert.Equal("127.0.0.1", globalvars.mp_lan_ip);
+    }
+
+    /// <summary>Runs frames 20 ms of real time apart, as the network needs, until the condition holds.</summary>
+    static bool waitfor(Func<bool> condition, int frames)
+    {
+        for (int i = 0; i < frames && !condition(); i++)
         {
             Thread.Sleep(20);
             EngineHost.Frame();
         }
-        Assert.Equal("127.0.0.1", globalvars.mp_lan_ip);
-        Assert.Equal(scenes.MP_LOBBY, SceneManager.GetActiveScene().buildIndex);
+        return condition();
     }
 
     [Fact]
-    public void lan_finder_saves_a_name_hosts_opens_the_guide_and_quick_joins_this_machine()
+    public void lan_finder_saves_a_name_hosts_opens_the_guide_and_quick_joins_another_player()
     {
         host.reset(1);
         File.Delete(host.openlog);
@@ -127,7 +157,7 @@ public class mptests
         }
         Assert.Equal(globalvars.mp_tutorial_path, File.ReadAllText(host.openlog).Trim());
 
-        // Back in the menu, a second quick join finds this machine again.
+        // Back in the menu, a second quick join finds the other player again.
         EngineHost.Reset(1);
         menuscene.build();
         lan = menuscene.wire(new GameObject("lan").AddComponent<online_ffa_ui>());
