@@ -211,6 +211,7 @@ public class BOTFFA_AI : MonoBehaviour
                         if (PlayerPrefs.GetString("mp_totalkills", "") == "")
                         {
                             PlayerPrefs.SetString("mp_totalkills", Encryption.EncryptString("1", globalvars.key));
+                            globalvars.kills++;
                         }
                         else
                         {
@@ -229,10 +230,12 @@ public class BOTFFA_AI : MonoBehaviour
         }
 
 
-        // Katana hits count only outside the endless-mode shop.
+        // Katana hits count only outside the endless-mode shop, and kill at once: the bot respawns
+        // at a random spawn point with full health.
         if (collision.collider.CompareTag("katanablade") && !globalvars.endless_mode_isinshop)
         {
-            health = -1;
+            gameObject.transform.position = spawnpoints[UnityEngine.Random.Range(0, spawnpoints.Length)].transform.position;
+            health = 100;
             globalvars.zombiesleft--;
             globalvars.mana += 20;
             PlayerPrefs.SetInt("totalkills", PlayerPrefs.GetInt("totalkills") + 1);
@@ -314,12 +317,16 @@ public class BOTFFA_AI : MonoBehaviour
             
 
             
-            Vector3 direction = (closest_obj.transform.position - bulspawn.transform.position);
-            Vector3 normalizedDirection = direction.normalized;
             // The ray starts at the muzzle and is limited to aidistance. The bot shoots and chases
-            // only if the first collider hit is a bot or player. Otherwise it heads to a random
-            // node.
-            RaycastHit2D hit = Physics2D.Raycast(bulspawn.transform.position, normalizedDirection, aidistance);
+            // only if the first collider hit is a bot or player. Otherwise, or with no target, it
+            // heads to a random node.
+            RaycastHit2D hit = default;
+            if (closest_obj != null)
+            {
+                Vector3 direction = (closest_obj.transform.position - bulspawn.transform.position);
+                Vector3 normalizedDirection = direction.normalized;
+                hit = Physics2D.Raycast(bulspawn.transform.position, normalizedDirection, aidistance);
+            }
             if (hit.collider != null)
             {
                 if (hit.collider.CompareTag("bot") || hit.collider.CompareTag("Player"))
@@ -333,11 +340,15 @@ public class BOTFFA_AI : MonoBehaviour
                 }
                 else
                 {
-                    // A new random node is picked on every frame with no target in sight.
+                    // A new random node is picked once the bot has reached the one it heads to.
                     int rand = UnityEngine.Random.Range(0, nodes.Length);
                     try
                     {
-                        agent.SetDestination(nodes[rand].transform.position);
+                        if (tmptransform == null || Vector2.Distance(transform.position, tmptransform.position) < 0.5f)
+                        {
+                            tmptransform = nodes[rand];
+                        }
+                        agent.SetDestination(tmptransform.position);
                     }
                     catch { }
                 }
@@ -347,7 +358,11 @@ public class BOTFFA_AI : MonoBehaviour
                 int rand = UnityEngine.Random.Range(0, nodes.Length);
                 try
                 {
-                    agent.SetDestination(nodes[rand].transform.position);
+                    if (tmptransform == null || Vector2.Distance(transform.position, tmptransform.position) < 0.5f)
+                    {
+                        tmptransform = nodes[rand];
+                    }
+                    agent.SetDestination(tmptransform.position);
                 }
                 catch { }
             }
@@ -392,7 +407,7 @@ public class BOTFFA_AI : MonoBehaviour
     /// Finds the nearest other player or bot by straight-line distance, rescanning every tagged
     /// object on each call. A candidate replaces the current best only if it is more than 1.5 units
     /// closer. For example, with the best at 6, an object at 5 is skipped but one at 4.4 replaces
-    /// it.
+    /// it. A nearest object beyond aidistance leaves no target.
     /// </summary>
     void UpdateClosestObject()
     {
@@ -418,11 +433,11 @@ public class BOTFFA_AI : MonoBehaviour
                 }
             }
         }
-        if(closest_obj != null)
+        if(tmpobj != null)
         {
-            if(Vector3.Distance(transform.position, closest_obj.transform.position) > aidistance)
+            if(Vector3.Distance(transform.position, tmpobj.transform.position) > aidistance)
             {
-                closest_obj = null;
+                tmpobj = null;
             }
         }
         

@@ -16,7 +16,7 @@ using Discord;
 
 /// <summary>
 /// Endless-mode zombie. It wanders random nodes until the player comes within aidistance, then
-/// chases. It is destroyed after enough bullet hits.
+/// chases. It is destroyed after enough bullet hits, or one katana hit.
 /// </summary>
 public class Endless_AI : MonoBehaviour
 {
@@ -123,13 +123,15 @@ public class Endless_AI : MonoBehaviour
             }
             
         }
-        // Outside the shop, a katana hit grants mana and the saved kill count at once.
+        // Outside the shop, a katana hit kills at once: it grants mana and the saved kill count,
+        // and the zombie is destroyed.
         if (collision.collider.CompareTag("katanablade") && !globalvars.endless_mode_isinshop)
         {
             health = -1;
             globalvars.mana += 20;
             PlayerPrefs.SetInt("totalkills", PlayerPrefs.GetInt("totalkills") + 1);
             movement.nearenemy = false;
+            Destroy(gameObject);
         }
     }
 

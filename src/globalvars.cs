@@ -128,6 +128,7 @@ public class globalvars : MonoBehaviour
         preferencesfile = Application.persistentDataPath + "/presence.HIR";
         customlevelpath = Application.persistentDataPath + "/maps/";
         editorcustomlevelpath = Application.persistentDataPath + "/maps/editor/";
+        mp_tutorial_path = Application.persistentDataPath + "/multiplayer_tutorial.txt";
         // Swaps in a new empty list, so any items added before this Awake are lost.
         inventory = new List<items>();
     }

@@ -62,6 +62,8 @@ public class magicdoor : MonoBehaviour
                     unlocked.Play();
                     settingsachivmentloader.endlessbeat(2);
                     StartCoroutine(loadout());
+                    // The door opens once; further presses during the fade do nothing.
+                    near = false;
                 }
                 else
                 {
@@ -106,6 +108,7 @@ public class magicdoor : MonoBehaviour
                 unlocked.Play();
                 settingsachivmentloader.endlessbeat(2);
                 StartCoroutine(loadout());
+                near = false;
             }
             else
             {

@@ -262,8 +262,12 @@ public class movement : MonoBehaviour
             }
             return;
         }
-        // Outside the endless scenes, death is final: shooting stops and the game over screen
-        // shows while the fade runs.
+        // Outside the endless scenes, death is final and happens once: shooting stops and the game
+        // over screen shows while the fade runs.
+        if (globalvars.dead)
+        {
+            return;
+        }
         globalvars.canshoot = false;
         globalvars.dead = true;
         Cursor.visible = true;
@@ -705,7 +709,7 @@ public class movement : MonoBehaviour
             }
         }
 
-        if (SceneManager.GetActiveScene().buildIndex != 6 || SceneManager.GetActiveScene().buildIndex != 7)
+        if (SceneManager.GetActiveScene().buildIndex != 6 && SceneManager.GetActiveScene().buildIndex != 7)
         {
             // For the first 4 seconds after load, health and stamina are pinned at full every
             // frame.

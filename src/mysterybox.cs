@@ -28,6 +28,10 @@ public class mysterybox : MonoBehaviour
     public AudioSource opening_sfx;
 
     bool near;
+    /// <summary>
+    /// True while a paid run's animation plays; a new use waits until it has ended.
+    /// </summary>
+    bool opening;
 
 
     // Dictionary to store the mapping of item objects to item types
@@ -60,10 +64,9 @@ public class mysterybox : MonoBehaviour
         if (collision.CompareTag("Player"))
         {
             near = false;
+            // Clearing played lets the prompt show again on the player's next visit.
+            played = false;
         }
-        // Clearing played lets the prompt show again on the next visit. It clears for any collider
-        // that leaves, not only the player.
-        played = false;
     }
 
     void OnTriggerStay2D(Collider2D collision)
@@ -74,10 +77,17 @@ public class mysterybox : MonoBehaviour
         }
     }
 
+    // A run stopped by disabling the box no longer holds it.
+    void OnDisable()
+    {
+        opening = false;
+    }
+
     public IEnumerator mysteryboxanimation()
     {
         // This method plays the animation in reverse, looks like a traditional animation but in reverse
         int item_int = 0; // index item spawn in
+        opening = true;
 
         foreach (Texture2D t in animations)
         {
@@ -115,6 +125,7 @@ public class mysterybox : MonoBehaviour
         }
         yield return new WaitForSeconds(0.2f);
         this.mysterybox_sp.sprite = Sprite.Create(this.idle, new Rect(0.0f, 0.0f, (float)this.idle.width, (float)this.idle.height), new Vector2(0.5f, 0.5f));
+        opening = false;
     }
     float anim_time = 7.9f;
 
@@ -217,8 +228,8 @@ public class mysterybox : MonoBehaviour
             if (near)
             {
                 // Mana is checked before 500 is taken, so this purchase never makes it negative. A
-                // press while timer1 is above zero is ignored.
-                if (XInputDotNetPure.GamePad.GetState(XInputDotNetPure.PlayerIndex.One).Buttons.A == XInputDotNetPure.ButtonState.Pressed && globalvars.mana >= 500 && timer1 <= 0)
+                // press while timer1 is above zero or a run still plays is ignored.
+                if (XInputDotNetPure.GamePad.GetState(XInputDotNetPure.PlayerIndex.One).Buttons.A == XInputDotNetPure.ButtonState.Pressed && globalvars.mana >= 500 && timer1 <= 0 && !opening)
                 {
                     timer1 = 2;
                     globalvars.mana -= 500;
@@ -241,7 +252,7 @@ public class mysterybox : MonoBehaviour
                 played = true;
 
             }
-            if (near && Input.GetKeyDown((KeyCode)globalvars.keybinds[4]) && globalvars.mana >= 500 && timer1 <= 0)
+            if (near && Input.GetKeyDown((KeyCode)globalvars.keybinds[4]) && globalvars.mana >= 500 && timer1 <= 0 && !opening)
             {
                 timer1 = 2;
                 globalvars.mana -= 500;

@@ -15,6 +15,10 @@ public class vendingmachinebreaker : MonoBehaviour
     private bool near;
 
     private bool interactionmsgshowed;
+    /// <summary>
+    /// Whether A was held on the last frame, so a held A acts once, like a key press.
+    /// </summary>
+    private bool aheld;
 
     void Start()
     {
@@ -50,6 +54,8 @@ public class vendingmachinebreaker : MonoBehaviour
     {
         if (GamePad.GetState(0).IsConnected) //mando
         {
+            bool washeld = aheld;
+            aheld = GamePad.GetState(0).Buttons.A == ButtonState.Pressed;
             if (near && !interactionmsgshowed)
             {
                 StartCoroutine(utils.send_notification("Press A to inspect", message));
@@ -59,10 +65,9 @@ public class vendingmachinebreaker : MonoBehaviour
             }
             else if (near)
             {
-                // Buttons.A is read as held, not as a fresh press, so this notification restarts
-                // every frame while A stays down. The keyboard branch uses GetKeyDown and fires
-                // once per press.
-                if (GamePad.GetState(0).Buttons.A == ButtonState.Pressed && hitted == true)
+                // Only a fresh press of A counts, as GetKeyDown in the keyboard branch, so the
+                // notification does not restart every frame while A stays down.
+                if (GamePad.GetState(0).Buttons.A == ButtonState.Pressed && !washeld && hitted == true)
                 {
                     StartCoroutine(utils.send_notification("It looks like it has bullet holes in it.", message));
                 }
@@ -72,7 +77,7 @@ public class vendingmachinebreaker : MonoBehaviour
             // prompt first appears.
             if (near)
             {
-                if (GamePad.GetState(0).Buttons.A == ButtonState.Pressed && hitted == false && used == false)
+                if (GamePad.GetState(0).Buttons.A == ButtonState.Pressed && !washeld && hitted == false && used == false)
                 {
                     // Refused when health is above 80, so a purchase never takes health past 100:
                     // 80 becomes 100, 85 is refused. Refusing leaves used false, so the player can
@@ -83,7 +88,7 @@ public class vendingmachinebreaker : MonoBehaviour
                         return;
                     }
                     globalvars.health += 20;
-                    // Only the gamepad purchase sets stamina and its boost.
+                    // Either purchase sets stamina and its boost.
                     globalvars.stamina = 1.2f;
                     globalvars.stamina_boost = true;
                     used = true;
@@ -117,6 +122,8 @@ public class vendingmachinebreaker : MonoBehaviour
                         return;
                     }
                     globalvars.health += 20;
+                    globalvars.stamina = 1.2f;
+                    globalvars.stamina_boost = true;
                     used = true;
                     StartCoroutine(utils.send_notification("You have bought a soda. +20hp", message));
                     soda.Play();

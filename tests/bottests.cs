@@ -36,7 +36,9 @@ public class bottests
         Assert.Equal(m.transform.position, agent.destination);
         Assert.True(bot.sp.flipY);
 
-        // A wall between them: no more shots, the bot wanders to its node.
+        // A wall between them: no more shots, the bot wanders to a node and keeps to it.
+        bot.nodes = new[] { bot.nodes[0], new GameObject("node").transform };
+        bot.nodes[1].position = new Vector3(20, 0, 0);
         bot.transform.position = new Vector3(6, 0, 0);
         foreach (enemybullet b in Object.FindObjectsOfType<enemybullet>())
         {
@@ -45,7 +47,9 @@ public class bottests
         playerscene.tagged("wall", "wall", new Vector3(3, 0, 0)).GetComponent<BoxCollider2D>().size = new Vector2(1, 10);
         EngineHost.Run(0.5f);
         Assert.Empty(Object.FindObjectsOfType<enemybullet>());
-        Assert.Equal(bot.nodes[0].position, agent.destination);
+        Vector3 node = agent.destination;
+        Assert.Contains(node, bot.nodes.Select(n => n.position));
+        Assert.False(frames.until(() => agent.destination != node, 0.3f));
 
         globalvars.health = 50;
         globalvars.stamina = 0.5f;
@@ -62,6 +66,17 @@ public class bottests
         Assert.Equal(0.7f, globalvars.stamina, 3);
         Assert.Equal(1, globalvars.mp_enemieskilled);
         Assert.Equal("1", Encryption.DecryptString(PlayerPrefs.GetString("mp_totalkills"), globalvars.key));
+
+        // A katana hit kills at once: the bot is back at its spawn point.
+        bot.transform.position = new Vector3(3, 0, 0);
+        playerscene.hit(bot, "OnCollisionEnter2D", playerscene.tagged("katana", "katanablade", new Vector3(0, 50, 0)));
+        Assert.Equal(new Vector3(-10, 0, 0), bot.transform.position);
+
+        // With no one else in the match, the bot wanders to its node.
+        host.reset(7);
+        bot = bots.build(new Vector3(3, 0, 0));
+        EngineHost.Run(0.1f);
+        Assert.Equal(bot.nodes[0].position, bot.GetComponent<NavMeshAgent>().destination);
     }
 
     [Fact]

@@ -99,6 +99,15 @@ public class endlesstests
         Assert.Equal("zombies left: 3", labels.zombiesleft.text);
         Assert.Equal("score: 0", labels.ffascore.text);
 
+        // Outside the shop a katana hit kills at once.
+        Endless_AI cut = Object.FindObjectsOfType<Endless_AI>().First();
+        playerscene.hit(cut, "OnCollisionEnter2D", playerscene.tagged("katana", "katanablade", new Vector3(0, 50, 0)));
+        EngineHost.Frame();
+        Assert.True(cut == null);
+        Assert.Equal(40, globalvars.mana);
+        Assert.Equal(2, PlayerPrefs.GetInt("totalkills"));
+        Assert.Equal(2, globalvars.zombiesleft);
+
         killall(shot);
         EngineHost.Frame();
         Assert.Equal(4, globalvars.zombiesleft);
@@ -234,7 +243,11 @@ public class endlesstests
             Assert.Equal(2000 - 500 * (i + 1), globalvars.mana);
             EngineHost.Run(0.5f);
             Assert.NotNull(box.mysterybox_sp.sprite);
-            EngineHost.Run(8f);
+            // A second press while the box still opens is refused.
+            EngineHost.Run(1.6f);
+            EngineHost.Tap(KeyCode.E);
+            Assert.Equal(2000 - 500 * (i + 1), globalvars.mana);
+            EngineHost.Run(6.36f);
             Assert.Equal(expected[i], box.message.text);
             EngineHost.Run(1f);
         }

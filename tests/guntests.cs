@@ -80,6 +80,14 @@ public class guntests
         EngineHost.Run(0.2f);
         EngineHost.Tap(KeyCode.Mouse0);
         Assert.Equal(1, ar.outofammo.playCount);
+
+        // A shake, as each shot starts, leaves a camera that nothing else moves where it was.
+        camerashake still = new GameObject("still camera").AddComponent<camerashake>();
+        still.transform.position = new Vector3(1, 2, -100);
+        EngineHost.Frame();
+        still.StartCoroutine(still.Shake(0.2f, 0.05f));
+        EngineHost.Run(0.3f);
+        Assert.True(Vector3.Distance(new Vector3(1, 2, -100), still.transform.position) < 1e-4f);
     }
 
     [Fact]
@@ -147,6 +155,13 @@ public class guntests
         EngineHost.Run(4.9f);
         Assert.Equal(2, globalvars.shotgunbulletsleft);
         Assert.Equal(28, globalvars.totalammo);
+        // A last shell in reserve is loaded too.
+        globalvars.shotgunbulletsleft = 0;
+        globalvars.totalammo = 1;
+        EngineHost.Tap(KeyCode.Mouse0);
+        EngineHost.Run(4.9f);
+        Assert.Equal(1, globalvars.shotgunbulletsleft);
+        Assert.Equal(0, globalvars.totalammo);
     }
 
     [Fact]

@@ -81,6 +81,7 @@ public class playertests
         menuscene.add<Image>("fill", bars.healthbar.gameObject);
         menuscene.add<Image>("fill", bars.staminabar.gameObject);
         bars.healthbar.maxValue = 100;
+        m.darkoverlay.color = new Color(0, 0, 0, 0);
         EngineHost.Run(4.2f);
         GameObject zombie = playerscene.tagged("zombie", "enemy", new Vector3(1, 0, 0));
         for (int i = 0; i < 10; i++)
@@ -104,8 +105,9 @@ public class playertests
         EngineHost.Run(0.2f);
         Assert.True(globalvars.dead);
         Assert.True(m.gameovrscreen.activeSelf);
+        // Still walking into the zombie, the player dies once: one fade, 0.05 a second.
         EngineHost.Run(1f);
-        Assert.True(m.darkoverlay.color.a > 0.04f);
+        Assert.InRange(m.darkoverlay.color.a, 0.04f, 0.06f);
         Assert.Equal(0, bars.healthbar.GetComponentsInChildren<Image>().Count(i => i.color.a > 0));
     }
 

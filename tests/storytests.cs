@@ -196,6 +196,8 @@ public class storytests
         Assert.Equal(90, globalvars.health);
         Assert.Equal("You have bought a soda. +20hp", v.message.text);
         Assert.Equal(1, v.soda.playCount);
+        Assert.True(globalvars.stamina_boost);
+        Assert.True(globalvars.stamina > 1f);
         globalvars.health = 70;
         EngineHost.Tap(KeyCode.E);
         Assert.Equal(70, globalvars.health);
