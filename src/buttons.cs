@@ -282,41 +282,39 @@ public class buttons : MonoBehaviour
                     writer.WriteEndObject();
                 }
 
+                // One record per tile, as with no objects.
                 foreach (var item in spawngameobject.tileTags)
                 {
-                    foreach (var item2 in objectswithtag)
-                    {
-                        writer.Formatting = Formatting.None;
-                        writer.WriteStartObject();
-                        writer.WritePropertyName("posx");
-                        writer.WriteValue(item.Key.x);
-                        writer.WritePropertyName("posy");
-                        writer.WriteValue(item.Key.y);
-                        writer.WritePropertyName("posz");
-                        writer.WriteValue(item.Key.z);
-                        writer.WritePropertyName("rotx");
-                        writer.WriteValue(item2.transform.rotation.x);
-                        writer.WritePropertyName("roty");
-                        writer.WriteValue(item2.transform.rotation.y);
-                        writer.WritePropertyName("rotz");
-                        writer.WriteValue(item2.transform.rotation.z);
-                        writer.WritePropertyName("rotw");
-                        writer.WriteValue(item2.transform.rotation.w);
-                        writer.WritePropertyName("scalex");
-                        writer.WriteValue(item2.transform.localScale.x);
-                        writer.WritePropertyName("scaley");
-                        writer.WriteValue(item2.transform.localScale.y);
-                        writer.WritePropertyName("scalez");
-                        writer.WriteValue(item2.transform.localScale.z);
-                        writer.WritePropertyName("hitbox");
-                        writer.WriteValue(spawngameobject.tilehitbox.ContainsKey(item.Key));
-                        writer.WritePropertyName("textureid");
-                        spawngameobject.tiletextureid1.TryGetValue(item.Key, out int result);
-                        writer.WriteValue(result);
-                        writer.WritePropertyName("type");
-                        writer.WriteValue(1);
-                        writer.WriteEndObject();
-                    }
+                    writer.Formatting = Formatting.None;
+                    writer.WriteStartObject();
+                    writer.WritePropertyName("posx");
+                    writer.WriteValue(item.Key.x);
+                    writer.WritePropertyName("posy");
+                    writer.WriteValue(item.Key.y);
+                    writer.WritePropertyName("posz");
+                    writer.WriteValue(item.Key.z);
+                    writer.WritePropertyName("rotx");
+                    writer.WriteValue(0);
+                    writer.WritePropertyName("roty");
+                    writer.WriteValue(0);
+                    writer.WritePropertyName("rotz");
+                    writer.WriteValue(0);
+                    writer.WritePropertyName("rotw");
+                    writer.WriteValue(0);
+                    writer.WritePropertyName("scalex");
+                    writer.WriteValue(0);
+                    writer.WritePropertyName("scaley");
+                    writer.WriteValue(0);
+                    writer.WritePropertyName("scalez");
+                    writer.WriteValue(0);
+                    writer.WritePropertyName("hitbox");
+                    writer.WriteValue(spawngameobject.tilehitbox.ContainsKey(item.Key));
+                    writer.WritePropertyName("textureid");
+                    spawngameobject.tiletextureid1.TryGetValue(item.Key, out int result);
+                    writer.WriteValue(result);
+                    writer.WritePropertyName("type");
+                    writer.WriteValue(1);
+                    writer.WriteEndObject();
                 }
             }
             writer.WriteEndArray();
@@ -355,9 +353,11 @@ public class buttons : MonoBehaviour
             foreach (var item in objectswithtag)
             {
                 // An exception from one object is swallowed, so the remaining objects and tiles
-                // are still written.
+                // are still written. The colour is read first, so an object without a sprite
+                // renderer throws before any of its record is written.
                 try
                 {
+                    Color color = item.gameObject.GetComponent<SpriteRenderer>().color;
                     writer.WriteStartObject();
                     writer.WritePropertyName("posx");
                     writer.WriteValue(item.transform.position.x);
@@ -380,13 +380,13 @@ public class buttons : MonoBehaviour
                     writer.WritePropertyName("scalez");
                     writer.WriteValue(item.transform.localScale.z);
                     writer.WritePropertyName("colorr");
-                    writer.WriteValue(item.gameObject.GetComponent<SpriteRenderer>().color.r);
+                    writer.WriteValue(color.r);
                     writer.WritePropertyName("colorg");
-                    writer.WriteValue(item.gameObject.GetComponent<SpriteRenderer>().color.g);
+                    writer.WriteValue(color.g);
                     writer.WritePropertyName("colorb");
-                    writer.WriteValue(item.gameObject.GetComponent<SpriteRenderer>().color.b);
+                    writer.WriteValue(color.b);
                     writer.WritePropertyName("colora");
-                    writer.WriteValue(item.gameObject.GetComponent<SpriteRenderer>().color.a);
+                    writer.WriteValue(color.a);
                     writer.WritePropertyName("hitbox");
                     writer.WriteValue(hasahitbox(item));
                     writer.WritePropertyName("textureid");

@@ -83,11 +83,11 @@ public class loadlevel : MonoBehaviour
                                 }
                                 else
                                 {
-                                    // Other solid sprites override their nav mesh area to area 0,
-                                    // so the bake below treats their footprint by that area.
+                                    // Other solid sprites override their nav mesh area to area 1,
+                                    // Not Walkable, so the bake below cuts their footprint out.
                                     lastplacedobject.AddComponent<BoxCollider2D>();
                                     lastplacedobject.AddComponent<Unity.AI.Navigation.NavMeshModifier>().overrideArea = true;
-                                    lastplacedobject.GetComponent<Unity.AI.Navigation.NavMeshModifier>().area = 0;
+                                    lastplacedobject.GetComponent<Unity.AI.Navigation.NavMeshModifier>().area = 1;
                                 }
                             }
                             // Activation comes after the colliders are added, so the object's

@@ -57,6 +57,10 @@ public class spawngameobject : MonoBehaviour
         return texture[selectedtexture];
     }
     Vector3Int lasttiletag = new Vector3Int();
+    /// <summary>
+    /// Whether lasttiletag holds a tile the keys move; the origin is a cell like any other.
+    /// </summary>
+    bool tileselected;
 
     /// <summary>
     /// A new editor scene starts with empty records, before loadlevel's Start fills them from a
@@ -110,6 +114,7 @@ public class spawngameobject : MonoBehaviour
                         {
                             tileTags.Add(cellPosition, this.tag);
                             lasttiletag = cellPosition;
+                            tileselected = true;
                             if (addhitbox.isOn)
                             {
                                 tilehitbox.Add(cellPosition, this.tag);
@@ -118,9 +123,9 @@ public class spawngameobject : MonoBehaviour
                     }
                     else
                     {
-                        // Vector3Int.zero stands for "no tile selected", and placing a sprite ends
-                        // tile moving.
+                        // Placing a sprite ends tile moving.
                         lasttiletag = Vector3Int.zero;
+                        tileselected = false;
                         Vector3 mousepos1 = Input.mousePosition;
                         Vector3 cordsobjectplaced = Camera.main.ScreenToWorldPoint(mousepos1);
 
@@ -276,11 +281,10 @@ public class spawngameobject : MonoBehaviour
                             // Update the tile position in the tilemap
                             tilemap.SetTile(cellPosition1, null);
                             tileTags.Remove(cellPosition1);
-                            // The hitbox entry is dropped only while the hitbox toggle is on.
-                            if (addhitbox.isOn)
-                            {
-                                tilehitbox.Remove(cellPosition1);
-                            }
+                            // The hitbox entry goes with the tile, whatever the hitbox toggle shows,
+                            // and a deleted tile is no longer moved by the keys.
+                            tilehitbox.Remove(cellPosition1);
+                            tileselected = false;
                         }
                     }
                     Vector3 worldpos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
@@ -361,14 +365,14 @@ public class spawngameobject : MonoBehaviour
         {
 
             // With no sprite selected, the keys move the last painted tile one cell.
-            if (lasttiletag != Vector3Int.zero)
+            if (tileselected)
             {
                 // The moved tile takes the id currently typed in the field, not the id it was
                 // placed with, limited to 0..16 as when painting.
                 Int32.TryParse(tiletextureid.text, out int tiletextureidd);
                 tiletextureidd = Math.Clamp(tiletextureidd, 0, 16);
 
-                Vector3Int newVectorIntPosition = new Vector3Int();
+                Vector3Int newVectorIntPosition = lasttiletag;
                 // calculate position changes to apply to tiles
                 if (Input.GetKeyDown(KeyCode.W))
                 {
@@ -387,12 +391,14 @@ public class spawngameobject : MonoBehaviour
                     newVectorIntPosition = new Vector3Int(lasttiletag.x - 1, lasttiletag.y, lasttiletag.z);
                 }
 
-                // A zero vector means no movement key was pressed this frame.
-                if (newVectorIntPosition != Vector3Int.zero)
+                // An unchanged cell means no movement key was pressed this frame.
+                if (newVectorIntPosition != lasttiletag)
                 {
 
 
-                    // Add throws if the destination cell already has a texture entry.
+                    // The destination cell's old tile and records are cleared first, as when
+                    // painting, so the moved tile replaces it.
+                    ClearDataForGridPosition(newVectorIntPosition);
                     tiletextureid1.Remove(lasttiletag);
                     tiletextureid1.Add(newVectorIntPosition, tiletextureidd);
                     tileTags.Remove(lasttiletag);

@@ -74,6 +74,12 @@ public class editortests
         EngineHost.Tap(KeyCode.D);
         Assert.Null(e.tilemap.GetTile(new Vector3Int(2, 1, 0)));
         Assert.Same(tiles[3], e.tilemap.GetTile(new Vector3Int(3, 1, 0)));
+        // Moved onto another tile, a tile takes its cell, and the hitbox there goes.
+        paint(e, 4, new Vector3(4.5f, 1.5f, 0), false);
+        EngineHost.Tap(KeyCode.A);
+        Assert.Same(tiles[4], e.tilemap.GetTile(new Vector3Int(3, 1, 0)));
+        Assert.Null(e.tilemap.GetTile(new Vector3Int(4, 1, 0)));
+        Assert.False(spawngameobject.tilehitbox.ContainsKey(new Vector3Int(3, 1, 0)));
 
         e.xscale.text = "2";
         e.yscale.text = "3";
@@ -103,7 +109,12 @@ public class editortests
 
         menu.placeaction.onClick.Invoke();
         place(e, 1, new Vector3(4, 4, 0), false);
+        // A savable object with no sprite is left out of the save, and the rest stays whole.
+        GameObject marker = new GameObject("marker") { tag = "savable" };
         menu.save.onClick.Invoke();
+        Assert.Single(Newtonsoft.Json.JsonConvert.DeserializeObject<System.Collections.Generic.List<loadlevel.jsonarr>>(File.ReadAllText(globalvars.editorcustomlevelpath + "mymap.json")));
+        Object.Destroy(marker);
+        EngineHost.Frame();
         menu.export.onClick.Invoke();
         Assert.Contains("\"textureid\":1", File.ReadAllText(globalvars.editorcustomlevelpath + "mymap.json"));
         Assert.Contains("\"posx\":4.0", File.ReadAllText(globalvars.customlevelpath + "mymap.json"));
@@ -219,6 +230,8 @@ public class editortests
         paint(e, 5, new Vector3(1.5f, -2.5f, 0), true);
         menu.save.onClick.Invoke();
         menu.export.onClick.Invoke();
+        // Each tile is exported once.
+        Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(File.ReadAllText(globalvars.customlevelpath + "roundtrip.json"), "\"type\":1").Count);
 
         // The next scenes keep the data folder the editor wrote.
         EngineHost.Reset(11);
@@ -234,7 +247,8 @@ public class editortests
         Assert.Equal(-3f, sprites[0].transform.position.x);
         Assert.Equal(new Color(0, 1, 0, 1), sprites[0].color);
         Assert.Equal(350f, sprites[0].transform.eulerAngles.z, 1);
-        Assert.NotNull(sprites[0].GetComponent<Unity.AI.Navigation.NavMeshModifier>());
+        // A solid sprite is cut out of the walkable area.
+        Assert.Equal(1, sprites[0].GetComponent<Unity.AI.Navigation.NavMeshModifier>().area);
         Assert.Equal("enemy(Clone)", sprites[1].name);
         Assert.NotNull(sprites[2].GetComponent<ontriggerreturntomenu>());
         Assert.True(sprites[2].GetComponent<BoxCollider2D>().isTrigger);
@@ -350,13 +364,18 @@ public class editortests
         Assert.Equal("GeNoCiDe", ui.name.text);
         Assert.Equal("DIfficulty - LUDACRIOUS", ui.difficulty.text);
         Assert.Equal("BEST TIME: 1:15", ui.besttime.text);
+        // The fourth level is the last: Right stops there, and it plays scene 15.
         ui.right.onClick.Invoke();
         ui.right.onClick.Invoke();
-        Assert.Equal(2, dlcui.dlclvlselected);
+        ui.right.onClick.Invoke();
+        Assert.Equal(3, dlcui.dlclvlselected);
+        Assert.Equal("aFFteRmAth", ui.name.text);
         ui.left.onClick.Invoke();
+        Assert.Equal(2, dlcui.dlclvlselected);
+        ui.right.onClick.Invoke();
         ui.play.onClick.Invoke();
         EngineHost.Run(0.6f);
-        Assert.Equal(13, SceneManager.GetActiveScene().buildIndex);
+        Assert.Equal(15, SceneManager.GetActiveScene().buildIndex);
 
         host.reset(13);
         new GameObject("giver").AddComponent<dlcitemgiver>().type = 1;
