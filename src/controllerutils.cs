@@ -51,23 +51,17 @@ public class controllerutils : MonoBehaviour
         return false;
     }
     /// <summary>
-    /// True only when all four D-pad directions report pressed at the same time.
+    /// True while any D-pad direction is pressed.
     /// </summary>
     public static bool dpadispressed()
     {
-        if (GamePad.GetState(PlayerIndex.One).DPad.Down == ButtonState.Pressed)
+        if (GamePad.GetState(PlayerIndex.One).DPad.Down == ButtonState.Pressed ||
+            GamePad.GetState(PlayerIndex.One).DPad.Up == ButtonState.Pressed ||
+            GamePad.GetState(PlayerIndex.One).DPad.Left == ButtonState.Pressed ||
+            GamePad.GetState(PlayerIndex.One).DPad.Right == ButtonState.Pressed)
         {
-            if (GamePad.GetState(PlayerIndex.One).DPad.Up == ButtonState.Pressed)
-            {
-                if (GamePad.GetState(PlayerIndex.One).DPad.Left == ButtonState.Pressed)
-                {
-                    if (GamePad.GetState(PlayerIndex.One).DPad.Right == ButtonState.Pressed)
-                    {
-                        return true;
+            return true;
 
-                    }
-                }
-            }
         }
         return false;
     }

@@ -120,13 +120,13 @@ public class dlcui : MonoBehaviour
         switch(type)
         {
             case 1: // <-
-            // The selection is limited to 0..2.
-            dlclvlselected=Mathf.Clamp(dlclvlselected-1,0,2);
+            // The selection is limited to 0..3, the four extra levels.
+            dlclvlselected=Mathf.Clamp(dlclvlselected-1,0,3);
             updateinfo();
             break;
             
             case 2: // ->
-            dlclvlselected=Mathf.Clamp(dlclvlselected+1,0,2);
+            dlclvlselected=Mathf.Clamp(dlclvlselected+1,0,3);
             updateinfo();
             break;
 

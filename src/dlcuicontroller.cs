@@ -40,8 +40,8 @@ public class dlcuicontroller : MonoBehaviour
 			if (dpadstate == 0)
 			{
 				dpadstate = 1;
-				// Uses the same 0..2 range as dlcui's arrow buttons.
-				dlcui.dlclvlselected=Mathf.Clamp(dlcui.dlclvlselected-1,0,2);
+				// Uses the same 0..3 range as dlcui's arrow buttons.
+				dlcui.dlclvlselected=Mathf.Clamp(dlcui.dlclvlselected-1,0,3);
 			}
 		}
 		if(GamePad.GetState(PlayerIndex.One).DPad.Right == ButtonState.Pressed)
@@ -49,7 +49,7 @@ public class dlcuicontroller : MonoBehaviour
 			if (dpadstate == 0)
 			{
 				dpadstate = 1;
-				dlcui.dlclvlselected=Mathf.Clamp(dlcui.dlclvlselected+1,0,2);
+				dlcui.dlclvlselected=Mathf.Clamp(dlcui.dlclvlselected+1,0,3);
 			}
 		}
 

@@ -43,9 +43,9 @@ public class keybindmanager : MonoBehaviour
     void Update()
     {
         // Relabel every 0.2 s so this button also shows changes made by other buttons, such as a
-        // reset from a sibling.
+        // reset from a sibling; not while its own capture shows its prompt.
         ctime += Time.deltaTime;
-        if (ctime > 0.2)
+        if (ctime > 0.2 && capture == null)
         {
             keybindbuttontext.text = Enum.GetName(typeof(KeyCode), globalvars.keybinds[type]);
             ctime = 0f;

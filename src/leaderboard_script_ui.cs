@@ -59,7 +59,8 @@ public class leaderboard_script_ui : MonoBehaviour
             if (GamePad.GetState(PlayerIndex.One).Buttons.A == ButtonState.Pressed && dpadstate == 0)
             {
                 dpadstate = 1;
-                report.onClick.Invoke();
+                // A picks the highlighted board, as a click on it would.
+                btns[index].onClick.Invoke();
             }
 
             if (controllerutils.dpadisreleased() && !controllerutils.controlleranykeypressed())

@@ -17,20 +17,17 @@ public class leaderboards_ui : MonoBehaviour
 
     private void Start()
     {
-        // Listeners are added only if the network is reachable when Start runs.
+        // Listeners are added whatever the network, so the controls work once a later show finds
+        // it reachable again.
         if (Application.internetReachability == NetworkReachability.NotReachable)
         {
             openleaderboard.gameObject.SetActive(false);
             login.gameObject.SetActive(false);
             name.gameObject.SetActive(false);
             err.gameObject.SetActive(true);
-            return;
         }
-        else
-        {
-            login.onClick.AddListener(() => events(0));
-            openleaderboard.onClick.AddListener(() => events(1));
-        }
+        login.onClick.AddListener(() => events(0));
+        openleaderboard.onClick.AddListener(() => events(1));
     }
 
     /// <summary>
@@ -55,12 +52,19 @@ public class leaderboards_ui : MonoBehaviour
             err.gameObject.SetActive(true);
             return;
         }
-        // A known name means login is already done, so only the open button stays.
+        // With the network back, the error goes and the login controls show again. A known name
+        // means login is already done, so only the open button stays.
+        err.gameObject.SetActive(false);
         if (!(globalvars.username == null || globalvars.username == ""))
         {
             openleaderboard.gameObject.SetActive(true);
             login.gameObject.SetActive(false);
             name.gameObject.SetActive(false);
+        }
+        else
+        {
+            login.gameObject.SetActive(true);
+            name.gameObject.SetActive(true);
         }
     }
 
@@ -98,9 +102,8 @@ public class leaderboards_ui : MonoBehaviour
 
     void ondisplaynameupdate(UpdateUserTitleDisplayNameResult result)
     {
-        // Reads the field at callback time, so edits made while the request was pending are what
-        // get stored.
-        globalvars.username = name.text;
+        // The name the server accepted is stored, whatever the field holds by now.
+        globalvars.username = result.DisplayName;
         openleaderboard.gameObject.SetActive(true);
         login.gameObject.SetActive(false);
         name.gameObject.SetActive(false);

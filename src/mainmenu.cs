@@ -289,10 +289,10 @@ public class mainmenu : MonoBehaviour
                 uicontrollerbrowse.disabled = false;
                 break;
             case 12:
-                // Toggles the panel, so pressing the button again closes it.
+                // Toggles the panel, so pressing the button again closes it and gives browsing back.
                 globalvars.waituntilnobuttonspressed = true;
                 dlcui.SetActive(!dlcui.activeSelf);
-                uicontrollerbrowse.disabled = true;
+                uicontrollerbrowse.disabled = dlcui.activeSelf;
                 break;
             case 13:
                 dlcui.SetActive(false);
@@ -318,13 +318,17 @@ public class mainmenu : MonoBehaviour
             {
                 Multiplayerui.SetActive(false);
             }
+            // As their close buttons do, closing the editor and extra-content panels gives
+            // controller browsing back.
             if (leveleditorui.activeSelf)
             {
                 leveleditorui.SetActive(false);
+                uicontrollerbrowse.disabled = false;
             }
             if (dlcui.activeSelf)
             {
                 dlcui.SetActive(false);
+                uicontrollerbrowse.disabled = false;
             }
         }
     }

@@ -29,16 +29,17 @@ public class mainmenu_mp_ui : MonoBehaviour
     {
         if (GamePad.GetState(PlayerIndex.One).IsConnected)
         {
+            // Back closes the panel as the hide button does, giving the pad back to the menu.
             if (GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed)
             {
-                ui.SetActive(false);
+                clickevents(1);
             }
         }
         else
         {
             if (Input.GetKeyDown((KeyCode)globalvars.keybinds[(int)keybind.BACK]))
             {
-                ui.SetActive(false);
+                clickevents(1);
             }
         }
     }

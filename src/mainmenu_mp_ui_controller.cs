@@ -114,8 +114,8 @@ public class mainmenu_mp_ui_controller : MonoBehaviour
                         else if(bot_elems[selbtn].GetComponent<Button>() != null)
                         {
                             // A button under the cursor turns Left into a tab change. At tab 0 the
-                            // clamp keeps tab 0, so bot_elems[0] is the element highlighted below.
-                            selbtn = 0;
+                            // clamp keeps tab 0, so bot_elems[0] is the element highlighted below,
+                            // once the old selection is un-highlighted.
                             tabtxtlist[current_tab].color = originalrcolor;
                             current_tab = Mathf.Clamp(current_tab - 1, 0, tabtxtlist.Length - 1);
                             tabtxtlist[current_tab].color = hovercolor;
@@ -126,6 +126,7 @@ public class mainmenu_mp_ui_controller : MonoBehaviour
                             {
                                 bot_elems[selbtn].GetComponentInChildren<Text>().color = originalrcolor;
                             }
+                            selbtn = 0;
                             bot_elems[selbtn].GetComponentInChildren<Text>().color = hovercolor;
                         }
                         break;
@@ -167,16 +168,17 @@ public class mainmenu_mp_ui_controller : MonoBehaviour
                         }
                         else if (bot_elems[selbtn].GetComponent<Button>() != null)
                         {
-                            selbtn = 0;
                             tabtxtlist[current_tab].color = originalrcolor;
                             current_tab = Mathf.Clamp(current_tab + 1, 0, tabtxtlist.Length - 1);
                             tabtxtlist[current_tab].color = hovercolor;
                             tabtxtlist[current_tab].GetComponentInParent<Button>().onClick.Invoke();
                             // The click has hidden the bot panel, so its labels are found inactive.
+                            // The old selection is un-highlighted before the first element is lit.
                             if (bot_elems[selbtn].GetComponent<Button>() != null)
                             {
                                 bot_elems[selbtn].GetComponentInChildren<Text>(true).color = originalrcolor;
                             }
+                            selbtn = 0;
                             bot_elems[selbtn].GetComponentInChildren<Text>(true).color = hovercolor;
                         }
                         break;
@@ -194,6 +196,8 @@ public class mainmenu_mp_ui_controller : MonoBehaviour
                         // tab the clamp keeps the same tab.
                         if (mp_elements[selbtn].GetComponent<Button>() != null)
                         {
+                            // Un-highlight the old mp selection before selbtn is reset.
+                            mp_elements[selbtn].GetComponentInChildren<Text>().color = originalrcolor;
                             selbtn = 0;
                             tabtxtlist[current_tab].color = originalrcolor;
                             current_tab = Mathf.Clamp(current_tab + 1, 0, tabtxtlist.Length - 1);

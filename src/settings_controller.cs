@@ -243,24 +243,25 @@ public class settings_controller : MonoBehaviour
                     }
                     else if (uielems[selbtn].GetComponent<Toggle>() != null)
                     {
+                        // Setting isOn fires onValueChanged itself.
                         if (uielems[selbtn].GetComponent<Toggle>().isOn == false)
                         {
                             uielems[selbtn].GetComponent<Toggle>().isOn = true;
-                            uielems[selbtn].GetComponent<Toggle>().onValueChanged.Invoke(true);
                         } else
                         {
                             uielems[selbtn].GetComponent<Toggle>().isOn = false;
-                            uielems[selbtn].GetComponent<Toggle>().onValueChanged.Invoke(false);
                         }
                     }
                     btnstate_a = 1;
                 }
             }
 
-            // The up/down latch clears only when dpadisreleased reports true.
+            // The up/down latch clears only when dpadisreleased reports true; so does the left/right
+            // delay, so the next tap acts at once.
             if (controllerutils.dpadisreleased())
             {
                 btnstate_dpad = 0;
+                delay = 0f;
             }
 
             if (GamePad.GetState(PlayerIndex.One).Buttons.A == ButtonState.Released)

@@ -140,6 +140,8 @@ public class settingsachivmentloader : MonoBehaviour
                     if(confirmed)
                     {
                         deletestatsandachivments();
+                        // The next deletion asks to be confirmed again.
+                        confirmed = false;
                     }
                     else
                     {

@@ -25,9 +25,9 @@ public class settingsmanager : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // With the default of 1 this gives 0.1. The slider assignment near the end of Start
-        // multiplies by 100 again.
-        globalvars.sensitivity = (PlayerPrefs.GetFloat("sens", 1f) / 10);
+        // The saved value is applied as it is, as type 8 applies it. The slider assignment near the
+        // end of Start multiplies it by 10 again.
+        globalvars.sensitivity = PlayerPrefs.GetFloat("sens", 1f);
 
         // Setting up the preview
 
@@ -141,16 +141,16 @@ public class settingsmanager : MonoBehaviour
 
         string sensitivity = (settingslider.value / 10).ToString("N2");
         sensititytxt.text = sensitivity + " sensitivity";
-        // For example, 0.1 becomes 10. If that changes the value, type 8 runs, reads it back as
+        // For example, 1 becomes 10. If that changes the value, type 8 runs, reads it back as
         // 1.00, rewrites the label and saves "sens".
-        settingslider.value = globalvars.sensitivity * 100;
+        settingslider.value = globalvars.sensitivity * 10;
 
         Debug.Log(globalvars.sensitivity * 100f);
     }
 
     /// <summary>
-    /// Input is tried as typed, then with '#' prepended. If both fail, nothing is saved and only
-    /// the failure message is shown.
+    /// Input is tried as typed, then with '#' prepended, and saved in the form that passed. If both
+    /// fail, nothing is saved and only the failure message is shown.
     /// </summary>
     private void OnEndEdit(string value)
     {
@@ -170,10 +170,10 @@ public class settingsmanager : MonoBehaviour
                 applymsg.text = "applied successfully";
                 
 
-                PlayerPrefs.SetString("cursorcolor", value);
+                PlayerPrefs.SetString("cursorcolor", "#" + value);
                 StartCoroutine(utils.fadeinandout(applymsg.gameObject, 1f, 0));
 
-                hexcolorpreview.color = utils.HexToRGBVector3(value);
+                hexcolorpreview.color = utils.HexToRGBVector3("#" + value);
             } else
             {
                 applymsg.text = "failed to apply";

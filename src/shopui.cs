@@ -89,6 +89,13 @@ public class shopui : MonoBehaviour
 		if (speedboost != null) speedboost.onClick.AddListener(() => eventbtn(5));
     }
 
+    // The A press that opened the shop may still be held, so A must be released before it
+    // clicks a row.
+    void OnEnable()
+    {
+        btnstate_A = 1;
+    }
+
     private void eventbtn(int e)
     {
         switch (e)

@@ -27,7 +27,8 @@ public class statloader : MonoBehaviour
             }
         }
 
-        if(totaltime.text == "")
+        // No saved play time shows "none".
+        if(PlayerPrefs.GetString("totaltime", "") == "")
         {
             totaltime.text = "none";
         }

@@ -229,6 +229,18 @@ public class mptests
         EngineHost.Frame();
         Assert.False(ui.login.gameObject.activeSelf || ui.name.gameObject.activeSelf || ui.openleaderboard.gameObject.activeSelf);
         Assert.True(ui.err.gameObject.activeSelf);
+
+        // With the network back, the panel shown again lets the player log in.
+        Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+        new GameObject("playfab").AddComponent<playfabmanager>();
+        ui.gameObject.SetActive(false);
+        ui.gameObject.SetActive(true);
+        EngineHost.Frame();
+        Assert.True(ui.login.gameObject.activeSelf && ui.name.gameObject.activeSelf);
+        Assert.False(ui.err.gameObject.activeSelf);
+        ui.name.text = "tester";
+        ui.login.onClick.Invoke();
+        Assert.Equal("tester", globalvars.username);
     }
 }
 

@@ -104,6 +104,10 @@ public class padtests
         pad.hold(pad.left);
         Assert.True(frames.until(() => volume.value == 4, 0.4f));
         pad.hold(pad.idle);
+        EngineHost.Frame();
+        // A quick tap after that steps at once.
+        pad.tap(pad.right);
+        Assert.Equal(5, volume.value);
 
         GamePad.SetState(PlayerIndex.One, default);
         EngineHost.Frame();
@@ -144,36 +148,57 @@ public class padtests
     {
         host.reset(1);
         pad.hold(pad.idle);
-        int[] clicks = new int[2];
+        int[] clicks = new int[3];
         mainmenu_mp_ui ui = menuscene.wire(new GameObject("mp").AddComponent<mainmenu_mp_ui>());
         mp_ui_tabs tabs = menuscene.wire(ui.ui.AddComponent<mp_ui_tabs>());
         mainmenu_mp_ui_controller c = ui.ui.AddComponent<mainmenu_mp_ui_controller>();
         c.tabtxtlist = new[] { tabs.bot, tabs.stats, tabs.lan }.Select(b => b.GetComponentInChildren<Text>()).ToArray();
         Slider difficulty = menuscene.add<Slider>("difficulty", tabs.bot_ui);
         difficulty.maxValue = 2;
-        c.bot_elems = new[] { counted("play", tabs.bot_ui, clicks, 0).gameObject, difficulty.gameObject };
-        c.mp_elements = new[] { counted("host", tabs.lan_ui, clicks, 1).gameObject };
+        Button more = counted("more", tabs.bot_ui, clicks, 2);
+        c.bot_elems = new[] { counted("play", tabs.bot_ui, clicks, 0).gameObject, difficulty.gameObject, more.gameObject };
+        Button join = counted("join", tabs.lan_ui, clicks, 2);
+        c.mp_elements = new[] { counted("host", tabs.lan_ui, clicks, 1).gameObject, join.gameObject };
         c.stat_elems = new GameObject[0];
+        // Down, held as the panel opens, is no first move.
+        pad.hold(pad.down);
         EngineHost.Frame();
         Assert.True(uicontrollerbrowse.disabled);
         Assert.Equal(1f, pad.alpha(c.bot_elems[0].GetComponent<Button>()));
         EngineHost.Run(0.6f);
+        pad.tap(pad.idle);
+        Assert.Equal(1f, pad.alpha(c.bot_elems[0].GetComponent<Button>()));
         pad.tap(pad.down);
         pad.tap(pad.right);
         Assert.Equal(1, difficulty.value);
         pad.tap(pad.up);
         pad.tap(pad.a);
         Assert.Equal(1, clicks[0]);
-        // Held, Right moves one tab.
+        // Left from a later button keeps the bot tab and lights only its first element.
+        pad.tap(pad.down);
+        pad.tap(pad.down);
+        Assert.Equal(1f, pad.alpha(more));
+        pad.tap(pad.left);
+        Assert.Equal(0.5f, pad.alpha(more));
+        Assert.Equal(1f, pad.alpha(c.bot_elems[0].GetComponent<Button>()));
+        pad.tap(pad.down);
+        pad.tap(pad.down);
+        // Held, Right moves one tab, and the bot selection goes back to the first element.
         pad.hold(pad.right);
         EngineHost.Run(0.1f);
         pad.hold(pad.idle);
         EngineHost.Frame();
         Assert.True(tabs.stats_ui.activeSelf);
         Assert.False(tabs.lan_ui.activeSelf);
+        Assert.Equal(0.5f, more.GetComponentInChildren<Text>(true).color.a);
         pad.tap(pad.right);
         Assert.True(tabs.lan_ui.activeSelf);
         Assert.Equal(1f, c.tabtxtlist[2].color.a);
+        // Right on the last tab lights its first element alone.
+        pad.tap(pad.down);
+        Assert.Equal(1f, pad.alpha(join));
+        pad.tap(pad.right);
+        Assert.Equal(0.5f, pad.alpha(join));
         pad.tap(pad.a);
         Assert.Equal(1, clicks[1]);
         pad.tap(pad.back);
@@ -257,10 +282,15 @@ public class padtests
         pad.tap(pad.left);
         Assert.Equal(1f, pad.alpha(ui.btns[1]));
         Assert.Equal(0.5f, pad.alpha(ui.btns[0]));
+        // A picks the highlighted board.
+        pad.tap(pad.a);
+        Assert.True(ui.endless_leaderboard.activeSelf);
         pad.tap(pad.right);
         Assert.Equal(1f, pad.alpha(ui.btns[0]));
         pad.tap(pad.a);
-        Assert.StartsWith("mailto:", Application.openedURLs.Single());
+        Assert.True(ui.botffa_leaderboard.activeSelf);
+        Assert.False(ui.endless_leaderboard.activeSelf);
+        Assert.Empty(Application.openedURLs);
         pad.tap(pad.back);
         Assert.False(boards.activeSelf);
     }
@@ -300,9 +330,19 @@ public class padtests
         pad.tap(pad.a);
         Assert.Contains(globalvars.items.Shotgun, globalvars.inventory);
         Assert.Equal(250, globalvars.mana);
+        pad.tap(pad.down);
+        pad.tap(pad.down);
+        pad.tap(pad.down);
+        Assert.Equal(1f, pad.alpha(ui.closeshop));
         pad.tap(pad.back);
         Assert.False(panel.activeSelf);
         Assert.True(globalvars.canmove);
+        // Opened again with A, as the shop counter does, the A still held clicks no row.
+        pad.hold(pad.a);
+        panel.SetActive(true);
+        EngineHost.Run(0.1f);
+        pad.tap(pad.idle);
+        Assert.True(panel.activeSelf);
     }
 
     [Fact]

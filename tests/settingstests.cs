@@ -22,6 +22,8 @@ public class settingstests
         settingsmanager s = menuscene.wire(new GameObject("settings").AddComponent<settingsmanager>());
         s.volumeslider.maxValue = 10;
         s.settingslider.maxValue = 100;
+        // The slider already holds the saved sensitivity, so no change comes from it at start.
+        s.settingslider.value = 20;
         EngineHost.Frame();
         Assert.False(fancy.activeSelf);
         Assert.False(s.vsync.isOn);
@@ -31,6 +33,7 @@ public class settingstests
         Assert.True(s.disable_heart_sfx.isOn);
         Assert.Equal("50% volume", s.volumetxt.text);
         Assert.Equal("2.00 sensitivity", s.sensititytxt.text);
+        Assert.Equal(2f, globalvars.sensitivity);
 
         s.quality_high.onClick.Invoke();
         s.vsync.isOn = true;
@@ -51,7 +54,7 @@ public class settingstests
         {
             s.hexcolor.onEndEdit.Invoke(typed);
             Assert.Equal("applied successfully", s.applymsg.text);
-            Assert.Equal(typed, PlayerPrefs.GetString("cursorcolor"));
+            Assert.Equal("#FF8000", PlayerPrefs.GetString("cursorcolor"));
             Assert.Equal(new Color(1f, 128 / 255f, 0f, 1f), s.hexcolorpreview.color);
         }
         s.hexcolor.onEndEdit.Invoke("12");
