@@ -32,7 +32,7 @@ public class online_ffa_ui : MonoBehaviour
         if (PlayerPrefs.GetString("username", "null") == "null")
         {
             Debug.Log(2);
-            // The game time in whole seconds tells apart players with the same account name.
+            // The suffix is the game time in whole seconds.
             int result = (int)Time.time;
             PlayerPrefs.SetString("username", string.Format("{0}_{1}", Environment.UserName, result));
             Debug.Log(3);
