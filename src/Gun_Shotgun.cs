@@ -230,7 +230,7 @@ public class Gun_Shotgun : MonoBehaviour
     private void Shoot()
     {
   
-        if (SceneManager.GetActiveScene().buildIndex == 8)
+        if (SceneManager.GetActiveScene().buildIndex == scenes.TUTORIAL_ROOM)
         {
             globalvars.tutorialgunshoot = true;
         }

@@ -39,7 +39,7 @@ public class darkroom : MonoBehaviour
                 }
                 else
                 {
-                    StartCoroutine(utils.send_notification("Press " + System.Enum.GetName(typeof(KeyCode), globalvars.keybinds[4]) + " to crawl through this crack wall.", messagetext));
+                    StartCoroutine(utils.send_notification("Press " + System.Enum.GetName(typeof(KeyCode), globalvars.keybinds[(int)keybind.INTERACT]) + " to crawl through this crack wall.", messagetext));
                 }
                 player = collision.gameObject;
             }
@@ -62,7 +62,7 @@ public class darkroom : MonoBehaviour
                 }
             }
         }
-        else if (near && Input.GetKeyDown((KeyCode)globalvars.keybinds[4]))
+        else if (near && Input.GetKeyDown((KeyCode)globalvars.keybinds[(int)keybind.INTERACT]))
         {
             StartCoroutine(teleport());
         }

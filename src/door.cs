@@ -89,9 +89,8 @@ public class door : MonoBehaviour
         {
             if (near && isunlocked)
             {
-                // Slot 4 of keybinds is the interact key. GetKeyDown fires once per press, so this
-                // branch needs no timer.
-                if (Input.GetKeyDown((KeyCode)globalvars.keybinds[4]))
+                // GetKeyDown fires once per press, so this branch needs no timer.
+                if (Input.GetKeyDown((KeyCode)globalvars.keybinds[(int)keybind.INTERACT]))
                 {
                     doorsfx.PlayOneShot(doorsfx.clip);
                     StartCoroutine(teleport());
@@ -100,7 +99,7 @@ public class door : MonoBehaviour
             }
             if (near && !isunlocked)
             {
-                if (Input.GetKeyDown((KeyCode)globalvars.keybinds[4]) && globalvars.inventory.Contains(globalvars.items.Doorkey))
+                if (Input.GetKeyDown((KeyCode)globalvars.keybinds[(int)keybind.INTERACT]) && globalvars.inventory.Contains(globalvars.items.Doorkey))
                 {
                     StartCoroutine(utils.send_notification("The key dosent fit.", message));
                     doorsfx.PlayOneShot(doorsfx.clip);
@@ -109,7 +108,7 @@ public class door : MonoBehaviour
             }
             if (near && !isunlocked)
             {
-                if (Input.GetKeyDown((KeyCode)globalvars.keybinds[4]))
+                if (Input.GetKeyDown((KeyCode)globalvars.keybinds[(int)keybind.INTERACT]))
                 {
                     StartCoroutine(utils.send_notification("This door is locked.", message));
                     doorsfx.PlayOneShot(doorsfx.clip);
@@ -120,7 +119,7 @@ public class door : MonoBehaviour
             {
                 interactmsgshown = true;
                 // The hint names the key currently bound, so it follows any rebinding.
-                StartCoroutine(utils.send_notification($"Press {Enum.GetName(typeof(KeyCode), globalvars.keybinds[4])} to try to open this door.", message));
+                StartCoroutine(utils.send_notification($"Press {Enum.GetName(typeof(KeyCode), globalvars.keybinds[(int)keybind.INTERACT])} to try to open this door.", message));
             }
         }
     }

@@ -77,7 +77,7 @@ public class magicdoor : MonoBehaviour
                 buttonstate = 0;
             }
         }
-        else if (Input.GetKeyDown((KeyCode)globalvars.keybinds[4]) && near)
+        else if (Input.GetKeyDown((KeyCode)globalvars.keybinds[(int)keybind.INTERACT]) && near)
         {
             // Mirrors the gamepad branch. GetKeyDown fires once per press, so no buttonstate is
             // needed here.
@@ -163,7 +163,7 @@ public class magicdoor : MonoBehaviour
             {
                 if (globalvars.mana >= 10000)
                 {
-                    StartCoroutine(utils.send_notification("Press " + System.Enum.GetName(typeof(KeyCode), globalvars.keybinds[4]) + " to use the door.", message));
+                    StartCoroutine(utils.send_notification("Press " + System.Enum.GetName(typeof(KeyCode), globalvars.keybinds[(int)keybind.INTERACT]) + " to use the door.", message));
                 }
                 else if (globalvars.mana < 10000)
                 {

@@ -179,7 +179,7 @@ public class mainmenu : MonoBehaviour
                 else
                 {
                     PlayerPrefs.SetString("playwarn", "");
-                    SceneManager.LoadScene(8);
+                    SceneManager.LoadScene(scenes.TUTORIAL_ROOM);
                 }
                 break;
             case 2:
@@ -303,8 +303,8 @@ public class mainmenu : MonoBehaviour
 
     void Update()
     {
-        // Slot 9 of the keybinds closes every open panel.
-        if (Input.GetKeyDown((KeyCode)globalvars.keybinds[9]))
+        // The back key closes every open panel.
+        if (Input.GetKeyDown((KeyCode)globalvars.keybinds[(int)keybind.BACK]))
         {
             if (upgradeui.activeSelf)
             {

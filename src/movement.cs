@@ -229,7 +229,7 @@ public class movement : MonoBehaviour
 
     private void Die()
     {
-        if (SceneManager.GetActiveScene().buildIndex == 7 || SceneManager.GetActiveScene().buildIndex == 6)
+        if (SceneManager.GetActiveScene().buildIndex == 7 || SceneManager.GetActiveScene().buildIndex == scenes.MP_LOBBY)
         {
             // respawn the player, only for endless mode.
             int rand = UnityEngine.Random.Range(0, spawnpointarr.Length);
@@ -284,7 +284,7 @@ public class movement : MonoBehaviour
         {
             Debug.Log(col.collider.name);
 
-            if (SceneManager.GetActiveScene().buildIndex == 6 || SceneManager.GetActiveScene().buildIndex == 7)
+            if (SceneManager.GetActiveScene().buildIndex == scenes.MP_LOBBY || SceneManager.GetActiveScene().buildIndex == 7)
             {
                 if (col.collider.CompareTag("enemy_bullet"))
                 {
@@ -333,7 +333,7 @@ public class movement : MonoBehaviour
         {
             Debug.Log(col.collider.name);
 
-            if (SceneManager.GetActiveScene().buildIndex == 6 || SceneManager.GetActiveScene().buildIndex == 7)
+            if (SceneManager.GetActiveScene().buildIndex == scenes.MP_LOBBY || SceneManager.GetActiveScene().buildIndex == 7)
             {
                 if (col.collider.CompareTag("enemy_bullet"))
                 {
@@ -358,7 +358,7 @@ public class movement : MonoBehaviour
             Debug.Log(col.collider.name);
 
             // In scenes 6 and 7, leaving contact does not clear nearenemy or reset timer5.
-            if (SceneManager.GetActiveScene().buildIndex == 6)
+            if (SceneManager.GetActiveScene().buildIndex == scenes.MP_LOBBY)
             {
                 // ignore
             }
@@ -398,20 +398,20 @@ public class movement : MonoBehaviour
 
        
 
-        if (SceneManager.GetActiveScene().buildIndex != 2 && SceneManager.GetActiveScene().buildIndex != 8 && SceneManager.GetActiveScene().buildIndex != 9)
+        if (SceneManager.GetActiveScene().buildIndex != 2 && SceneManager.GetActiveScene().buildIndex != scenes.TUTORIAL_ROOM && SceneManager.GetActiveScene().buildIndex != 9)
         {
             switch (globalvars.equipedgun)
             {
-                case 1:
+                case (int)globalvars.items.Glock:
                     bulletcount.text = "ammo: " + globalvars.glockbulletsleft + " \\ " + globalvars.totalammo;
                     break;
-                case 2:
+                case (int)globalvars.items.Shotgun:
                     bulletcount.text = "ammo: " + globalvars.shotgunbulletsleft + " \\ " + globalvars.totalammo;
                     break;
-                case 3:
+                case (int)globalvars.items.AR:
                     bulletcount.text = "ammo: " + globalvars.arbulletsleft + " \\ " + globalvars.totalammo;
                     break;
-                case 4:
+                case (int)globalvars.items.Katana:
                     bulletcount.text = "";
                     break;
                 default:
@@ -522,8 +522,8 @@ public class movement : MonoBehaviour
                 return;
             }
 
-            if (SceneManager.GetActiveScene().buildIndex == 2 || SceneManager.GetActiveScene().buildIndex == 5 || SceneManager.GetActiveScene().buildIndex == 6 ||
-                SceneManager.GetActiveScene().buildIndex == 7 || SceneManager.GetActiveScene().buildIndex == 8 || SceneManager.GetActiveScene().buildIndex == 9 || SceneManager.GetActiveScene().buildIndex == 11)
+            if (SceneManager.GetActiveScene().buildIndex == 2 || SceneManager.GetActiveScene().buildIndex == 5 || SceneManager.GetActiveScene().buildIndex == scenes.MP_LOBBY ||
+                SceneManager.GetActiveScene().buildIndex == 7 || SceneManager.GetActiveScene().buildIndex == scenes.TUTORIAL_ROOM || SceneManager.GetActiveScene().buildIndex == 9 || SceneManager.GetActiveScene().buildIndex == 11)
             {
                 Cursor.visible = true;
                 cursor.SetActive(false);
@@ -552,7 +552,7 @@ public class movement : MonoBehaviour
         if (globalvars.waittillkeyuppause)
         {
             // wait till key is released and then globalvars.cantpause = false
-            if (GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Released || Input.GetKeyUp((KeyCode)globalvars.keybinds[9]))
+            if (GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Released || Input.GetKeyUp((KeyCode)globalvars.keybinds[(int)keybind.BACK]))
             {
                 // key is released
                 globalvars.cantpause = false;
@@ -632,7 +632,7 @@ public class movement : MonoBehaviour
         }
         else
         {
-            if (Input.GetKeyDown((KeyCode)globalvars.keybinds[9]) && !globalvars.cantpause && !globalvars.dead && !globalvars.waituntilnobuttonspressed)
+            if (Input.GetKeyDown((KeyCode)globalvars.keybinds[(int)keybind.BACK]) && !globalvars.cantpause && !globalvars.dead && !globalvars.waituntilnobuttonspressed)
             {
 
                 if (globalvars.paused == true)
@@ -676,7 +676,7 @@ public class movement : MonoBehaviour
 
         if (globalvars.tutorial_endless_mode_showed)
         {
-            if (SceneManager.GetActiveScene().buildIndex == 5 || SceneManager.GetActiveScene().buildIndex == 6 || SceneManager.GetActiveScene().buildIndex == 7) 
+            if (SceneManager.GetActiveScene().buildIndex == 5 || SceneManager.GetActiveScene().buildIndex == scenes.MP_LOBBY || SceneManager.GetActiveScene().buildIndex == 7) 
             {
                 // This runs once per component. equipedgun is set to 2 so that switchgun advances
                 // to 3, or further along the cycle if that weapon is not owned.
@@ -689,7 +689,7 @@ public class movement : MonoBehaviour
             }
         }
 
-        if (((SceneManager.GetActiveScene().buildIndex == 5)) || ((SceneManager.GetActiveScene().buildIndex == 6)) || ((SceneManager.GetActiveScene().buildIndex == 7)))
+        if (((SceneManager.GetActiveScene().buildIndex == 5)) || ((SceneManager.GetActiveScene().buildIndex == scenes.MP_LOBBY)) || ((SceneManager.GetActiveScene().buildIndex == 7)))
         {
             // Contact with an enemy sets timer5 to 3, so regeneration starts about 2.5 seconds
             // after the last hit. Leaving contact sets it to 0, so regeneration starts on the next
@@ -709,7 +709,7 @@ public class movement : MonoBehaviour
             }
         }
 
-        if (SceneManager.GetActiveScene().buildIndex != 6 && SceneManager.GetActiveScene().buildIndex != 7)
+        if (SceneManager.GetActiveScene().buildIndex != scenes.MP_LOBBY && SceneManager.GetActiveScene().buildIndex != 7)
         {
             // For the first 4 seconds after load, health and stamina are pinned at full every
             // frame.
@@ -998,7 +998,7 @@ public class movement : MonoBehaviour
 
     private void switchgun()
     {
-        if (SceneManager.GetActiveScene().buildIndex == 2 || SceneManager.GetActiveScene().buildIndex == 8 || SceneManager.GetActiveScene().buildIndex == 9)
+        if (SceneManager.GetActiveScene().buildIndex == 2 || SceneManager.GetActiveScene().buildIndex == scenes.TUTORIAL_ROOM || SceneManager.GetActiveScene().buildIndex == 9)
         {
             // With an empty inventory, the weapon does not change.
             if (globalvars.inventory.ToArray().Length < 1)

@@ -246,7 +246,7 @@ public class mute : MonoBehaviour
                 {
                     return "Playing Endless mode";
                 }
-                else if (SceneManager.GetActiveScene().buildIndex == 6)
+                else if (SceneManager.GetActiveScene().buildIndex == scenes.MP_LOBBY)
                 {
                     return "Playing FFA on LAN";
                 }
@@ -254,7 +254,7 @@ public class mute : MonoBehaviour
                 {
                     return "Playing FFA with bots";
                 }
-                else if (SceneManager.GetActiveScene().buildIndex == 8)
+                else if (SceneManager.GetActiveScene().buildIndex == scenes.TUTORIAL_ROOM)
                 {
                     return "Playing the Tutorial";
                 }

@@ -248,11 +248,11 @@ public class mysterybox : MonoBehaviour
         {
             if (near && !played)
             {
-                StartCoroutine(utils.send_notification("Press " + System.Enum.GetName(typeof(KeyCode), globalvars.keybinds[4]) + " to pay 500 mana and use this mysterybox to have a chance to get a gun or an item for cheaper.", message));
+                StartCoroutine(utils.send_notification("Press " + System.Enum.GetName(typeof(KeyCode), globalvars.keybinds[(int)keybind.INTERACT]) + " to pay 500 mana and use this mysterybox to have a chance to get a gun or an item for cheaper.", message));
                 played = true;
 
             }
-            if (near && Input.GetKeyDown((KeyCode)globalvars.keybinds[4]) && globalvars.mana >= 500 && timer1 <= 0 && !opening)
+            if (near && Input.GetKeyDown((KeyCode)globalvars.keybinds[(int)keybind.INTERACT]) && globalvars.mana >= 500 && timer1 <= 0 && !opening)
             {
                 timer1 = 2;
                 globalvars.mana -= 500;

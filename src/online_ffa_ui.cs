@@ -56,7 +56,7 @@ public class online_ffa_ui : MonoBehaviour
         switch (type)
         {
             case 1:
-                udpServer ??= new UdpClient(5005);
+                udpServer ??= new UdpClient(globalvars.mp_port);
                 // Started here on the main thread, so each received packet is handled back on it,
                 // where the lobby scene can be loaded.
                 _ = ListenForUdpPackets(username);
@@ -85,7 +85,7 @@ public class online_ffa_ui : MonoBehaviour
                 var result = await udpServer.ReceiveAsync();
                 // This machine's own probe comes back from its own port on one of its own
                 // addresses: it is no host, and gets no reply.
-                if (result.RemoteEndPoint.Port == 5005 && (IPAddress.IsLoopback(result.RemoteEndPoint.Address) ||
+                if (result.RemoteEndPoint.Port == globalvars.mp_port && (IPAddress.IsLoopback(result.RemoteEndPoint.Address) ||
                     NetworkInterface.GetAllNetworkInterfaces().Any(n => n.GetIPProperties().UnicastAddresses.Any(u => u.Address.Equals(result.RemoteEndPoint.Address)))))
                 {
                     continue;
@@ -142,7 +142,7 @@ public class online_ffa_ui : MonoBehaviour
             {
                 if (IPAddress.TryParse(string.Format("{0}.{1}.{2}", globalvars.mp_lan_range, gd1, gd2), out IPAddress ip))
                 {
-                    remoteEndPoint = new IPEndPoint(ip, 5005);
+                    remoteEndPoint = new IPEndPoint(ip, globalvars.mp_port);
                     
                     jsonpacket packet = new();
 

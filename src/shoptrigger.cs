@@ -19,7 +19,7 @@ public class shoptrigger : MonoBehaviour
             }
             else
             {
-                StartCoroutine(utils.send_notification("Press " + System.Enum.GetName(typeof(KeyCode), globalvars.keybinds[4]) + " to open the shop.", message));
+                StartCoroutine(utils.send_notification("Press " + System.Enum.GetName(typeof(KeyCode), globalvars.keybinds[(int)keybind.INTERACT]) + " to open the shop.", message));
             }
             near = true;
         }
@@ -68,7 +68,7 @@ public class shoptrigger : MonoBehaviour
         else
         {
             // GetKeyDown fires once per press, so this branch needs no buttonstate.
-            if (near && Input.GetKeyDown((KeyCode)globalvars.keybinds[4]))
+            if (near && Input.GetKeyDown((KeyCode)globalvars.keybinds[(int)keybind.INTERACT]))
             {
                 globalvars.canmove = false;
                 globalvars.cantpause = true;

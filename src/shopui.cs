@@ -160,7 +160,7 @@ public class shopui : MonoBehaviour
     {
         // Unlike the close button, this path sets waittillkeyuppause and leaves cantpause
         // unchanged.
-        if (Input.GetKeyDown((KeyCode)globalvars.keybinds[9]) || GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed)
+        if (Input.GetKeyDown((KeyCode)globalvars.keybinds[(int)keybind.BACK]) || GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed)
         {
             globalvars.canmove = true;
             globalvars.waittillkeyuppause = true;

@@ -142,7 +142,7 @@ public class tutorialscript : MonoBehaviour
 				{
                 tutorial_stage++;
                 guns.SetActive(true);
-                messagetxt.text = "Go and pickup any gun by walking up to it and pressing " + Enum.GetName(typeof(KeyCode),globalvars.keybinds[4]);
+                messagetxt.text = "Go and pickup any gun by walking up to it and pressing " + Enum.GetName(typeof(KeyCode),globalvars.keybinds[(int)keybind.INTERACT]);
 				}
 				else
 				{
@@ -165,7 +165,7 @@ public class tutorialscript : MonoBehaviour
             {
                 enddoor.SetActive(true);
                 tutorial_stage++;
-                messagetxt.text = "Now you can go and exit the tutorial by interacting with the exit using the interact button aka " + Enum.GetName(typeof(KeyCode),globalvars.keybinds[4]);
+                messagetxt.text = "Now you can go and exit the tutorial by interacting with the exit using the interact button aka " + Enum.GetName(typeof(KeyCode),globalvars.keybinds[(int)keybind.INTERACT]);
             }
             else
             {

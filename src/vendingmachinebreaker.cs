@@ -52,10 +52,10 @@ public class vendingmachinebreaker : MonoBehaviour
 
     void Update()
     {
-        if (GamePad.GetState(0).IsConnected) //mando
+        if (GamePad.GetState(PlayerIndex.One).IsConnected) //mando
         {
             bool washeld = aheld;
-            aheld = GamePad.GetState(0).Buttons.A == ButtonState.Pressed;
+            aheld = GamePad.GetState(PlayerIndex.One).Buttons.A == ButtonState.Pressed;
             if (near && !interactionmsgshowed)
             {
                 StartCoroutine(utils.send_notification("Press A to inspect", message));
@@ -67,7 +67,7 @@ public class vendingmachinebreaker : MonoBehaviour
             {
                 // Only a fresh press of A counts, as GetKeyDown in the keyboard branch, so the
                 // notification does not restart every frame while A stays down.
-                if (GamePad.GetState(0).Buttons.A == ButtonState.Pressed && !washeld && hitted == true)
+                if (GamePad.GetState(PlayerIndex.One).Buttons.A == ButtonState.Pressed && !washeld && hitted == true)
                 {
                     StartCoroutine(utils.send_notification("It looks like it has bullet holes in it.", message));
                 }
@@ -77,7 +77,7 @@ public class vendingmachinebreaker : MonoBehaviour
             // prompt first appears.
             if (near)
             {
-                if (GamePad.GetState(0).Buttons.A == ButtonState.Pressed && !washeld && hitted == false && used == false)
+                if (GamePad.GetState(PlayerIndex.One).Buttons.A == ButtonState.Pressed && !washeld && hitted == false && used == false)
                 {
                     // Refused when health is above 80, so a purchase never takes health past 100:
                     // 80 becomes 100, 85 is refused. Refusing leaves used false, so the player can
@@ -101,12 +101,12 @@ public class vendingmachinebreaker : MonoBehaviour
         {
             if (near && !interactionmsgshowed)
             {
-                StartCoroutine(utils.send_notification("Press " + System.Enum.GetName(typeof(KeyCode), (KeyCode)globalvars.keybinds[4]) + " to inspect", message));
+                StartCoroutine(utils.send_notification("Press " + System.Enum.GetName(typeof(KeyCode), (KeyCode)globalvars.keybinds[(int)keybind.INTERACT]) + " to inspect", message));
                 interactionmsgshowed = true;
             }
             else if (near)
             {
-                if (Input.GetKeyDown((KeyCode)globalvars.keybinds[4]) && hitted == true)
+                if (Input.GetKeyDown((KeyCode)globalvars.keybinds[(int)keybind.INTERACT]) && hitted == true)
                 {
                     StartCoroutine(utils.send_notification("It looks like it has bullet holes in it.", message));
                 }
@@ -114,7 +114,7 @@ public class vendingmachinebreaker : MonoBehaviour
 
             if (near)
             {
-                if (Input.GetKeyDown((KeyCode)globalvars.keybinds[4]) && hitted == false && used == false)
+                if (Input.GetKeyDown((KeyCode)globalvars.keybinds[(int)keybind.INTERACT]) && hitted == false && used == false)
                 {
                     if ((globalvars.health + 20) > 100)
                     {
