@@ -34,9 +34,9 @@ public class Endless_AI : MonoBehaviour
 
     private bool counting = false;
     private float timer1 = 0;
-    private float timer2 = 0;
+    private float giveuptimer = 0;
     float timer4 = 2.0f;
-    float timer3;
+    float ghosttimer;
 
     public GameObject zombieghost;
     int animint;
@@ -231,16 +231,16 @@ public class Endless_AI : MonoBehaviour
                 Vector3 currentVelocity = agent.velocity;
                 if (currentVelocity.magnitude > 0.5f)
                 {
-                    if (timer3 < 0.2f)
+                    if (ghosttimer < 0.2f)
                     {
-                        timer3 += Time.deltaTime;
+                        ghosttimer += Time.deltaTime;
                     }
                     else
                     {
                         var ghost = Instantiate(zombieghost);
                         ghost.transform.position = agent.transform.position;
                         ghost.SetActive(true);
-                        timer3 = 0f;
+                        ghosttimer = 0f;
                     }
                 }
             }
@@ -263,8 +263,8 @@ public class Endless_AI : MonoBehaviour
             {
                 if (counting)
                 {
-                    timer2 += Time.deltaTime;
-                    if (timer2 >= 2)
+                    giveuptimer += Time.deltaTime;
+                    if (giveuptimer >= 2)
                     {
                         if (isendless)
                         {
@@ -272,14 +272,14 @@ public class Endless_AI : MonoBehaviour
                             int random = UnityEngine.Random.Range(0, nodes.Length);
                             agent.SetDestination(nodes[random].position);
                             counting = false;
-                            timer2 = 0;
+                            giveuptimer = 0;
                         }
                         else
                         {
                             detected = false;
                             agent.SetDestination(startpos);
                             counting = false;
-                            timer2 = 0;
+                            giveuptimer = 0;
                         }
                     }
                 }

@@ -18,7 +18,7 @@ public class Gun_AR : MonoBehaviour
     float bulletLifetime = 2f;
     float reloadtime = 4.7f;
 
-    bool modified;
+    bool reloadrunning;
 
     public camerashake camerashakeobj;
 
@@ -66,7 +66,7 @@ public class Gun_AR : MonoBehaviour
             if (!globalvars.paused && !globalvars.dead)
             {
                 // Checked every frame while the magazine is empty and reserve remains. The
-                // modified guard in Reload stops overlapping reloads.
+                // reloadrunning guard in Reload stops overlapping reloads.
                 if (globalvars.arbulletsleft <= 0 && globalvars.totalammo > 0)
                 {
                     if (!globalvars.reloading)
@@ -147,11 +147,11 @@ public class Gun_AR : MonoBehaviour
     IEnumerator Reload()
     {
         // One reload at a time per gun, and none without reserve.
-        if (modified == true || globalvars.totalammo < 1)
+        if (reloadrunning == true || globalvars.totalammo < 1)
         {
             yield break;
         }
-        modified = true;
+        reloadrunning = true;
 
         // Blocks firing for the whole wait.
         globalvars.reloading = true;
@@ -202,7 +202,7 @@ public class Gun_AR : MonoBehaviour
         // Released only after the counts are final, so no shot reads a half-updated magazine.
         globalvars.canshoot = true;
         globalvars.reloading = false;
-        modified = false;
+        reloadrunning = false;
 
     }
     void Shoot()

@@ -33,7 +33,7 @@ public class Gun_Shotgun : MonoBehaviour
     /// Set while a Reload coroutine is running, so a second one started in the same frame or during
     /// the wait exits at once. Without it, one reload could move ammo twice.
     /// </summary>
-    private bool modified = false;
+    private bool reloadrunning = false;
 
     void Update()
     {
@@ -163,7 +163,7 @@ public class Gun_Shotgun : MonoBehaviour
     /// </summary>
     private IEnumerator Reload()
     {
-        if (modified)
+        if (reloadrunning)
         {
             yield break;
         }
@@ -172,7 +172,7 @@ public class Gun_Shotgun : MonoBehaviour
         {
             yield break;
         }
-        modified = true;
+        reloadrunning = true;
         globalvars.reloading = true;
         reloadsfx.Play();
         yield return new WaitForSeconds(reloadtime);
@@ -213,7 +213,7 @@ public class Gun_Shotgun : MonoBehaviour
         // ResetShoot.
         globalvars.canshoot = true;
         globalvars.reloading = false;
-        modified = false;
+        reloadrunning = false;
     }
 
     /// <summary>
@@ -236,7 +236,7 @@ public class Gun_Shotgun : MonoBehaviour
         }
         StartCoroutine(camerashakeobj.Shake(0.2f, .1f));
         // Calculate shoot direction
-        Vector2 shootDirection = new Vector2(cursor.transform.position.x, cursor.transform.position.y);
+        Vector2 cursorPosition = new Vector2(cursor.transform.position.x, cursor.transform.position.y);
         // Instantiate bullet prefab at spawn point
         GameObject bullet = Instantiate(bulletPrefab, bulletSpawnPoint.position, Quaternion.identity);
         GameObject bullet2 = Instantiate(bulletPrefab, bulletSpawnPoint.position, Quaternion.identity);
@@ -246,7 +246,7 @@ public class Gun_Shotgun : MonoBehaviour
         bullet2.SetActive(true);
         bullet3.SetActive(true);
         // Set bullet's rotation to face the shoot direction
-        Vector2 shootDirectionNormalized = (shootDirection - (Vector2)bulletSpawnPoint.position).normalized;
+        Vector2 shootDirectionNormalized = (cursorPosition - (Vector2)bulletSpawnPoint.position).normalized;
         // The aim is from the spawn point toward the cursor's world position. If the cursor sits
         // on the spawn point, the normalized vector is zero and the pellets get no direction or
         // speed.

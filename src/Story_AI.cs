@@ -31,8 +31,8 @@ public class Story_AI : MonoBehaviour
 
 
     private bool counting = false;
-    private float timer1 = 0;
-    private float timer2 = 0;
+    private float giveuptimer = 0;
+    private float ghosttimer = 0;
     private bool damageanimating = false;
     private Color originalcolor;
     // Start is called before the first frame update
@@ -151,7 +151,7 @@ public class Story_AI : MonoBehaviour
 
         if (counting)
         {
-            if (timer1 > 3)
+            if (giveuptimer > 3)
             {
                 detected = false;
                 // In scenes 11 to 15 the zombie does not walk back to its start.
@@ -163,12 +163,12 @@ public class Story_AI : MonoBehaviour
                 {
                     agent.SetDestination(startpos);
                 }
-                timer1 = 0;
+                giveuptimer = 0;
                 counting = false;
             }
             else
             {
-                timer1 += Time.deltaTime;
+                giveuptimer += Time.deltaTime;
             }
         }
         if (detected)
@@ -184,10 +184,10 @@ public class Story_AI : MonoBehaviour
 
                 // Moves agent.speed units per second straight at the player, ignoring the navmesh.
                 // For example, speed 3.5 at 60 fps is about 0.058 units per frame.
-                float speedPerSecond = agent.speed * Time.deltaTime;
+                float step = agent.speed * Time.deltaTime;
 
-                // Move the enemy towards the player at a constant speed, limited by speedPerSecond
-                transform.position = Vector3.MoveTowards(transform.position, player.transform.position, speedPerSecond);
+                // Move the enemy towards the player at a constant speed, limited by step
+                transform.position = Vector3.MoveTowards(transform.position, player.transform.position, step);
             }
             else
             {
@@ -218,16 +218,16 @@ public class Story_AI : MonoBehaviour
             Vector3 currentVelocity = agent.velocity;
             if (currentVelocity.magnitude > 0.5f)
             {
-                if (timer2 < 0.2f)
+                if (ghosttimer < 0.2f)
                 {
-                    timer2 += Time.deltaTime;
+                    ghosttimer += Time.deltaTime;
                 }
                 else
                 {
                     var ghost = Instantiate(zombieghost);
                     ghost.transform.position = agent.transform.position;
                     ghost.SetActive(true);
-                    timer2 = 0f;
+                    ghosttimer = 0f;
                 }
             }
         }

@@ -194,7 +194,7 @@ public class buttons : MonoBehaviour
                     writer.WritePropertyName("textureid");
                     // Looked up by exact Vector3 key. An object not at the position it was
                     // registered under writes 0.
-                    spawngameobject.textureid2.TryGetValue(item.transform.position, out int result);
+                    spawngameobject.spritetextureids.TryGetValue(item.transform.position, out int result);
                     writer.WriteValue(result);
                     writer.WritePropertyName("type");
                     writer.WriteValue(0);
@@ -230,7 +230,7 @@ public class buttons : MonoBehaviour
                     // Only the presence of the key counts; the stored value is not read.
                     writer.WriteValue(spawngameobject.tilehitbox.ContainsKey(item.Key));
                     writer.WritePropertyName("textureid");
-                    spawngameobject.tiletextureid1.TryGetValue(item.Key, out int result);
+                    spawngameobject.tiletextureids.TryGetValue(item.Key, out int result);
                     writer.WriteValue(result);
                     writer.WritePropertyName("type");
                     // Type 1 marks tile records, type 0 tagged objects.
@@ -240,42 +240,42 @@ public class buttons : MonoBehaviour
             }
             else
             {
-                foreach (var item2 in objectswithtag)
+                foreach (var item in objectswithtag)
                 {
                     writer.Formatting = Formatting.None;
                     writer.WriteStartObject();
                     writer.WritePropertyName("posx");
-                    writer.WriteValue(item2.transform.position.x);
+                    writer.WriteValue(item.transform.position.x);
                     writer.WritePropertyName("posy");
-                    writer.WriteValue(item2.transform.position.y);
+                    writer.WriteValue(item.transform.position.y);
                     writer.WritePropertyName("posz");
-                    writer.WriteValue(item2.transform.position.z);
+                    writer.WriteValue(item.transform.position.z);
                     writer.WritePropertyName("rotx");
-                    writer.WriteValue(item2.transform.rotation.x);
+                    writer.WriteValue(item.transform.rotation.x);
                     writer.WritePropertyName("roty");
-                    writer.WriteValue(item2.transform.rotation.y);
+                    writer.WriteValue(item.transform.rotation.y);
                     writer.WritePropertyName("rotz");
-                    writer.WriteValue(item2.transform.rotation.z);
+                    writer.WriteValue(item.transform.rotation.z);
                     writer.WritePropertyName("rotw");
-                    writer.WriteValue(item2.transform.rotation.w);
+                    writer.WriteValue(item.transform.rotation.w);
                     writer.WritePropertyName("scalex");
-                    writer.WriteValue(item2.transform.localScale.x);
+                    writer.WriteValue(item.transform.localScale.x);
                     writer.WritePropertyName("scaley");
-                    writer.WriteValue(item2.transform.localScale.y);
+                    writer.WriteValue(item.transform.localScale.y);
                     writer.WritePropertyName("scalez");
-                    writer.WriteValue(item2.transform.localScale.z);
+                    writer.WriteValue(item.transform.localScale.z);
                     writer.WritePropertyName("colorr");
-                    writer.WriteValue(item2.gameObject.GetComponent<SpriteRenderer>().color.r);
+                    writer.WriteValue(item.gameObject.GetComponent<SpriteRenderer>().color.r);
                     writer.WritePropertyName("colorg");
-                    writer.WriteValue(item2.gameObject.GetComponent<SpriteRenderer>().color.g);
+                    writer.WriteValue(item.gameObject.GetComponent<SpriteRenderer>().color.g);
                     writer.WritePropertyName("colorb");
-                    writer.WriteValue(item2.gameObject.GetComponent<SpriteRenderer>().color.b);
+                    writer.WriteValue(item.gameObject.GetComponent<SpriteRenderer>().color.b);
                     writer.WritePropertyName("colora");
-                    writer.WriteValue(item2.gameObject.GetComponent<SpriteRenderer>().color.a);
+                    writer.WriteValue(item.gameObject.GetComponent<SpriteRenderer>().color.a);
                     writer.WritePropertyName("hitbox");
-                    writer.WriteValue(hasahitbox(item2));
+                    writer.WriteValue(hasahitbox(item));
                     writer.WritePropertyName("textureid");
-                    spawngameobject.textureid2.TryGetValue(item2.transform.position, out int result);
+                    spawngameobject.spritetextureids.TryGetValue(item.transform.position, out int result);
                     writer.WriteValue(result);
                     writer.WritePropertyName("type");
                     writer.WriteValue(0);
@@ -310,7 +310,7 @@ public class buttons : MonoBehaviour
                     writer.WritePropertyName("hitbox");
                     writer.WriteValue(spawngameobject.tilehitbox.ContainsKey(item.Key));
                     writer.WritePropertyName("textureid");
-                    spawngameobject.tiletextureid1.TryGetValue(item.Key, out int result);
+                    spawngameobject.tiletextureids.TryGetValue(item.Key, out int result);
                     writer.WriteValue(result);
                     writer.WritePropertyName("type");
                     writer.WriteValue(1);
@@ -390,7 +390,7 @@ public class buttons : MonoBehaviour
                     writer.WritePropertyName("hitbox");
                     writer.WriteValue(hasahitbox(item));
                     writer.WritePropertyName("textureid");
-                    spawngameobject.textureid2.TryGetValue(item.transform.position, out int result);
+                    spawngameobject.spritetextureids.TryGetValue(item.transform.position, out int result);
                     writer.WriteValue(result);
                     writer.WritePropertyName("type");
                     writer.WriteValue(0);
@@ -424,7 +424,7 @@ public class buttons : MonoBehaviour
                 writer.WritePropertyName("hitbox");
                 writer.WriteValue(spawngameobject.tilehitbox.ContainsKey(item.Key));
                 writer.WritePropertyName("textureid");
-                spawngameobject.tiletextureid1.TryGetValue(item.Key, out int result);
+                spawngameobject.tiletextureids.TryGetValue(item.Key, out int result);
                 writer.WriteValue(result);
                 writer.WritePropertyName("type");
                 writer.WriteValue(1);

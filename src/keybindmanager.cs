@@ -108,8 +108,8 @@ public class keybindmanager : MonoBehaviour
     /// </summary>
     IEnumerator keybinder()
     {
-        bool a = true;
-        while (a)
+        bool waiting = true;
+        while (waiting)
         {
             foreach (KeyCode key in Enum.GetValues(typeof(KeyCode)))
             {
@@ -119,7 +119,7 @@ public class keybindmanager : MonoBehaviour
                     globalvars.keybinds[type] = (int)key;
                     globalvars.selectingakeybind = false;
                     capture = null;
-                    a = false;
+                    waiting = false;
                     yield break;
                 }
             }

@@ -102,13 +102,13 @@ public class loadlevel : MonoBehaviour
                             if (arr.hitbox == false)
                             {
                                 Vector3 worldPosition = new Vector3((float)arr.posx, (float)arr.posy, (float)arr.posz);
-                                Vector3Int cellPositio = grid.WorldToCell(worldPosition);
-                                tilemap.SetTile(cellPositio, tiles[arr.textureid]);
+                                Vector3Int cellPosition = grid.WorldToCell(worldPosition);
+                                tilemap.SetTile(cellPosition, tiles[arr.textureid]);
                             }
                             else
                             {
-                                Vector3Int cellPositio = grid.WorldToCell(new Vector3((float)arr.posx, (float)arr.posy, (float)arr.posz));
-                                tilemapwhitboxes.SetTile(cellPositio, tiles[arr.textureid]);
+                                Vector3Int cellPosition = grid.WorldToCell(new Vector3((float)arr.posx, (float)arr.posy, (float)arr.posz));
+                                tilemapwhitboxes.SetTile(cellPosition, tiles[arr.textureid]);
                             }
                             break;
                         default:
@@ -143,7 +143,7 @@ public class loadlevel : MonoBehaviour
                             // "savable".
                             lastplacedobject.tag = "savable";
                             // Entered as the editor does on placing, so save and export keep the id.
-                            spawngameobject.textureid2[lastplacedobject.transform.position] = arr.textureid;
+                            spawngameobject.spritetextureids[lastplacedobject.transform.position] = arr.textureid;
                             lastplacedobject.SetActive(true);
                             // The collider goes on a child named "hitbox", not on the sprite
                             // itself.
@@ -163,35 +163,35 @@ public class loadlevel : MonoBehaviour
                             {
                                 Vector3 worldPosition = new Vector3((float)arr.posx, (float)arr.posy, (float)arr.posz);
                                 // Update the tile position in the tilemap
-                                Vector3Int cellPositio = grid.WorldToCell(worldPosition);
-                                tilemap.SetTile(cellPositio, tiles[arr.textureid]);
-                                spawngameobject.tiletextureid1[cellPositio] = arr.textureid;
+                                Vector3Int cellPosition = grid.WorldToCell(worldPosition);
+                                tilemap.SetTile(cellPosition, tiles[arr.textureid]);
+                                spawngameobject.tiletextureids[cellPosition] = arr.textureid;
                                 // tileTags and tilehitbox are static and shared with the editor
                                 // script. The ContainsKey checks guard Add, which throws on a
                                 // duplicate cell, so the first record for a cell keeps its entry.
-                                if (!spawngameobject.tileTags.ContainsKey(cellPositio))
+                                if (!spawngameobject.tileTags.ContainsKey(cellPosition))
                                 {
                                     // The stored value is this object's tag. The editor only
                                     // deletes a tile whose stored tag equals its own tag.
-                                    spawngameobject.tileTags.Add(cellPositio, this.tag);
+                                    spawngameobject.tileTags.Add(cellPosition, this.tag);
                                 }
                             }
                             else
                             {
                                 Vector3 worldPosition = new Vector3((float)arr.posx, (float)arr.posy, (float)arr.posz);
                                 // Update the tile position in the tilemap
-                                Vector3Int cellPositio = grid.WorldToCell(worldPosition);
-                                tilemapwhitboxes.SetTile(cellPositio, tiles[arr.textureid]);
-                                spawngameobject.tiletextureid1[cellPositio] = arr.textureid;
-                                if (!spawngameobject.tileTags.ContainsKey(cellPositio))
+                                Vector3Int cellPosition = grid.WorldToCell(worldPosition);
+                                tilemapwhitboxes.SetTile(cellPosition, tiles[arr.textureid]);
+                                spawngameobject.tiletextureids[cellPosition] = arr.textureid;
+                                if (!spawngameobject.tileTags.ContainsKey(cellPosition))
                                 {
-                                    spawngameobject.tileTags.Add(cellPositio, this.tag);
+                                    spawngameobject.tileTags.Add(cellPosition, this.tag);
                                 }
                                 // Hitbox tiles are entered in both dictionaries so the hitbox flag
                                 // carries into the editor.
-                                if (!spawngameobject.tilehitbox.ContainsKey(cellPositio))
+                                if (!spawngameobject.tilehitbox.ContainsKey(cellPosition))
                                 {
-                                    spawngameobject.tilehitbox.Add(cellPositio, this.tag);
+                                    spawngameobject.tilehitbox.Add(cellPosition, this.tag);
                                 }
                             }
                             break;

@@ -40,7 +40,7 @@ public class magicdoor : MonoBehaviour
                     // door still opens without a leaderboard update.
                     try
                     {
-                        var request2 = new PlayFab.ClientModels.UpdatePlayerStatisticsRequest { Statistics = new List<PlayFab.ClientModels.StatisticUpdate> {
+                        var request = new PlayFab.ClientModels.UpdatePlayerStatisticsRequest { Statistics = new List<PlayFab.ClientModels.StatisticUpdate> {
 
                 new PlayFab.ClientModels.StatisticUpdate { StatisticName = "endless_mode_totalkill", Value = globalvars.kills },
 
@@ -52,7 +52,7 @@ public class magicdoor : MonoBehaviour
                         {
                             // This call returns before the server answers. The result arrives
                             // later in onleaderboard_update or onerror, and both only log it.
-                            PlayFab.PlayFabClientAPI.UpdatePlayerStatistics(request2, onleaderboard_update, onerror);
+                            PlayFab.PlayFabClientAPI.UpdatePlayerStatistics(request, onleaderboard_update, onerror);
                         }
 
                     }
@@ -90,7 +90,7 @@ public class magicdoor : MonoBehaviour
 
                 try
                 {
-                    var request2 = new PlayFab.ClientModels.UpdatePlayerStatisticsRequest { Statistics = new List<PlayFab.ClientModels.StatisticUpdate> {
+                    var request = new PlayFab.ClientModels.UpdatePlayerStatisticsRequest { Statistics = new List<PlayFab.ClientModels.StatisticUpdate> {
 
                 new PlayFab.ClientModels.StatisticUpdate { StatisticName = "endless_mode_totalkill", Value = globalvars.kills },
 
@@ -98,7 +98,7 @@ public class magicdoor : MonoBehaviour
                     };
                     if (!anticheat.ischeating())
                     {
-                        PlayFab.PlayFabClientAPI.UpdatePlayerStatistics(request2, onleaderboard_update, onerror);
+                        PlayFab.PlayFabClientAPI.UpdatePlayerStatistics(request, onleaderboard_update, onerror);
                     }
 
                 }

@@ -32,7 +32,7 @@ public class movement : MonoBehaviour
     /// <summary>
     /// The gamepad cannot switch weapons during the first 0.2 seconds.
     /// </summary>
-    float timergunswitchtiemr = 0.2f;
+    float gunswitchtimer = 0.2f;
     bool rungibgunendless = true;
 
     public GameObject playerghost;
@@ -73,15 +73,15 @@ public class movement : MonoBehaviour
     /// </summary>
     public static bool nearenemy;
 
-    private float timer1;
+    private float contactdamagetimer;
 
-    private float timer2;
-    private float timer3;
-    private float timer4;
+    private float staminadraintimer;
+    private float staminaregentimer;
+    private float ghosttimer;
     /// <summary>
     /// Starting at 3 delays the first regeneration by about 2.5 seconds after load.
     /// </summary>
-    private float timer5 = 3f;
+    private float regendelay = 3f;
     private float timer6 = 3f;
     private float spawnprotection = 0f;
 
@@ -148,7 +148,7 @@ public class movement : MonoBehaviour
         {
             // This is checked before the wait, so a hit that lands during the 0.7 second wait
             // still gets one more +5 before the loop stops.
-            if (timer5 > 1f)
+            if (regendelay > 1f)
             {
                 regenerating = false;
                 globalvars.health = Mathf.Min(globalvars.health, 100);
@@ -316,7 +316,7 @@ public class movement : MonoBehaviour
                     {
                         StartCoroutine(damaged_anim());
                     }
-                    timer5 = 3f;
+                    regendelay = 3f;
                     globalvars.health -= 2;
                     nearenemy = true;
                 }
@@ -357,7 +357,7 @@ public class movement : MonoBehaviour
         {
             Debug.Log(col.collider.name);
 
-            // In scenes 6 and 7, leaving contact does not clear nearenemy or reset timer5.
+            // In scenes 6 and 7, leaving contact does not clear nearenemy or reset regendelay.
             if (SceneManager.GetActiveScene().buildIndex == scenes.MP_LOBBY)
             {
                 // ignore
@@ -370,7 +370,7 @@ public class movement : MonoBehaviour
             {
                 // player is no longer in contact with enemy
                 // reset hp dmging timer
-                timer5 = 0f;
+                regendelay = 0f;
                 nearenemy = false;
             }
         }
@@ -564,9 +564,9 @@ public class movement : MonoBehaviour
         {
             globalvars.doorinteracttimer -= Time.deltaTime;
         }
-        if (timergunswitchtiemr > 0)
+        if (gunswitchtimer > 0)
         {
-            timergunswitchtiemr -= Time.deltaTime;
+            gunswitchtimer -= Time.deltaTime;
         }
 
         if (globalvars.uiopennclosetimer > 0)
@@ -623,10 +623,10 @@ public class movement : MonoBehaviour
 
             // X is read as held, not as newly pressed, so the 0.2 second timer limits how often a
             // held button switches weapons.
-            if (GamePad.GetState(PlayerIndex.One).Buttons.X == ButtonState.Pressed && !globalvars.paused && !globalvars.reloading && timergunswitchtiemr <= 0)
+            if (GamePad.GetState(PlayerIndex.One).Buttons.X == ButtonState.Pressed && !globalvars.paused && !globalvars.reloading && gunswitchtimer <= 0)
             {
                 switchgun();
-                timergunswitchtiemr = 0.2f;
+                gunswitchtimer = 0.2f;
             }
 
         }
@@ -691,12 +691,12 @@ public class movement : MonoBehaviour
 
         if (((SceneManager.GetActiveScene().buildIndex == 5)) || ((SceneManager.GetActiveScene().buildIndex == scenes.MP_LOBBY)) || ((SceneManager.GetActiveScene().buildIndex == 7)))
         {
-            // Contact with an enemy sets timer5 to 3, so regeneration starts about 2.5 seconds
+            // Contact with an enemy sets regendelay to 3, so regeneration starts about 2.5 seconds
             // after the last hit. Leaving contact sets it to 0, so regeneration starts on the next
             // frame.
-            if (timer5 > 0.5)
+            if (regendelay > 0.5)
             {
-                timer5 -= Time.deltaTime;
+                regendelay -= Time.deltaTime;
             }
             else
             {
@@ -735,24 +735,24 @@ public class movement : MonoBehaviour
                     if (SceneManager.GetActiveScene().buildIndex != 9)
                     {
                         // create a clone
-                        if (timer4 > 0.2)
+                        if (ghosttimer > 0.2)
                         {
                             if (playerghost != null)
                             {
                                 Instantiate(playerghost).SetActive(true);
                             }
-                            timer4 = 0;
+                            ghosttimer = 0;
                         }
                         else
                         {
-                            timer4 += Time.deltaTime;
+                            ghosttimer += Time.deltaTime;
                         }
-                        timer3 = 0;
+                        staminaregentimer = 0;
                         // decrease stamina when running
-                        if (timer2 < 0.5f)
+                        if (staminadraintimer < 0.5f)
                         {
-                            timer2 += Time.deltaTime;
-                            // The jump skips stamina regeneration for this frame. timer3 was
+                            staminadraintimer += Time.deltaTime;
+                            // The jump skips stamina regeneration for this frame. staminaregentimer was
                             // reset, so regeneration waits a full second after the sprint is
                             // released.
                             goto notrunningtimerresettozero;
@@ -768,18 +768,18 @@ public class movement : MonoBehaviour
                                 globalvars.stamina -= 0.05f;
                             }
                         }
-                        timer2 = 0;
+                        staminadraintimer = 0;
                         goto notrunningtimerresettozero;
                     }
                 }
-                if (timer4 != 0)
+                if (ghosttimer != 0)
                 {
-                    timer4 = 0f;
+                    ghosttimer = 0f;
                 }
                 // increase stamina every second when not sprinting
-                if (timer3 < 1f)
+                if (staminaregentimer < 1f)
                 {
-                    timer3 += Time.deltaTime;
+                    staminaregentimer += Time.deltaTime;
                 }
                 else
                 {
@@ -811,7 +811,7 @@ public class movement : MonoBehaviour
                             globalvars.stamina += 0.2f;
                         }
                     }
-                    timer3 = 0;
+                    staminaregentimer = 0;
                 }
             notrunningtimerresettozero:
                 float horizMove = horiz();
@@ -832,9 +832,9 @@ public class movement : MonoBehaviour
                     if (nearenemy == true && !globalvars.god == true)
                     {
                         // close to enemys, start hp dmging
-                        if (timer1 < 0.02)
+                        if (contactdamagetimer < 0.02)
                         {
-                            timer1 += Time.deltaTime;
+                            contactdamagetimer += Time.deltaTime;
                         }
                         else
                         {
@@ -847,7 +847,7 @@ public class movement : MonoBehaviour
                             {
                                 globalvars.health -= 2;
                             }
-                            timer1 = 0;
+                            contactdamagetimer = 0;
                         }
                     }
                 }
@@ -869,23 +869,23 @@ public class movement : MonoBehaviour
                     if (SceneManager.GetActiveScene().buildIndex != 9)
                     {
                         // create a clone
-                        if (timer4 > 0.2)
+                        if (ghosttimer > 0.2)
                         {
                             if (playerghost != null)
                             {
                                 Instantiate(playerghost).SetActive(true);
                             }
-                            timer4 = 0;
+                            ghosttimer = 0;
                         }
                         else
                         {
-                            timer4 += Time.deltaTime;
+                            ghosttimer += Time.deltaTime;
                         }
-                        timer3 = 0;
+                        staminaregentimer = 0;
                         // decrease stamina when running
-                        if (timer2 < 0.5f)
+                        if (staminadraintimer < 0.5f)
                         {
-                            timer2 += Time.deltaTime;
+                            staminadraintimer += Time.deltaTime;
                             goto notrunningtimerresettozero2;
                         }
                         if (!globalvars.issonicc)
@@ -899,18 +899,18 @@ public class movement : MonoBehaviour
                                 globalvars.stamina -= 0.05f;
                             }
                         }
-                        timer2 = 0;
+                        staminadraintimer = 0;
                         goto notrunningtimerresettozero2;
                     }
                 }
-                if (timer4 != 0)
+                if (ghosttimer != 0)
                 {
-                    timer4 = 0f;
+                    ghosttimer = 0f;
                 }
                 // increase stamina every second when not sprinting
-                if (timer3 < 1f)
+                if (staminaregentimer < 1f)
                 {
-                    timer3 += Time.deltaTime;
+                    staminaregentimer += Time.deltaTime;
                 } else
                 {
                     if ((globalvars.stamina + 0.2) > 1)
@@ -936,7 +936,7 @@ public class movement : MonoBehaviour
                             globalvars.stamina += 0.2f;
                         }
                     }
-                    timer3 = 0;
+                    staminaregentimer = 0;
                 }
             notrunningtimerresettozero2:
                 float horizMove = horiz();
@@ -952,9 +952,9 @@ public class movement : MonoBehaviour
                     if (nearenemy == true && !globalvars.god == true)
                     {
                         // close to enemys, start hp dmging
-                        if (timer1 < 0.02)
+                        if (contactdamagetimer < 0.02)
                         {
-                            timer1 += Time.deltaTime;
+                            contactdamagetimer += Time.deltaTime;
                         }
                         else
                         {
@@ -967,7 +967,7 @@ public class movement : MonoBehaviour
                             {
                                 globalvars.health -= 2;
                             }
-                            timer1 = 0;
+                            contactdamagetimer = 0;
                         }
                     }
                 }

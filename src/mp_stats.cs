@@ -116,10 +116,10 @@ public class mp_stats : MonoBehaviour
         }
 
         //tot kills
-        string rawessss = PlayerPrefs.GetString("mp_totalkills", "0");
+        string rawkills = PlayerPrefs.GetString("mp_totalkills", "0");
         try
         {
-            int.TryParse(Encryption.DecryptString(rawessss, globalvars.key), out totalkills);
+            int.TryParse(Encryption.DecryptString(rawkills, globalvars.key), out totalkills);
         }
         catch (Exception)
         {

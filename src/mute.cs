@@ -75,22 +75,22 @@ public class mute : MonoBehaviour
         }
         // A missing, empty or undecryptable value gives 0. A value that fails to parse also gives
         // 0, because TryParse sets the out value to 0.
-        string hehe = "";
+        string savedtime = "";
         try
         {
-            hehe = Encryption.DecryptString(PlayerPrefs.GetString("totaltime", ""), globalvars.key);
+            savedtime = Encryption.DecryptString(PlayerPrefs.GetString("totaltime", ""), globalvars.key);
         }
         catch (Exception)
         {
-            hehe = "";
+            savedtime = "";
         }
-        if (hehe == "")
+        if (savedtime == "")
         {
             timeplayedfor = 0;
         }
         else
         {
-            long.TryParse(hehe, out timeplayedfor);
+            long.TryParse(savedtime, out timeplayedfor);
         }
         try
         {

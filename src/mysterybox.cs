@@ -21,8 +21,8 @@ public class mysterybox : MonoBehaviour
     /// <summary>
     /// Set to 2 on each use and counted down in Update; a new use needs it at zero or below.
     /// </summary>
-    float timer1 = 0; // timer to stop glitches
-    float timer2 = 0; // timer to know how many loops the animations ran
+    float usecooldown = 0; // timer to stop glitches
+    float previewtime = 0; // timer to know how many loops the animations ran
 
     public Text message;
     public AudioSource opening_sfx;
@@ -95,7 +95,7 @@ public class mysterybox : MonoBehaviour
             this.mysterybox_sp.sprite = Sprite.Create(t, new Rect(0.0f, 0.0f, (float)t.width, (float)t.height), new Vector2(0.5f, 0.5f));
         }
         this.opening_sfx.Play();
-        while (timer2 < anim_time)
+        while (previewtime < anim_time)
         {
             foreach (GameObject g in itemObjects) { g.SetActive(false); }
             // item_int wraps with modulo, so with four objects the previews show 0, 1, 2, 3, 0 and
@@ -103,13 +103,13 @@ public class mysterybox : MonoBehaviour
             itemObjects[item_int].SetActive(true);
             item_int = (item_int + 1) % itemObjects.Length;
             // Each step adds one frame's deltaTime plus 0.2. At 60 fps that is about 0.2167 per
-            // step, so the loop ends after 37 steps once timer2 passes anim_time.
-            timer2 += Time.deltaTime;
+            // step, so the loop ends after 37 steps once previewtime passes anim_time.
+            previewtime += Time.deltaTime;
             yield return new WaitForSeconds(0.2f);
-            timer2 += 0.2f;
+            previewtime += 0.2f;
         }
         // Reset so the next use runs the full preview loop again.
-        timer2 = 0;
+        previewtime = 0;
 
         // The awarded item stays visible for 0.5 s before all previews hide.
         awardmysterybox();
@@ -228,19 +228,19 @@ public class mysterybox : MonoBehaviour
             if (near)
             {
                 // Mana is checked before 500 is taken, so this purchase never makes it negative. A
-                // press while timer1 is above zero or a run still plays is ignored.
-                if (XInputDotNetPure.GamePad.GetState(XInputDotNetPure.PlayerIndex.One).Buttons.A == XInputDotNetPure.ButtonState.Pressed && globalvars.mana >= 500 && timer1 <= 0 && !opening)
+                // press while usecooldown is above zero or a run still plays is ignored.
+                if (XInputDotNetPure.GamePad.GetState(XInputDotNetPure.PlayerIndex.One).Buttons.A == XInputDotNetPure.ButtonState.Pressed && globalvars.mana >= 500 && usecooldown <= 0 && !opening)
                 {
-                    timer1 = 2;
+                    usecooldown = 2;
                     globalvars.mana -= 500;
 
                     StartCoroutine(mysteryboxanimation());
                 }
             }
 
-            if (timer1 > 0)
+            if (usecooldown > 0)
             {
-                timer1 -= Time.deltaTime;
+                usecooldown -= Time.deltaTime;
                 return;
             }
         }
@@ -252,16 +252,16 @@ public class mysterybox : MonoBehaviour
                 played = true;
 
             }
-            if (near && Input.GetKeyDown((KeyCode)globalvars.keybinds[(int)keybind.INTERACT]) && globalvars.mana >= 500 && timer1 <= 0 && !opening)
+            if (near && Input.GetKeyDown((KeyCode)globalvars.keybinds[(int)keybind.INTERACT]) && globalvars.mana >= 500 && usecooldown <= 0 && !opening)
             {
-                timer1 = 2;
+                usecooldown = 2;
                 globalvars.mana -= 500;
 
                 StartCoroutine(mysteryboxanimation());
             }
-            if (timer1 > 0)
+            if (usecooldown > 0)
             {
-                timer1 -= Time.deltaTime;
+                usecooldown -= Time.deltaTime;
             }
         }
     }

@@ -12,12 +12,12 @@ using XInputDotNetPure;
 /// </summary>
 public class newspaperui : MonoBehaviour
 {
-    float timer2;
+    float flashtimer;
     public GameObject radovanpavlicek;
     public Text text;
 
     bool interacted = false;
-    float timer1;
+    float closetimer;
 
     public GameObject suicideeventtrigger;
     public GameObject cursor;
@@ -59,9 +59,9 @@ public class newspaperui : MonoBehaviour
         {
             if (radovanpavlicek.activeSelf)
             {
-                if (timer2 < 0.1f)
+                if (flashtimer < 0.1f)
                 {
-                    timer2 += Time.deltaTime;
+                    flashtimer += Time.deltaTime;
                 }
                 else
                 {
@@ -166,13 +166,13 @@ public class newspaperui : MonoBehaviour
             if (!manualclose)
             {
                 // Closes about 3 seconds after the interaction.
-                if (interacted == true && timer1 < 3)
+                if (interacted == true && closetimer < 3)
                 {
-                    timer1 += Time.deltaTime;
+                    closetimer += Time.deltaTime;
                 }
-                else if (interacted == true && timer1 > 3)
+                else if (interacted == true && closetimer > 3)
                 {
-                    timer1 = 0;
+                    closetimer = 0;
                     StartCoroutine(utils.FadeOutText(text, 0));
                     this.gameObject.SetActive(false);
                 }

@@ -136,11 +136,11 @@ public class online_ffa_ui : MonoBehaviour
     async void SendBroadcastPackets(string username)
     {
 
-        for (int gd1 = 0; gd1 < 256; gd1++)
+        for (int octet3 = 0; octet3 < 256; octet3++)
         {
-            for (int gd2 = 0; gd2 < 256; gd2++)
+            for (int octet4 = 0; octet4 < 256; octet4++)
             {
-                if (IPAddress.TryParse(string.Format("{0}.{1}.{2}", globalvars.mp_lan_range, gd1, gd2), out IPAddress ip))
+                if (IPAddress.TryParse(string.Format("{0}.{1}.{2}", globalvars.mp_lan_range, octet3, octet4), out IPAddress ip))
                 {
                     remoteEndPoint = new IPEndPoint(ip, globalvars.mp_port);
                     

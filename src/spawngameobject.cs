@@ -42,15 +42,15 @@ public class spawngameobject : MonoBehaviour
     public RawImage texturepreview;
     /// <summary>
     /// Static per-cell tile bookkeeping shared with loadlevel, cleared in Awake. tileTags
-    /// holds placed tiles, tilehitbox those with a hitbox, and tiletextureid1 their texture id.
+    /// holds placed tiles, tilehitbox those with a hitbox, and tiletextureids their texture id.
     /// </summary>
     public static Dictionary<Vector3Int, string> tileTags = new Dictionary<Vector3Int, string>();
     public static Dictionary<Vector3Int, string> tilehitbox = new Dictionary<Vector3Int, string>();
-    public static Dictionary<Vector3Int, int> tiletextureid1 = new Dictionary<Vector3Int, int>();
+    public static Dictionary<Vector3Int, int> tiletextureids = new Dictionary<Vector3Int, int>();
     /// <summary>
     /// Keyed by the sprite's world position; moving the sprite moves its entry.
     /// </summary>
-    public static Dictionary<Vector3, int> textureid2 = new Dictionary<Vector3, int>();
+    public static Dictionary<Vector3, int> spritetextureids = new Dictionary<Vector3, int>();
     public static int textureselected = 0;
     public Texture2D inttotexture2d(int selectedtexture)
     {
@@ -70,8 +70,8 @@ public class spawngameobject : MonoBehaviour
     {
         tileTags.Clear();
         tilehitbox.Clear();
-        tiletextureid1.Clear();
-        textureid2.Clear();
+        tiletextureids.Clear();
+        spritetextureids.Clear();
     }
     // Update is called once per frame
     void Update()
@@ -97,7 +97,7 @@ public class spawngameobject : MonoBehaviour
                         // least 17 entries.
                         Int32.TryParse(tiletextureid.text, out int textureidint);
                         Debug.Log(Math.Clamp(textureidint, 0, 16));
-                        tiletextureid1[cellPosition] = Math.Clamp(textureidint, 0, 16);
+                        tiletextureids[cellPosition] = Math.Clamp(textureidint, 0, 16);
                         textureidint = Math.Clamp(textureidint, 0, 16);
                         // Update the tile position in the tilemap
                         tilemap.SetTile(cellPosition, tiles[Math.Clamp(textureidint, 0, 16)]);
@@ -129,9 +129,9 @@ public class spawngameobject : MonoBehaviour
                         Vector3 mousepos1 = Input.mousePosition;
                         Vector3 cordsobjectplaced = Camera.main.ScreenToWorldPoint(mousepos1);
 
-                        GameObject a = Instantiate(rawsprite);
+                        GameObject placed = Instantiate(rawsprite);
 
-                        lastobjectplaced = a;
+                        lastobjectplaced = placed;
                         // A failed parse leaves zpostext at 0.
                         if (Single.TryParse(zpos.text, out float zpostext))
                         {
@@ -144,11 +144,11 @@ public class spawngameobject : MonoBehaviour
                         if (zpos.text != null)
                         {
 
-                            a.transform.position = new Vector3(cordsobjectplaced.x, cordsobjectplaced.y, zpostext);
+                            placed.transform.position = new Vector3(cordsobjectplaced.x, cordsobjectplaced.y, zpostext);
                         }
                         else
                         {
-                            a.transform.position = cordsobjectplaced;
+                            placed.transform.position = cordsobjectplaced;
                         }
                         if (Single.TryParse(yscale.text, out float yscaletext))
                         {
@@ -207,34 +207,34 @@ public class spawngameobject : MonoBehaviour
                                 xscaletext = 1;
                             }
                         }
-                        a.transform.localScale = new Vector3(xscaletext, yscaletext, 1f); // z scale should not be edited.
+                        placed.transform.localScale = new Vector3(xscaletext, yscaletext, 1f); // z scale should not be edited.
                         Single.TryParse(zrot.text, out float zrottext);
                         // Typed rotation is limited to -10..10 degrees. For example, 45 becomes
                         // 10.
                         zrottext = Mathf.Clamp(zrottext, -10, 10);
                         if (zrot.text != null)
                         {
-                            a.transform.eulerAngles = new Vector3(a.transform.eulerAngles.x, a.transform.eulerAngles.y, zrottext);
+                            placed.transform.eulerAngles = new Vector3(placed.transform.eulerAngles.x, placed.transform.eulerAngles.y, zrottext);
                         }
 
-                        textureid2[a.transform.position] = textureselected;
+                        spritetextureids[placed.transform.position] = textureselected;
                         Debug.Log(textureselected);
-                        a.tag = "savable";
+                        placed.tag = "savable";
 
-                        a.SetActive(true);
+                        placed.SetActive(true);
                         // The hitbox child is created inactive and with no collider, and is tagged
                         // so it is saved with the sprite.
                         if (addhitbox.isOn)
                         {
-                            GameObject b = new GameObject("hitbox");
-                            b.SetActive(false);
-                            b.transform.parent = a.transform;
-                            b.tag = "savable";
+                            GameObject hitbox = new GameObject("hitbox");
+                            hitbox.SetActive(false);
+                            hitbox.transform.parent = placed.transform;
+                            hitbox.tag = "savable";
                         }
 
                         // Builds a new sprite from the whole texture with a centred pivot on every
                         // placement.
-                        a.GetComponent<SpriteRenderer>().sprite = Sprite.Create(inttotexture2d(textureselected), new Rect(0.0f, 0.0f, inttotexture2d(textureselected).width, inttotexture2d(textureselected).height), Vector2.one * 0.5f);
+                        placed.GetComponent<SpriteRenderer>().sprite = Sprite.Create(inttotexture2d(textureselected), new Rect(0.0f, 0.0f, inttotexture2d(textureselected).width, inttotexture2d(textureselected).height), Vector2.one * 0.5f);
                         // Only exactly six hex digits are accepted, such as "FF8000". Input like
                         // "#FF8000" or "F80" falls back to white.
                         if (!string.IsNullOrEmpty(hexcolor.text.Trim()) &&
@@ -244,19 +244,19 @@ public class spawngameobject : MonoBehaviour
                             // Any exception from the conversion also falls back to white.
                             try
                             {
-                                Color te = utils.HexToRGBVector3(hexcolor.text.Trim());
-                                a.GetComponent<SpriteRenderer>().color = new Color(te.r, te.g, te.b);
+                                Color color = utils.HexToRGBVector3(hexcolor.text.Trim());
+                                placed.GetComponent<SpriteRenderer>().color = new Color(color.r, color.g, color.b);
                             }
                             catch
                             {
                                 // color hex not valid.
-                                a.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f);
+                                placed.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f);
 
                             }
                         }
                         else
                         {
-                            a.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f);
+                            placed.GetComponent<SpriteRenderer>().color = new Color(1f, 1f, 1f);
                         }
                         if (!string.IsNullOrEmpty(transparency.text))
                         {
@@ -265,7 +265,7 @@ public class spawngameobject : MonoBehaviour
                             // about 0.502. An unparsable entry gives 0, which is fully
                             // transparent.
                             transparencytext = transparencytext / 255;
-                            a.GetComponent<SpriteRenderer>().color = new Color(a.GetComponent<SpriteRenderer>().color.r, a.GetComponent<SpriteRenderer>().color.g, a.GetComponent<SpriteRenderer>().color.b, transparencytext);
+                            placed.GetComponent<SpriteRenderer>().color = new Color(placed.GetComponent<SpriteRenderer>().color.r, placed.GetComponent<SpriteRenderer>().color.g, placed.GetComponent<SpriteRenderer>().color.b, transparencytext);
                         }
                     }
                     break;
@@ -326,9 +326,9 @@ public class spawngameobject : MonoBehaviour
                 lastobjectplaced.transform.position = new Vector3(lastobjectplaced.transform.position.x - 0.5f, lastobjectplaced.transform.position.y, lastobjectplaced.transform.position.z);
             }
             // The texture id is keyed by position, so its entry moves with the sprite.
-            if (placedat != lastobjectplaced.transform.position && textureid2.Remove(placedat, out int movedid))
+            if (placedat != lastobjectplaced.transform.position && spritetextureids.Remove(placedat, out int movedid))
             {
-                textureid2[lastobjectplaced.transform.position] = movedid;
+                spritetextureids[lastobjectplaced.transform.position] = movedid;
             }
             // Holding Q or E rotates 5 degrees every 0.15 seconds. The timer counts down only
             // while a key is held and is shared by both keys.
@@ -369,8 +369,8 @@ public class spawngameobject : MonoBehaviour
             {
                 // The moved tile takes the id currently typed in the field, not the id it was
                 // placed with, limited to 0..16 as when painting.
-                Int32.TryParse(tiletextureid.text, out int tiletextureidd);
-                tiletextureidd = Math.Clamp(tiletextureidd, 0, 16);
+                Int32.TryParse(tiletextureid.text, out int movedtextureid);
+                movedtextureid = Math.Clamp(movedtextureid, 0, 16);
 
                 Vector3Int newVectorIntPosition = lasttiletag;
                 // calculate position changes to apply to tiles
@@ -399,8 +399,8 @@ public class spawngameobject : MonoBehaviour
                     // The destination cell's old tile and records are cleared first, as when
                     // painting, so the moved tile replaces it.
                     ClearDataForGridPosition(newVectorIntPosition);
-                    tiletextureid1.Remove(lasttiletag);
-                    tiletextureid1.Add(newVectorIntPosition, tiletextureidd);
+                    tiletextureids.Remove(lasttiletag);
+                    tiletextureids.Add(newVectorIntPosition, movedtextureid);
                     tileTags.Remove(lasttiletag);
                     tileTags[newVectorIntPosition] = this.tag;
                     if (tilehitbox.ContainsKey(lasttiletag))
@@ -411,7 +411,7 @@ public class spawngameobject : MonoBehaviour
                     // The old cell is cleared before the new one is set, so the tile is never
                     // drawn twice.
                     tilemap.SetTile(lasttiletag, null);
-                    tilemap.SetTile(newVectorIntPosition, tiles[Mathf.Clamp(tiletextureidd, 0, 17)]);
+                    tilemap.SetTile(newVectorIntPosition, tiles[Mathf.Clamp(movedtextureid, 0, 17)]);
                     lasttiletag = newVectorIntPosition;
                 }
             }
@@ -424,9 +424,9 @@ public class spawngameobject : MonoBehaviour
     private void ClearDataForGridPosition(Vector3Int cellPosition)
     {
         // Remove all dictionary entries related to the current grid position
-        if (tiletextureid1.ContainsKey(cellPosition))
+        if (tiletextureids.ContainsKey(cellPosition))
         {
-            tiletextureid1.Remove(cellPosition);
+            tiletextureids.Remove(cellPosition);
         }
         if (tileTags.ContainsKey(cellPosition))
         {
