@@ -155,8 +155,7 @@ public class BOTFFA_AI : MonoBehaviour
             // firing just like a fresh spawn.
             if (health <= 0)
             {
-                int temp = UnityEngine.Random.Range(0, spawnpoints.Length);
-                gameObject.transform.position = spawnpoints[temp].transform.position;
+                gameObject.transform.position = spawnpoints[UnityEngine.Random.Range(0, spawnpoints.Length)].transform.position;
                 health = 100;
                 ammo = 30;
                 switch (globalvars.botdiff)

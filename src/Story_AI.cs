@@ -179,9 +179,6 @@ public class Story_AI : MonoBehaviour
                 SceneManager.GetActiveScene().buildIndex == 14 ||
                 SceneManager.GetActiveScene().buildIndex == 15)
             {
-                Vector3 targetPosition = player.transform.position;
-                Vector3 smoothedPosition = Vector3.Lerp(agent.transform.position, targetPosition, 1f * Time.deltaTime);
-
                 // Moves agent.speed units per second straight at the player, ignoring the navmesh.
                 // For example, speed 3.5 at 60 fps is about 0.058 units per frame.
                 float step = agent.speed * Time.deltaTime;

@@ -37,9 +37,9 @@ public class countdown : MonoBehaviour
                 timer1 = 1;
                 // E.g. 125 gives 2.083 minutes, floored to 2, and 125 - 120 = 5 seconds, shown as
                 // "2:05".
-                var minutestoconvert = (float)seconds_to_count_down / (float)60;
+                var minutestoconvert = (float)seconds_to_count_down / 60;
                 var seconds = seconds_to_count_down - (Mathf.FloorToInt(minutestoconvert) * 60);
-                setcountdowntext((int)minutestoconvert, (int)seconds);
+                setcountdowntext((int)minutestoconvert, seconds);
 			}
 			else
 			{

@@ -24,7 +24,6 @@ public class dialoguesystem : MonoBehaviour
         dialogueui.SetActive(true);
         foreach (string s in dialoguetxtarr)
         {
-            string dialoguetxt = s;
             foreach (char i in s.ToCharArray())
             {
                 faces[0].SetActive(false);
@@ -38,7 +37,7 @@ public class dialoguesystem : MonoBehaviour
                 // so at least one character is always typed first.
                 if (Input.anyKey)
                 {
-                    dialogueuitxt.text = dialoguetxt;
+                    dialogueuitxt.text = s;
                     break;
                 }
 

@@ -986,11 +986,9 @@ public class movement : MonoBehaviour
                 // The camera sits at the player plus the camera-to-cursor vector, capped at length
                 // 5. An offset of (6, 8) becomes (3, 4).
                 Vector3 offset = mainCamera.transform.position - cursor.transform.position;
-                Vector3 pos = new Vector3(Mathf.Clamp(cursor.transform.position.x / 11, player.transform.position.x - 2f, player.transform.position.x + 2f)
-                    , Mathf.Clamp(cursor.transform.position.y / 11, player.transform.position.y - 2f, player.transform.position.y + 2f), mainCamera.transform.position.z);
                 float maxoffset = 5f;
                 Vector3 finaloffset = Vector3.ClampMagnitude(offset, maxoffset);
-                pos = player.transform.position + finaloffset;
+                Vector3 pos = player.transform.position + finaloffset;
                 mainCamera.transform.position = new Vector3(pos.x, pos.y, -180);
             }
         }

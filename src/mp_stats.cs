@@ -137,6 +137,6 @@ public class mp_stats : MonoBehaviour
             }
         }
 
-        return Math.Round((decimal)totalkills / (decimal)totaldeaths, 2);
+        return Math.Round((decimal)totalkills / totaldeaths, 2);
     }
 }

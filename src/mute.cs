@@ -133,8 +133,7 @@ public class mute : MonoBehaviour
         if (timer1 >= 60)
         {
             timeplayedfor++;
-            string hehe = Encryption.EncryptString(timeplayedfor.ToString(), globalvars.key);
-            PlayerPrefs.SetString("totaltime", hehe);
+            PlayerPrefs.SetString("totaltime", Encryption.EncryptString(timeplayedfor.ToString(), globalvars.key));
             timer1 = 0;
         }
         else

@@ -92,7 +92,7 @@ public class mysterybox : MonoBehaviour
         foreach (Texture2D t in animations)
         {
             yield return new WaitForSeconds(0.1f);
-            this.mysterybox_sp.sprite = Sprite.Create(t, new Rect(0.0f, 0.0f, (float)t.width, (float)t.height), new Vector2(0.5f, 0.5f));
+            this.mysterybox_sp.sprite = Sprite.Create(t, new Rect(0.0f, 0.0f, t.width, t.height), new Vector2(0.5f, 0.5f));
         }
         this.opening_sfx.Play();
         while (previewtime < anim_time)
@@ -121,10 +121,10 @@ public class mysterybox : MonoBehaviour
         for (int i = this.animations.Length - 1; i >= 0; i--)
         {
             yield return new WaitForSeconds(0.1f);
-            this.mysterybox_sp.sprite = Sprite.Create(this.animations[i], new Rect(0.0f, 0.0f, (float)this.animations[i].width, (float)this.animations[i].height), new Vector2(0.5f, 0.5f));
+            this.mysterybox_sp.sprite = Sprite.Create(this.animations[i], new Rect(0.0f, 0.0f, this.animations[i].width, this.animations[i].height), new Vector2(0.5f, 0.5f));
         }
         yield return new WaitForSeconds(0.2f);
-        this.mysterybox_sp.sprite = Sprite.Create(this.idle, new Rect(0.0f, 0.0f, (float)this.idle.width, (float)this.idle.height), new Vector2(0.5f, 0.5f));
+        this.mysterybox_sp.sprite = Sprite.Create(this.idle, new Rect(0.0f, 0.0f, this.idle.width, this.idle.height), new Vector2(0.5f, 0.5f));
         opening = false;
     }
     float anim_time = 7.9f;

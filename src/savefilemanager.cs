@@ -29,9 +29,7 @@ public class savefilemanager : MonoBehaviour
                 // Loop to write each key on a separate line
                 for (int i = 0; i < globalvars.keybinds.Length; i++)
                 {
-                    string tr0 = System.Convert.ToBase64String(System.BitConverter.GetBytes(globalvars.keybinds[i]));
-
-                    writer.WriteLine(tr0);
+                    writer.WriteLine(System.Convert.ToBase64String(System.BitConverter.GetBytes(globalvars.keybinds[i])));
                 }
             }
         }

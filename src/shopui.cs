@@ -73,7 +73,7 @@ public class shopui : MonoBehaviour
         // A gamepad has no mouse hover, so the first row is highlighted and scrolled to up front.
         if (GamePad.GetState(PlayerIndex.One).IsConnected)
         {
-            var _0 = rects_btns[selectedbtn].GetComponentInChildren<Text>().color = hoverColor;
+            rects_btns[selectedbtn].GetComponentInChildren<Text>().color = hoverColor;
 
 			scrollView.GetComponentInChildren<Scrollbar>().value = scrollbarval();
 		}

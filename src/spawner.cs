@@ -60,7 +60,7 @@ public class spawner : MonoBehaviour
 
     private void LateUpdate()
     {
-		var _ = GameObject.FindGameObjectsWithTag("enemy").Count(enemy => enemy.activeSelf);
+		GameObject.FindGameObjectsWithTag("enemy").Count(enemy => enemy.activeSelf);
     }
     // Update is called once per frame
     void Update()

@@ -126,8 +126,7 @@ public class spawngameobject : MonoBehaviour
                         // Placing a sprite ends tile moving.
                         lasttiletag = Vector3Int.zero;
                         tileselected = false;
-                        Vector3 mousepos1 = Input.mousePosition;
-                        Vector3 cordsobjectplaced = Camera.main.ScreenToWorldPoint(mousepos1);
+                        Vector3 cordsobjectplaced = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
                         GameObject placed = Instantiate(rawsprite);
 

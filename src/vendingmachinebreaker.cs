@@ -101,7 +101,7 @@ public class vendingmachinebreaker : MonoBehaviour
         {
             if (near && !interactionmsgshowed)
             {
-                StartCoroutine(utils.send_notification("Press " + System.Enum.GetName(typeof(KeyCode), (KeyCode)globalvars.keybinds[(int)keybind.INTERACT]) + " to inspect", message));
+                StartCoroutine(utils.send_notification("Press " + System.Enum.GetName(typeof(KeyCode), globalvars.keybinds[(int)keybind.INTERACT]) + " to inspect", message));
                 interactionmsgshowed = true;
             }
             else if (near)
