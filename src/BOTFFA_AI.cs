@@ -33,25 +33,25 @@ public class BOTFFA_AI : MonoBehaviour
     private NavMeshAgent agent;
     int aidistance = 5;
     //values will automatically be modified when the ai spawns;easy looks super easy and hard looks super hard for realism
-    float timer1 = 1f;
+    float spawndelay = 1f;
     int health = 100;
     int ammo = 30;
     public GameObject bullet;
     public GameObject bulspawn;
     GameObject target;
-    float timer;
+    float ghosttimer;
     public GameObject zombieghost;
     GameObject closest_obj;
     public SpriteRenderer sp;
     float shootdelay;
 
     /// <summary>
-    /// Fires one bullet at closest_obj, which must be non-null here. Nothing fires while timer1 is
+    /// Fires one bullet at closest_obj, which must be non-null here. Nothing fires while spawndelay is
     /// still above zero after a spawn or respawn.
     /// </summary>
     void Shoot()
     {
-        if (timer1 > 0)
+        if (spawndelay > 0)
         {
             return;
         }
@@ -115,12 +115,12 @@ public class BOTFFA_AI : MonoBehaviour
 
             case (1):
                 aidistance = 7;
-                timer1 = 1f;
+                spawndelay = 1f;
                 break;
 
             case (2):
                 aidistance = 15;
-                timer1 = 0f;
+                spawndelay = 0f;
                 break;
         }
         startpos = transform.position;
@@ -164,11 +164,11 @@ public class BOTFFA_AI : MonoBehaviour
                         break;
 
                     case (1):
-                        timer1 = 1f;
+                        spawndelay = 1f;
                         break;
 
                     case (2):
-                        timer1 = 0f;
+                        spawndelay = 0f;
                         break;
                 }
 
@@ -264,8 +264,8 @@ public class BOTFFA_AI : MonoBehaviour
         }
 
         // The spawn delay counts down to just below zero and then stops.
-        if (timer1 >= 0)
-            timer1 -= Time.deltaTime;
+        if (spawndelay >= 0)
+            spawndelay -= Time.deltaTime;
 
         // Keeps the sprite upright.
         if(agent.transform.rotation != Quaternion.identity)
@@ -278,16 +278,16 @@ public class BOTFFA_AI : MonoBehaviour
         // While moving faster than 0.5 units/s, the bot drops a trail ghost every 0.2 s.
         if (currentVelocity.magnitude > 0.5f)
         {
-            if (timer < 0.2f)
+            if (ghosttimer < 0.2f)
             {
-                timer += Time.deltaTime;
+                ghosttimer += Time.deltaTime;
             }
             else
             {
                 var ghost = Instantiate(zombieghost);
                 ghost.transform.position = agent.transform.position;
                 ghost.SetActive(true);
-                timer = 0f;
+                ghosttimer = 0f;
             }
         }
 

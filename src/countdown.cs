@@ -12,7 +12,7 @@ public class countdown : MonoBehaviour
     public Text countdown_txt;
     public int seconds_to_count_down;
     public GameObject endui;
-    float timer1 = 1;
+    float timer = 1;
 
     void Update()
     {
@@ -31,10 +31,10 @@ public class countdown : MonoBehaviour
         }
         else
         {
-			if (timer1 <= 0)
+			if (timer <= 0)
 			{
                 seconds_to_count_down--;
-                timer1 = 1;
+                timer = 1;
                 // E.g. 125 gives 2.083 minutes, floored to 2, and 125 - 120 = 5 seconds, shown as
                 // "2:05".
                 var minutestoconvert = (float)seconds_to_count_down / 60;
@@ -43,7 +43,7 @@ public class countdown : MonoBehaviour
 			}
 			else
 			{
-				timer1 -= Time.deltaTime;
+				timer -= Time.deltaTime;
 			}
 		}
     }

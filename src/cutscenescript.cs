@@ -12,7 +12,7 @@ public class cutscenescript : MonoBehaviour
     public GameObject credits;
     bool nextinputskip;
     public Text skiptxt;
-    float timer1;
+    float timer;
     bool creditsshowing;
 
 
@@ -23,7 +23,7 @@ public class cutscenescript : MonoBehaviour
 
     void Update()
     {
-        timer1+=Time.deltaTime;
+        timer+=Time.deltaTime;
         // During the credits any key loads the menu. Otherwise the first press shows the hint and
         // arms the skip, and the second press loads scene 1.
         if (Input.anyKeyDown)
@@ -45,7 +45,7 @@ public class cutscenescript : MonoBehaviour
     {
         // Elapsed scaled time is compared with the clip length in seconds. The credits are
         // re-shown every physics step after that.
-        if(timer1 >vp.length)
+        if(timer >vp.length)
         {
             creditsshowing = true;
             skiptxt.gameObject.SetActive(false);

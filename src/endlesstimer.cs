@@ -7,7 +7,7 @@ public class endlesstimer : MonoBehaviour
     {
         globalvars.endlessmodesectimer = 0;
     }
-    float timer1;
+    float timer;
     void Update()
     {
         // The count freezes once the player is dead, which keeps the final survival time.
@@ -15,11 +15,11 @@ public class endlesstimer : MonoBehaviour
         {
             return;
         }
-        timer1 += Time.deltaTime;
-        if (timer1 >= 1)
+        timer += Time.deltaTime;
+        if (timer >= 1)
         {
             globalvars.endlessmodesectimer++;
-            timer1 = 0;
+            timer = 0;
         }
     }
 }

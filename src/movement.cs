@@ -82,7 +82,6 @@ public class movement : MonoBehaviour
     /// Starting at 3 delays the first regeneration by about 2.5 seconds after load.
     /// </summary>
     private float regendelay = 3f;
-    private float timer6 = 3f;
     private float spawnprotection = 0f;
 
     private bool regenerating = false;
@@ -574,11 +573,6 @@ public class movement : MonoBehaviour
             globalvars.uiopennclosetimer -= Time.deltaTime;
         }
 
-        if (timer6 > 0)
-        {
-            timer6 -= Time.deltaTime;
-        }
-
         if (GamePad.GetState(PlayerIndex.One).IsConnected)
         {
             if (GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed && !globalvars.cantpause && !globalvars.dead && !globalvars.waituntilnobuttonspressed)
@@ -755,7 +749,7 @@ public class movement : MonoBehaviour
                             // The jump skips stamina regeneration for this frame. staminaregentimer was
                             // reset, so regeneration waits a full second after the sprint is
                             // released.
-                            goto notrunningtimerresettozero;
+                            goto padmovement;
                         }
                         if (!globalvars.issonicc)
                         {
@@ -769,7 +763,7 @@ public class movement : MonoBehaviour
                             }
                         }
                         staminadraintimer = 0;
-                        goto notrunningtimerresettozero;
+                        goto padmovement;
                     }
                 }
                 if (ghosttimer != 0)
@@ -813,7 +807,7 @@ public class movement : MonoBehaviour
                     }
                     staminaregentimer = 0;
                 }
-            notrunningtimerresettozero:
+            padmovement:
                 float horizMove = horiz();
                 float vertMove = vert();
                 // Normalizing keeps only the direction, so a half-tilted stick or a diagonal moves
@@ -886,7 +880,7 @@ public class movement : MonoBehaviour
                         if (staminadraintimer < 0.5f)
                         {
                             staminadraintimer += Time.deltaTime;
-                            goto notrunningtimerresettozero2;
+                            goto keyboardmovement;
                         }
                         if (!globalvars.issonicc)
                         {
@@ -900,7 +894,7 @@ public class movement : MonoBehaviour
                             }
                         }
                         staminadraintimer = 0;
-                        goto notrunningtimerresettozero2;
+                        goto keyboardmovement;
                     }
                 }
                 if (ghosttimer != 0)
@@ -938,7 +932,7 @@ public class movement : MonoBehaviour
                     }
                     staminaregentimer = 0;
                 }
-            notrunningtimerresettozero2:
+            keyboardmovement:
                 float horizMove = horiz();
                 float vertMove = vert();
                 Vector2 movementVector = new Vector2(horizMove, vertMove).normalized;

@@ -13,7 +13,7 @@ public class mute : MonoBehaviour
     string largetext = "Home Invasion Remastered";
     bool canruncallbacks = true;
 
-    private float timer1 = 0;
+    private float timer = 0;
     long timeplayedfor = 0;
     long time;
     public Discord.Discord discord;
@@ -127,18 +127,18 @@ public class mute : MonoBehaviour
     }
     void Update()
     {
-        // Counts whole minutes. The part of timer1 past 60 is dropped, for example 59.99 + 0.02
+        // Counts whole minutes. The part of timer past 60 is dropped, for example 59.99 + 0.02
         // resets to 0, so each step is a little over a minute. deltaTime is scaled, so the count
         // stops while timeScale is 0.
-        if (timer1 >= 60)
+        if (timer >= 60)
         {
             timeplayedfor++;
             PlayerPrefs.SetString("totaltime", Encryption.EncryptString(timeplayedfor.ToString(), globalvars.key));
-            timer1 = 0;
+            timer = 0;
         }
         else
         {
-            timer1 += Time.deltaTime;
+            timer += Time.deltaTime;
         }
         // One failure turns off presence updates for the rest of the session. RunCallbacks is
         // still attempted every frame.

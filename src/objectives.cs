@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class objectives : MonoBehaviour
 {
-    float timer1;
+    float timer;
     public Text objectivestext;
     bool disable;
     // Start is called before the first frame update
@@ -19,13 +19,13 @@ public class objectives : MonoBehaviour
         // The text refreshes every 0.5 s until a fixed-text scene disables polling.
         if (!disable)
         {
-            if (timer1 < 0.5f)
+            if (timer < 0.5f)
             {
-                timer1 += Time.deltaTime;
+                timer += Time.deltaTime;
             }
             else
             {
-                timer1 = 0;
+                timer = 0;
                 updateobjectives();
             }
         }

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 public class ontriggerreturntomenu : MonoBehaviour
 {
     RawImage transition;
-    float timer1 = 0;
+    float timer = 0;
     int seconds = 0;
     void Start()
     {
@@ -54,13 +54,13 @@ public class ontriggerreturntomenu : MonoBehaviour
                 return;
             }
             Debug.Log("works");
-            timer1 += Time.deltaTime;
-            // Any time past 1 s is dropped when timer1 resets, so each counted second is slightly
+            timer += Time.deltaTime;
+            // Any time past 1 s is dropped when timer resets, so each counted second is slightly
             // longer than real time.
-            if (timer1 >= 1)
+            if (timer >= 1)
             {
                 seconds++;
-                timer1 = 0;
+                timer = 0;
             }
         }
     }

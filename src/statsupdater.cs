@@ -24,14 +24,14 @@ public class statsupdater : MonoBehaviour
         }
     }
 
-    float timer1;
+    float timer;
 
     void Update()
     {
         // The overlay is refreshed about five times a second, not every frame.
-        if (timer1 < 0.2f)
+        if (timer < 0.2f)
         {
-            timer1 += Time.deltaTime;
+            timer += Time.deltaTime;
             return;
         }
 
@@ -39,7 +39,7 @@ public class statsupdater : MonoBehaviour
         {
             // For example, health 100 gives alpha 0.
             bloodoverlay.color = new Color(bloodoverlay.color.r, bloodoverlay.color.g, bloodoverlay.color.b, (255 - ((globalvars.health * 255) / 100)) / 255f);
-            timer1 = 0f;
+            timer = 0f;
             return;
         }
 
@@ -55,7 +55,7 @@ public class statsupdater : MonoBehaviour
 
         heartbeat.volume = alpha;
 
-        timer1 = 0f;
+        timer = 0f;
 
 
     }
