@@ -152,170 +152,88 @@ public class buttons : MonoBehaviour
         using (var writer = new JsonTextWriter(sw))
         {
             writer.WriteStartArray();
-            if (objectswithtag.Length < 1)
+            foreach (var item in objectswithtag)
             {
-                foreach (var item in objectswithtag)
-                {
-                    writer.Formatting = Formatting.None;
-                    writer.WriteStartObject();
-                    writer.WritePropertyName("posx");
-                    writer.WriteValue(item.transform.position.x);
-                    writer.WritePropertyName("posy");
-                    writer.WriteValue(item.transform.position.y);
-                    writer.WritePropertyName("posz");
-                    writer.WriteValue(item.transform.position.z);
-                    writer.WritePropertyName("rotx");
-                    // These are quaternion components, not Euler angles; rotw completes them.
-                    writer.WriteValue(item.transform.rotation.x);
-                    writer.WritePropertyName("roty");
-                    writer.WriteValue(item.transform.rotation.y);
-                    writer.WritePropertyName("rotz");
-                    writer.WriteValue(item.transform.rotation.z);
-                    writer.WritePropertyName("rotw");
-                    writer.WriteValue(item.transform.rotation.w);
-                    writer.WritePropertyName("scalex");
-                    writer.WriteValue(item.transform.localScale.x);
-                    writer.WritePropertyName("scaley");
-                    writer.WriteValue(item.transform.localScale.y);
-                    writer.WritePropertyName("scalez");
-                    writer.WriteValue(item.transform.localScale.z);
-                    writer.WritePropertyName("colorr");
-                    // Assumes every savable has a SpriteRenderer; in export nothing catches the
-                    // exception if one is missing.
-                    writer.WriteValue(item.gameObject.GetComponent<SpriteRenderer>().color.r);
-                    writer.WritePropertyName("colorg");
-                    writer.WriteValue(item.gameObject.GetComponent<SpriteRenderer>().color.g);
-                    writer.WritePropertyName("colorb");
-                    writer.WriteValue(item.gameObject.GetComponent<SpriteRenderer>().color.b);
-                    writer.WritePropertyName("colora");
-                    writer.WriteValue(item.gameObject.GetComponent<SpriteRenderer>().color.a);
-                    writer.WritePropertyName("hitbox");
-                    writer.WriteValue(hasahitbox(item));
-                    writer.WritePropertyName("textureid");
-                    // Looked up by exact Vector3 key. An object not at the position it was
-                    // registered under writes 0.
-                    spawngameobject.spritetextureids.TryGetValue(item.transform.position, out int result);
-                    writer.WriteValue(result);
-                    writer.WritePropertyName("type");
-                    writer.WriteValue(0);
-                    writer.WriteEndObject();
-                }
-
-                // Tiles are keyed by position. Only the key is used and the tag value is ignored.
-                foreach (var item in spawngameobject.tileTags)
-                {
-                    writer.Formatting = Formatting.None;
-                    writer.WriteStartObject();
-                    writer.WritePropertyName("posx");
-                    writer.WriteValue(item.Key.x);
-                    writer.WritePropertyName("posy");
-                    writer.WriteValue(item.Key.y);
-                    writer.WritePropertyName("posz");
-                    writer.WriteValue(item.Key.z);
-                    writer.WritePropertyName("rotx");
-                    writer.WriteValue(0);
-                    writer.WritePropertyName("roty");
-                    writer.WriteValue(0);
-                    writer.WritePropertyName("rotz");
-                    writer.WriteValue(0);
-                    writer.WritePropertyName("rotw");
-                    writer.WriteValue(0);
-                    writer.WritePropertyName("scalex");
-                    writer.WriteValue(0);
-                    writer.WritePropertyName("scaley");
-                    writer.WriteValue(0);
-                    writer.WritePropertyName("scalez");
-                    writer.WriteValue(0);
-                    writer.WritePropertyName("hitbox");
-                    // Only the presence of the key counts; the stored value is not read.
-                    writer.WriteValue(spawngameobject.tilehitbox.ContainsKey(item.Key));
-                    writer.WritePropertyName("textureid");
-                    spawngameobject.tiletextureids.TryGetValue(item.Key, out int result);
-                    writer.WriteValue(result);
-                    writer.WritePropertyName("type");
-                    // Type 1 marks tile records, type 0 tagged objects.
-                    writer.WriteValue(1);
-                    writer.WriteEndObject();
-                }
+                writer.Formatting = Formatting.None;
+                writer.WriteStartObject();
+                writer.WritePropertyName("posx");
+                writer.WriteValue(item.transform.position.x);
+                writer.WritePropertyName("posy");
+                writer.WriteValue(item.transform.position.y);
+                writer.WritePropertyName("posz");
+                writer.WriteValue(item.transform.position.z);
+                writer.WritePropertyName("rotx");
+                // These are quaternion components, not Euler angles; rotw completes them.
+                writer.WriteValue(item.transform.rotation.x);
+                writer.WritePropertyName("roty");
+                writer.WriteValue(item.transform.rotation.y);
+                writer.WritePropertyName("rotz");
+                writer.WriteValue(item.transform.rotation.z);
+                writer.WritePropertyName("rotw");
+                writer.WriteValue(item.transform.rotation.w);
+                writer.WritePropertyName("scalex");
+                writer.WriteValue(item.transform.localScale.x);
+                writer.WritePropertyName("scaley");
+                writer.WriteValue(item.transform.localScale.y);
+                writer.WritePropertyName("scalez");
+                writer.WriteValue(item.transform.localScale.z);
+                writer.WritePropertyName("colorr");
+                // Assumes every savable has a SpriteRenderer; in export nothing catches the
+                // exception if one is missing.
+                writer.WriteValue(item.gameObject.GetComponent<SpriteRenderer>().color.r);
+                writer.WritePropertyName("colorg");
+                writer.WriteValue(item.gameObject.GetComponent<SpriteRenderer>().color.g);
+                writer.WritePropertyName("colorb");
+                writer.WriteValue(item.gameObject.GetComponent<SpriteRenderer>().color.b);
+                writer.WritePropertyName("colora");
+                writer.WriteValue(item.gameObject.GetComponent<SpriteRenderer>().color.a);
+                writer.WritePropertyName("hitbox");
+                writer.WriteValue(hasahitbox(item));
+                writer.WritePropertyName("textureid");
+                // Looked up by exact Vector3 key. An object not at the position it was
+                // registered under writes 0.
+                spawngameobject.spritetextureids.TryGetValue(item.transform.position, out int result);
+                writer.WriteValue(result);
+                writer.WritePropertyName("type");
+                writer.WriteValue(0);
+                writer.WriteEndObject();
             }
-            else
-            {
-                foreach (var item in objectswithtag)
-                {
-                    writer.Formatting = Formatting.None;
-                    writer.WriteStartObject();
-                    writer.WritePropertyName("posx");
-                    writer.WriteValue(item.transform.position.x);
-                    writer.WritePropertyName("posy");
-                    writer.WriteValue(item.transform.position.y);
-                    writer.WritePropertyName("posz");
-                    writer.WriteValue(item.transform.position.z);
-                    writer.WritePropertyName("rotx");
-                    writer.WriteValue(item.transform.rotation.x);
-                    writer.WritePropertyName("roty");
-                    writer.WriteValue(item.transform.rotation.y);
-                    writer.WritePropertyName("rotz");
-                    writer.WriteValue(item.transform.rotation.z);
-                    writer.WritePropertyName("rotw");
-                    writer.WriteValue(item.transform.rotation.w);
-                    writer.WritePropertyName("scalex");
-                    writer.WriteValue(item.transform.localScale.x);
-                    writer.WritePropertyName("scaley");
-                    writer.WriteValue(item.transform.localScale.y);
-                    writer.WritePropertyName("scalez");
-                    writer.WriteValue(item.transform.localScale.z);
-                    writer.WritePropertyName("colorr");
-                    writer.WriteValue(item.gameObject.GetComponent<SpriteRenderer>().color.r);
-                    writer.WritePropertyName("colorg");
-                    writer.WriteValue(item.gameObject.GetComponent<SpriteRenderer>().color.g);
-                    writer.WritePropertyName("colorb");
-                    writer.WriteValue(item.gameObject.GetComponent<SpriteRenderer>().color.b);
-                    writer.WritePropertyName("colora");
-                    writer.WriteValue(item.gameObject.GetComponent<SpriteRenderer>().color.a);
-                    writer.WritePropertyName("hitbox");
-                    writer.WriteValue(hasahitbox(item));
-                    writer.WritePropertyName("textureid");
-                    spawngameobject.spritetextureids.TryGetValue(item.transform.position, out int result);
-                    writer.WriteValue(result);
-                    writer.WritePropertyName("type");
-                    writer.WriteValue(0);
-                    writer.WriteEndObject();
-                }
 
-                // One record per tile, as with no objects.
-                foreach (var item in spawngameobject.tileTags)
-                {
-                    writer.Formatting = Formatting.None;
-                    writer.WriteStartObject();
-                    writer.WritePropertyName("posx");
-                    writer.WriteValue(item.Key.x);
-                    writer.WritePropertyName("posy");
-                    writer.WriteValue(item.Key.y);
-                    writer.WritePropertyName("posz");
-                    writer.WriteValue(item.Key.z);
-                    writer.WritePropertyName("rotx");
-                    writer.WriteValue(0);
-                    writer.WritePropertyName("roty");
-                    writer.WriteValue(0);
-                    writer.WritePropertyName("rotz");
-                    writer.WriteValue(0);
-                    writer.WritePropertyName("rotw");
-                    writer.WriteValue(0);
-                    writer.WritePropertyName("scalex");
-                    writer.WriteValue(0);
-                    writer.WritePropertyName("scaley");
-                    writer.WriteValue(0);
-                    writer.WritePropertyName("scalez");
-                    writer.WriteValue(0);
-                    writer.WritePropertyName("hitbox");
-                    writer.WriteValue(spawngameobject.tilehitbox.ContainsKey(item.Key));
-                    writer.WritePropertyName("textureid");
-                    spawngameobject.tiletextureids.TryGetValue(item.Key, out int result);
-                    writer.WriteValue(result);
-                    writer.WritePropertyName("type");
-                    writer.WriteValue(1);
-                    writer.WriteEndObject();
-                }
+            // Tiles are keyed by position. Only the key is used and the tag value is ignored.
+            foreach (var item in spawngameobject.tileTags)
+            {
+                writer.Formatting = Formatting.None;
+                writer.WriteStartObject();
+                writer.WritePropertyName("posx");
+                writer.WriteValue(item.Key.x);
+                writer.WritePropertyName("posy");
+                writer.WriteValue(item.Key.y);
+                writer.WritePropertyName("posz");
+                writer.WriteValue(item.Key.z);
+                writer.WritePropertyName("rotx");
+                writer.WriteValue(0);
+                writer.WritePropertyName("roty");
+                writer.WriteValue(0);
+                writer.WritePropertyName("rotz");
+                writer.WriteValue(0);
+                writer.WritePropertyName("rotw");
+                writer.WriteValue(0);
+                writer.WritePropertyName("scalex");
+                writer.WriteValue(0);
+                writer.WritePropertyName("scaley");
+                writer.WriteValue(0);
+                writer.WritePropertyName("scalez");
+                writer.WriteValue(0);
+                writer.WritePropertyName("hitbox");
+                // Only the presence of the key counts; the stored value is not read.
+                writer.WriteValue(spawngameobject.tilehitbox.ContainsKey(item.Key));
+                writer.WritePropertyName("textureid");
+                spawngameobject.tiletextureids.TryGetValue(item.Key, out int result);
+                writer.WriteValue(result);
+                writer.WritePropertyName("type");
+                // Type 1 marks tile records, type 0 tagged objects.
+                writer.WriteValue(1);
+                writer.WriteEndObject();
             }
             writer.WriteEndArray();
         }
